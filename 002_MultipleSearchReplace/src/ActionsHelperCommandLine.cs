@@ -346,7 +346,8 @@ namespace MultipleSearchReplace
             {
                 PdfDocument document = new PdfDocument();
                 XPdfFontOptions options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
-                XFont font = new XFont("Times New Roman", 10, XFontStyle.Regular, options);
+                PdfFontResolver.Register();
+                XFont font = new XFont("Times New Roman", 10, XFontStyleEx.Regular, options);
 
                 PdfPage page = document.AddPage();
                 XGraphics graphics = XGraphics.FromPdfPage(page);

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Collections;
 using System.Globalization;
 using System.IO;
@@ -26,11 +27,14 @@ namespace MultipleSearchReplace
 
 		public void ShowCommandError (string str,Exception ex)
 		{
+			// In the main window the errors of a search are gathered and shown when it ends.
+			if (frmMain.Instance!=null) { Module.ErrorMsg+=TranslateHelper.Translate(str)+"\n\n"+ex.Message+"\n\n"; return; }
 			Console.WriteLine ("Error : "+str+"\n\n"+ex.ToString());
 
 		}
 		public void ShowCommandError (string str)
 		{
+			if (frmMain.Instance!=null) { Module.ErrorMsg+=TranslateHelper.Translate(str)+"\n\n"; return; }
 			Console.WriteLine ("Error : "+str);
 		}
 
@@ -671,6 +675,7 @@ namespace MultipleSearchReplace
 							SearchTerm searchTerm=new SearchTerm();
 
 							searchTerm.value=cas[i].Value;
+							searchTerm.operation=(int)SearchHelper.eSearchOperation.CONTAINS;
 
 
 							// Options for a search term are the arguments that follow its /search,
@@ -968,7 +973,12 @@ In case a Project File is specified , the options of the project will be used. I
 			return arg;
 		}
 
-		private void ExecuteSearchReplace(SearchCriteria sc)
+		/// <summary>
+		/// The matching and filtering rules of one search, shared by the command line and the
+		/// main window: the found files end up in sc.SearchResultFiles. False when the search
+		/// could not run.
+		/// </summary>
+		public bool SearchFiles(SearchCriteria sc,BackgroundWorker bwGetFilesToSearch)
 		{
 			ArrayList alRegex=new ArrayList();
 			SearchResult srs=new SearchResult();	
@@ -978,7 +988,7 @@ In case a Project File is specified , the options of the project will be used. I
 			if (sc.alSearchIncludePaths.Count==0)
 			{
 				ShowCommandError(TranslateHelper.Translate("Please specify one or more paths that will be included in your search"));
-				return;
+				return false;
 			}
 
 			for (int i=0;i<sc.alSearchIncludePaths.Count;i++)
@@ -986,7 +996,7 @@ In case a Project File is specified , the options of the project will be used. I
 				if (!Directory.Exists(sc.alSearchIncludePaths[i].ToString()) && !File.Exists(sc.alSearchIncludePaths[i].ToString()))
 				{
 					ShowCommandError(TranslateHelper.Translate("The specified path does not exist !\nPath : ")+sc.alSearchIncludePaths[i].ToString());
-					return;
+					return false;
 				}
 			}
 
@@ -997,7 +1007,7 @@ In case a Project File is specified , the options of the project will be used. I
 				if (sc.SearchTerms[i].value=="")
 				{
 					ShowCommandError("Please enter text to find");
-					return;
+					return false;
 				}
 			}
 
@@ -1061,7 +1071,7 @@ In case a Project File is specified , the options of the project will be used. I
 					// An invalid pattern stops the whole run for these criteria before any file is
 					// opened.
 					ShowCommandError("Invalid regular expression in find criteria",ex);
-					return;
+					return false;
 				}
 			}
 			ArrayList alSearchResults=new ArrayList();
@@ -1105,8 +1115,10 @@ In case a Project File is specified , the options of the project will be used. I
 			object start=1, end=1;
 
 			srs=new SearchResult();
-			// GetFilesToSearch is passed the results list that this method fills below.
-			ArrayList alSearchedFiles=CommandLineSearch.GetFilesToSearch(sc,alSearchResults);
+			// The files come from FileListHelper, which also unpacks archives; a search in the
+			// results reads the results of the last search.
+			ArrayList alSearchedFiles=FileListHelper.GetFilesToSearch(sc,sc.SearchResultFiles,bwGetFilesToSearch);
+			if (alSearchedFiles==null) return false;
 
 
 			// This count covers all files found before the search filters are applied.
@@ -1121,6 +1133,7 @@ In case a Project File is specified , the options of the project will be used. I
 	
 			for (int r=0;r<alSearchedFiles.Count;r++)
 			{
+				if (bwGetFilesToSearch.CancellationPending) break;
 
 				SearchResultFile currsrf=null;
 
@@ -2424,10 +2437,10 @@ In case a Project File is specified , the options of the project will be used. I
 
 											}
 
-											// Returning here ends the whole search and also skips
-											// the replace step below for these criteria.
+											// Returning here ends the search of further files; the matches kept
+											// so far are the results.
 											if (SkipWithoutIndexes)
-												return;
+												{ sc.SearchResultFiles=alSearchResults; return true; }
 										}
 										else
 										{
@@ -2500,6 +2513,19 @@ In case a Project File is specified , the options of the project will be used. I
 					}
 				}
 			}
+			sc.SearchResultFiles=alSearchResults;
+			return true;
+		}
+
+		private void ExecuteSearchReplace(SearchCriteria sc)
+		{
+			BackgroundWorker bwGetFilesToSearch=new BackgroundWorker();
+			bwGetFilesToSearch.WorkerReportsProgress=true;
+			if (!SearchFiles(sc,bwGetFilesToSearch))
+				return;
+			ArrayList alSearchResults=sc.SearchResultFiles;
+			System.Text.Encoding defaultEncoding=SettingsHelper.GetSearchDefaultEncoding();
+			bool DefaultEncodingAutoDetect=SettingsHelper.GetSearchDefaultEncodingAutoDetect();
 			int ReplaceAction;
 
 			ReplaceAction=sc.ReplaceAction;

@@ -10,6 +10,8 @@ namespace MultipleSearchReplace
 {
     class FileListHelper
     {
+        public enum eTimeType { MINUTES = 0, HOURS = 1, DAYS = 2, WEEKS = 3, MONTHS = 4, YEARS = 5 }
+        public enum eDateOlderType { OLDER_MODIFIED = 0, OLDER_CREATED = 1, OLDER_ACCESSED = 2, NOT_OLDER_MODIFIED = 3, NOT_OLDER_CREATED = 4, NOT_OLDER_ACCESSED = 5 }
 
         private static ArrayList InitialFiles = new ArrayList();
         public static ExtractedFilesList ExtractedFilesList = new ExtractedFilesList();

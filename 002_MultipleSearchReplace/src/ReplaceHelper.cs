@@ -11,6 +11,8 @@ namespace MultipleSearchReplace
 {
 	class ReplaceHelper
 	{
+		public enum eReplaceAction { NONE = 0, REPLACE = 1, INSERT_BEFORE = 2, INSERT_AFTER = 3, DELETE = 4, DELETE_LINE = 5, CLEAR = 6 }
+
 		/// <summary>
 		/// These flags apply across all files in one replace run. Both entry points reset them
 		/// before the loop. OK-for-all and Skip-all set them during the run.

@@ -89,7 +89,7 @@ namespace MultipleSearchReplace
 		{
 			// The sorted-insert branch never adds to SearchResultMatchesSpos, so the parallel list
 			// only stays aligned in find-only mode.
-			if(!frmMain.Instance.SearchCriteria.chkFindOnly)
+			if(frmMain.Instance == null || !frmMain.Instance.SearchCriteria.chkFindOnly)
 			{			
 				for(int i=0;i<this.SearchResultMatches.Count;i++)
 				{

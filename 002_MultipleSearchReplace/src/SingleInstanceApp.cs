@@ -12,6 +12,10 @@ namespace MultipleSearchReplace
             this.EnableVisualStyles = true;
             this.StartupNextInstance += new StartupNextInstanceEventHandler(SingleInstanceApp_StartupNextInstance);
         }    
+        protected override void OnCreateMainForm()
+        {
+            this.MainForm = new frmMain();
+        }
         /// <summary>
         /// Each argument from a later launch is added as an include path. The later launch can
         /// arrive before the main form exists, so the loop pumps messages until it does.

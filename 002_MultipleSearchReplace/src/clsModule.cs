@@ -32,14 +32,12 @@ namespace MultipleSearchReplace
                 }
                 catch
                 {
-                    WordApplicationType = Type.GetTypeFromProgID("Word.Application");
-                    WordApp = Activator.CreateInstance(WordApplicationType);
+                    WordApp = Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
                 }
             }
             else
             {
-                WordApplicationType = Type.GetTypeFromProgID("Word.Application");
-                WordApp = Activator.CreateInstance(WordApplicationType);
+                WordApp = Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
             }
         }
 
@@ -50,7 +48,7 @@ namespace MultipleSearchReplace
         /// </summary>
         public static void QuitWordApplication()
         {
-            if ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked))
+            if (frmMain.Instance != null && ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked)))
                 return;
 
             if (WordApp != null)
@@ -82,14 +80,12 @@ namespace MultipleSearchReplace
                 }
                 catch
                 {
-                    ExcelApplicationType = Type.GetTypeFromProgID("Excel.Application");
-                    ExcelApp = Activator.CreateInstance(ExcelApplicationType);
+                    ExcelApp = Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
                 }
             }
             else
             {
-                ExcelApplicationType = Type.GetTypeFromProgID("Excel.Application");
-                ExcelApp = Activator.CreateInstance(ExcelApplicationType);
+                ExcelApp = Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
             }
         }
 
@@ -99,7 +95,7 @@ namespace MultipleSearchReplace
         /// </summary>
         public static void QuitExcelApplication()
         {
-            if ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked))
+            if (frmMain.Instance != null && ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked)))
                 return;
 
             if (ExcelApp != null)
@@ -131,20 +127,18 @@ namespace MultipleSearchReplace
                 }
                 catch
                 {
-                    PPApplicationType = Type.GetTypeFromProgID("PowerPoint.Application");
-                    PPApp = Activator.CreateInstance(PPApplicationType);
+                    PPApp = Microsoft.VisualBasic.Interaction.CreateObject("PowerPoint.Application");
                 }
             }
             else
             {
-                PPApplicationType = Type.GetTypeFromProgID("PowerPoint.Application");
-                PPApp = Activator.CreateInstance(PPApplicationType);
+                PPApp = Microsoft.VisualBasic.Interaction.CreateObject("PowerPoint.Application");
             }
         }
 
         public static void QuitPowerPointApplication()
         {
-            if ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked))
+            if (frmMain.Instance != null && ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked)))
                 return;
 
             if (PPApp != null)
@@ -170,7 +164,7 @@ namespace MultipleSearchReplace
         /// </summary>
         public static void QuitOfficeApplications()
         {
-            if ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked))
+            if (frmMain.Instance != null && ((frmMain.Instance.chkUseTextFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord.Checked) || (frmMain.Instance.chkUsePairsFindReplace.Checked && !frmMain.Instance.chkMicrosoftWord2.Checked)))
                 return;
 
             try
@@ -211,7 +205,7 @@ namespace MultipleSearchReplace
 
             System.Diagnostics.Process proc = new System.Diagnostics.Process();
             proc.StartInfo.WorkingDirectory = System.Windows.Forms.Application.StartupPath;
-            proc.StartInfo.FileName = "QuitOfficeApplications.exe";
+            proc.StartInfo.FileName = System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "QuitOfficeApplications.exe");
             proc.StartInfo.CreateNoWindow = true;
             proc.Start();
             proc.WaitForExit();
