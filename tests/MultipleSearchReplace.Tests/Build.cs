@@ -26,7 +26,7 @@ namespace MultipleSearchReplace.Tests
 		/// <summary>
 		/// Runs an exe of the output folder under Mono and returns its exit code.
 		/// </summary>
-		public static int RunProcess(string exe, string[] args, string home, out string output)
+		public static int RunProcess(string exe, string[] args, string home, out string output, string answer = null)
 		{
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\"");
 			foreach (string a in args)
@@ -37,6 +37,8 @@ namespace MultipleSearchReplace.Tests
 			psi.RedirectStandardInput = true;
 			psi.WorkingDirectory = OutDir;
 			psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+			if (answer != null)
+				psi.EnvironmentVariables["ANSWER"] = answer;
 			if (home != null)
 			{
 				psi.EnvironmentVariables["HOME"] = home;
@@ -54,6 +56,26 @@ namespace MultipleSearchReplace.Tests
 				output += err.Result;
 				return p.ExitCode;
 			}
+		}
+
+		/// <summary>
+		/// Runs the main program from the command line, with its settings in home.
+		/// </summary>
+		public static int RunMain(string home, out string output, params string[] args)
+		{
+			return RunProcess(Path.Combine(OutDir, "MultipleSearchReplace.exe"), args, home, out output);
+		}
+
+		/// <summary>
+		/// Starts the main window through Program.Main in a new process and runs one scenario of
+		/// tests/WindowDriver on it; message boxes are answered with the button answer.
+		/// </summary>
+		public static int RunWindow(string scenario, string home, out string output, string answer, params string[] args)
+		{
+			string[] all = new string[args.Length + 1];
+			all[0] = scenario;
+			args.CopyTo(all, 1);
+			return RunProcess(Path.Combine(OutDir, "WindowDriver.exe"), all, home, out output, answer);
 		}
 	}
 }
