@@ -7,7 +7,7 @@ namespace WindowDriver
 	/// <summary>
 	/// One public static method per window test; each prints what its test checks.
 	/// </summary>
-	static class Scenarios
+	static partial class Scenarios
 	{
 		public static void Start()
 		{
