@@ -69,8 +69,8 @@ namespace MultipleSearchReplace
                     path = path.Substring(0, path.Length - 1);
                 }
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
-                // Quoted because the startup folder may contain spaces.
-                proc.StartInfo.FileName = "\"" + Application.StartupPath + "\\MultipleSearchAndReplaceAction.exe\"";
+                // FileName is taken whole, so a startup folder with spaces needs no quotes.
+                proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "MultipleSearchAndReplaceAction.exe");
 
                 string cmdLineArgs = "/12888:\"" + TempFile + "\" " + 
                                     "/action:CopyToFolder " +
@@ -143,7 +143,7 @@ namespace MultipleSearchReplace
                     path = path.Substring(0, path.Length - 1);
                 }
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
-                proc.StartInfo.FileName = "\"" + Application.StartupPath + "\\MultipleSearchAndReplaceAction.exe\"";
+                proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "MultipleSearchAndReplaceAction.exe");
 
                 string cmdLineArgs = "/12888:\"" + TempFile + "\" " + 
                                     "/action:MoveToFolder " +
@@ -199,7 +199,7 @@ namespace MultipleSearchReplace
                 }
 
                 System.Diagnostics.Process proc = new System.Diagnostics.Process();
-                proc.StartInfo.FileName = "\"" + Application.StartupPath + "\\MultipleSearchAndReplaceAction.exe\"";
+                proc.StartInfo.FileName = Path.Combine(Application.StartupPath, "MultipleSearchAndReplaceAction.exe");
 
                 string cmdLineArgs = "/12888:\"" + TempFile + "\" " +
                                     "/action:DeleteFiles " +

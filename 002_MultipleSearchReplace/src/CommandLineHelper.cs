@@ -23,6 +23,8 @@ namespace MultipleSearchReplace
 		{
 			Instance=this;
 			SettingsHelper.Initialize();
+			// The replace records its backup files in the project; a project file replaces it.
+			new SearchProject();
 		}
 
 		public void ShowCommandError (string str,Exception ex)
@@ -93,15 +95,26 @@ namespace MultipleSearchReplace
 					}
 				}
 
+				// With a project, each of its search items runs in turn, with the switches applied
+				// over its own options.
+				int ItemCount=(Project=="")?1:SearchProject.Instance.SearchItems.Count;
+				for (int item=0;item<ItemCount;item++)
+				{
 				SearchCriteria sc=null;
 				try
 				{
 
 					if (Project=="")
+					{
 						sc=new SearchCriteria();
-
-					sc.chkArchives=false;
-					sc.chkMicrosoftWord=false;
+						sc.chkArchives=false;
+						sc.chkMicrosoftWord=false;
+						// Without /replace or /replace_action the run only searches.
+						if (!Array.Exists(args,a=>a.ToLower().StartsWith("/replace")))
+							sc.ReplaceAction=(int)ReplaceHelper.eReplaceAction.NONE;
+					}
+					else
+						sc=(SearchCriteria)SearchProject.Instance.SearchItems[item];
 					
 
 
@@ -146,11 +159,15 @@ namespace MultipleSearchReplace
 						}
 						else if (cas[i].Name=="" && cas[i].Value=="/filenames")
 						{
+							// Files only, unless a name search of folders was asked for before.
+							if (!sc.chkFilename) sc.chkFilenameDirectory=false;
 							sc.chkFilename=true;
 							sc.chkFilenameFile=true;
 						}
 						else if (cas[i].Name=="" && cas[i].Value=="/directories")
 						{
+							// Folders only, unless a name search of files was asked for before.
+							if (!sc.chkFilename) sc.chkFilenameFile=false;
 							sc.chkFilename=true;
 							sc.chkFilenameDirectory=true;
 						}
@@ -214,17 +231,17 @@ namespace MultipleSearchReplace
 						else if (cas[i].Name=="/date_type")
 						{
 							if (cas[i].Value.ToUpper()=="MODIFIED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.OLDER_MODIFIED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.OLDER_MODIFIED;
 							else if (cas[i].Value.ToUpper()=="CREATED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.OLDER_CREATED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.OLDER_CREATED;
 							else if (cas[i].Value.ToUpper()=="ACCESSED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.OLDER_ACCESSED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.OLDER_ACCESSED;
 							else if (cas[i].Value.ToUpper()=="NOT_MODIFIED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.NOT_OLDER_MODIFIED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.NOT_OLDER_MODIFIED;
 							else if (cas[i].Value.ToUpper()=="NOT_CREATED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.NOT_OLDER_CREATED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.NOT_OLDER_CREATED;
 							else if (cas[i].Value.ToUpper()=="NOT_ACCESSED")
-								sc.cmbDateOlderType=(int)FileListHelper.eDateOlderType.NOT_OLDER_ACCESSED;
+								sc.cmbFileDate=(int)FileListHelper.eDateOlderType.NOT_OLDER_ACCESSED;
 
 						}
 						else if (cas[i].Name=="/date_not_older_than_type")
@@ -246,14 +263,17 @@ namespace MultipleSearchReplace
 						else if (cas[i].Name=="/date_not_older_than_value")
 						{
 							sc.nudDateOlderThan=int.Parse(cas[i].Value);
+							sc.chkDateOlderThan=System.Windows.Forms.CheckState.Checked;
 						}
 						else if (cas[i].Name=="/date_from")
 						{
 							sc.datDateFrom=DateTime.Parse(cas[i].Value);
+							sc.chkDateBetween=System.Windows.Forms.CheckState.Checked;
 						}
 						else if (cas[i].Name=="/date_to")
 						{
 							sc.datDateTo=DateTime.Parse(cas[i].Value);
+							sc.chkDateBetween=System.Windows.Forms.CheckState.Checked;
 						}
 						else if (cas[i].Name=="/include_paths")
 						{
@@ -726,8 +746,7 @@ namespace MultipleSearchReplace
 					// had.
 					if (st.Count>0)
 					{
-						if (Project=="")
-							sc.SearchTerms=st;
+						sc.SearchTerms=st;
 					}
 
 				}
@@ -738,26 +757,9 @@ namespace MultipleSearchReplace
 					return;
 
 				}
-				// Without a project, the one criteria object built from the switches is searched.
-				// With a project, each saved search item runs in turn.
-				if (Project=="")
-				{
-					ExecuteSearchReplace(sc);
+				// The actions run only when the search could run.
+				if (ExecuteSearchReplace(sc))
 					ExecuteActions(cas,sc);
-
-				}
-				else
-				{
-					for (int j=0;j<SearchProject.Instance.SearchItems.Count;j++)
-					{
-					
-						SearchCriteria scCurr=(SearchCriteria)SearchProject.Instance.SearchItems[j];
-					
-						ExecuteSearchReplace(scCurr);
-						ExecuteActions(cas,sc);
-
-					}
-
 				}
 
 				// ErrorMsg collects errors from the whole run and is reported once at the end.
@@ -823,6 +825,10 @@ namespace MultipleSearchReplace
 				else if (cas[i].Name=="/export_list_to_pdf")
 				{
 					ActionsHelperCommandLine.ExportListToPDF(cas[i].Value,sc);							
+				}
+				else if (cas[i].Name=="/compress_to_file")
+				{
+					ActionsHelperCommandLine.CompressToFile(cas[i].Value,sc);
 				}
 			}
 
@@ -1023,13 +1029,14 @@ In case a Project File is specified , the options of the project will be used. I
 				Find=sc.SearchTerms[i].value;
 				Near=sc.SearchTerms[i].near_value;
 
-				// Without regex or wildcard mode, terms are escaped so they match literally.
-				if (!sc.chkRegularExpression && !sc.chkWildcards)
+				// Without regex mode, terms are escaped so they match literally; the pairs' pattern
+				// comes escaped already, one group per pair.
+				if (!sc.chkRegularExpression && !sc.UsePairsFindAndReplace)
 				{
 					FindPattern=Module.RegexEscape(FindPattern);
 					Find=Module.RegexEscape(Find);
 				}
-				else if (sc.chkWildcards)
+				if (sc.chkWildcards && !sc.chkRegularExpression)
 				{
 					// In wildcard mode, the two-character forms \? and \* become "one character"
 					// and "any run".
@@ -1045,6 +1052,11 @@ In case a Project File is specified , the options of the project will be used. I
 					Find=@"\b"+Find+@"\b";
 				}
 
+				// A term between two values matches them around it, as the groups that the
+				// replace between values changes.
+				if (sc.SearchTerms[i].betweenSelectBeforeAfter)
+					FindPattern="(?<fdbefore>"+Module.RegexEscape(sc.SearchTerms[i].betweenBefore)+")"+FindPattern+"(?<fdafter>"+Module.RegexEscape(sc.SearchTerms[i].betweenAfter)+")";
+
 				if (sc.SearchTerms[i].operation==(int)SearchHelper.eSearchOperation.NEAR)
 				{
 					FindPattern=Find;
@@ -1056,13 +1068,13 @@ In case a Project File is specified , the options of the project will be used. I
 					if (sc.chkIgnoreCase)
 					{
 						// Multiline makes ^ and $ match at each line, so anchored patterns work
-						// per line.
-						Regex regex=new Regex(FindPattern,RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled );
+						// per line. Single line mode lets . match the line breaks too.
+						Regex regex=new Regex(FindPattern,RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None));
 						alRegex.Add(regex);
 					}
 					else
 					{
-						Regex regex=new Regex(FindPattern, RegexOptions.Multiline | RegexOptions.Compiled );
+						Regex regex=new Regex(FindPattern, RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None));
 						alRegex.Add(regex);
 					}
 				}
@@ -1153,6 +1165,11 @@ In case a Project File is specified , the options of the project will be used. I
 				{
 					string text="";
 
+					// A name search matches the name of the file or folder in place of its
+					// contents; the positions are within the name, as FileRenameHelper expects.
+					if (sc.chkFilename)
+						alParts.Add(text=Path.GetFileName(alSearchedFiles[r].ToString()));
+					else
 					// Office and PDF files are read through Word, PowerPoint or Excel automation
 					// only when /word is set. Otherwise they are read as text.
 					if (sc.chkMicrosoftWord && 
@@ -1793,12 +1810,16 @@ In case a Project File is specified , the options of the project will be used. I
 									currsrf.IsExcelDocument=IsExcel;
 									currsrf.IsPDFDocument=IsPDF;
 									currsrf.IsBinary=IsBinary;
+									currsrf.IsFileSearch=sc.chkFilename;
 
 									FileInfo fi=new FileInfo(alSearchedFiles[r].ToString());
 
 									currsrf.Name=fi.Name;
 									currsrf.Path=fi.DirectoryName;
-									currsrf.SizeInKB=fi.Length/1024;
+									// A folder of a name search has no length and keeps the size
+									// unset.
+									if (fi.Exists)
+										currsrf.SizeInKB=fi.Length/1024;
 									currsrf.Date=fi.LastWriteTime;
 									currsrf.FilePath=alSearchedFiles[r].ToString();
 									// Found is the same list that is counted above, so later
@@ -1842,6 +1863,7 @@ In case a Project File is specified , the options of the project will be used. I
 											srm.CharPosInLine=srm.SearchResultContext.line_spos+1;
 											srm.Groups=rm[i].Groups;
 											srm.Captures=rm[i].Captures;
+											srm.GroupNames=((Regex)alRegex[go]).GetGroupNames();
 
 											// A match on the short exclusion list (same file,
 											// position and value) goes to
@@ -1924,6 +1946,7 @@ In case a Project File is specified , the options of the project will be used. I
 							if (criteria.chkDelimiter==false)
 								break;
 						}
+					}
 
 						if (currsrf==null)
 							continue;
@@ -2464,7 +2487,6 @@ In case a Project File is specified , the options of the project will be used. I
 						}
 
 
-					}
 				}
 				catch (Exception ex)
 				{
@@ -2517,13 +2539,19 @@ In case a Project File is specified , the options of the project will be used. I
 			return true;
 		}
 
-		private void ExecuteSearchReplace(SearchCriteria sc)
+		private bool ExecuteSearchReplace(SearchCriteria sc)
 		{
 			BackgroundWorker bwGetFilesToSearch=new BackgroundWorker();
 			bwGetFilesToSearch.WorkerReportsProgress=true;
 			if (!SearchFiles(sc,bwGetFilesToSearch))
-				return;
+			{
+				DisplayUsageMessage();
+				return false;
+			}
 			ArrayList alSearchResults=sc.SearchResultFiles;
+			// Each found file with its number of matches.
+			for (int i=0;i<alSearchResults.Count;i++)
+				Console.WriteLine(((SearchResultFile)alSearchResults[i]).FilePath+" : "+((SearchResultFile)alSearchResults[i]).SearchResultMatches.Count);
 			System.Text.Encoding defaultEncoding=SettingsHelper.GetSearchDefaultEncoding();
 			bool DefaultEncodingAutoDetect=SettingsHelper.GetSearchDefaultEncodingAutoDetect();
 			int ReplaceAction;
@@ -2544,7 +2572,7 @@ In case a Project File is specified , the options of the project will be used. I
 						if (!File.Exists(filepath))
 						{
 							ShowCommandError("Please specify a valid replace file");
-							return;
+							return true;
 						}
 					}
 
@@ -2570,6 +2598,11 @@ In case a Project File is specified , the options of the project will be used. I
 					// ReplaceCount sums the replacements done in each file. A failure in one file
 					// is reported and the next file is still processed.
 					int ReplaceCount=0;
+					// No window asks here: every replace is confirmed, and the confirmation object
+					// the replace reads is made but never shown.
+					ReplaceHelper.CONFIRM_ALL_FOR_ALL_FILES=true;
+					if (frmReplaceConfirmation.Instance==null)
+						new frmReplaceConfirmation();
 					for (int i=0;i<alSearchResults.Count;i++)
 					{
 						SearchResultFile srf=null;
@@ -2600,7 +2633,7 @@ In case a Project File is specified , the options of the project will be used. I
 				ShowCommandError("An error occured",ex);
 
 			}
-
+			return true;
 		}
 
 

@@ -73,6 +73,9 @@ namespace MultipleSearchReplace
                     regexPattern = "";
                     for (int i = 0; i <= s_patterns.GetUpperBound(0); i++)
                     {
+                        // As in Windows, "*.*" takes every name, also one without a dot such as
+                        // a folder's.
+                        if (s_patterns[i] == @".*\..*") s_patterns[i] = ".*";
                         regexPattern += "^" + s_patterns[i] + "$|";
                     }
                     // Drops the trailing "|" left by the loop; an empty trailing alternative would

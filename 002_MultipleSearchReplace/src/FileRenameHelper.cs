@@ -123,11 +123,11 @@ namespace MultipleSearchReplace
 				// The replace text is rebuilt per match from the template, since group references
 				// depend on this match.
 				replace_text = ReplaceHelper.ReplaceGroupsAndCaptures(search_text_replace_text, srm);
-				if (!frmMain.Instance.NoFindReplacePairs)
+				if (frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs)
 					ReplaceAction = ReplaceHelper.ReplaceGroupsReplaceAction(srm);
 
 				// Check if Replace from File is on
-				if (frmMain.Instance.ReplaceListValues != null)
+				if (frmMain.Instance != null && frmMain.Instance.ReplaceListValues != null)
 				{
 					// The replace list is used round-robin, so with 2 values and 5 matches the
 					// values go 0,1,0,1,0.
@@ -592,18 +592,18 @@ namespace MultipleSearchReplace
 				if (tmpChangedDir >= 0)
 				{
 					string t22 = Path.GetFileName(ChangedDirectories[tmpChangedDir].NewDirectory);
-					newFilepath = t22 + "\\" + newFilepath;
+					newFilepath = t22 + Path.DirectorySeparatorChar + newFilepath;
 				}
 				else
 				{
-					newFilepath = Path.GetFileName(currentpath) + "\\" + newFilepath;
+					newFilepath = Path.GetFileName(currentpath) + Path.DirectorySeparatorChar + newFilepath;
 				}
 				currentpath = Path.GetDirectoryName(currentpath);
 			}
 			newFilepath = Path.GetPathRoot(filepath) + newFilepath;
 			// The trailing separator left by the loop is dropped so that the path can be compared
 			// and combined.
-			if (newFilepath.EndsWith("\\")) newFilepath = newFilepath.Substring(0, newFilepath.Length - 1);
+			if (newFilepath.EndsWith(Path.DirectorySeparatorChar.ToString())) newFilepath = newFilepath.Substring(0, newFilepath.Length - 1);
 			return newFilepath;
 		}
 	}

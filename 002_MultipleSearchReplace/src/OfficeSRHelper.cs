@@ -160,11 +160,11 @@ namespace MultipleSearchReplace
 					// The template is rebuilt from the original text for each match, so group
 					// substitutions from one match never carry into the next.
 					replace_text = ReplaceHelper.ReplaceGroupsAndCaptures(old_replace_text, srm);
-					if (!frmMain.Instance.NoFindReplacePairs)
+					if (frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs)
 						ReplaceAction = ReplaceHelper.ReplaceGroupsReplaceAction(srm);
 					// A replace list hands out its values in turn and wraps around. With three
 					// values, matches get values 0, 1, 2, then 0 again.
-					if (frmMain.Instance.ReplaceListValues != null)
+					if (frmMain.Instance != null && frmMain.Instance.ReplaceListValues != null)
 					{
 						replace_text = frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
 						frmMain.Instance.ReplaceListIndex++;
@@ -650,9 +650,9 @@ namespace MultipleSearchReplace
 					last_ws = srm.SearchResultExcelContext.Worksheet;
 
 					replace_text = ReplaceHelper.ReplaceGroupsAndCaptures(old_replace_text, srm);
-					if (!frmMain.Instance.NoFindReplacePairs)
+					if (frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs)
 						ReplaceAction = ReplaceHelper.ReplaceGroupsReplaceAction(srm);
-					if (frmMain.Instance.ReplaceListValues != null)
+					if (frmMain.Instance != null && frmMain.Instance.ReplaceListValues != null)
 					{
 						replace_text = frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
 						frmMain.Instance.ReplaceListIndex++;

@@ -177,11 +177,11 @@ namespace MultipleSearchReplace
 					// per-match placeholders such as ${matchindex} produce a different value each
 					// time.
 					replace_text = ReplaceGroupsAndCaptures(saved_replace_text,ma);
-					if(!frmMain.Instance.NoFindReplacePairs) ReplaceAction = ReplaceGroupsReplaceAction(ma);
+					if(frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs) ReplaceAction = ReplaceGroupsReplaceAction(ma);
 					// A replacement list overrides the computed text and is consumed in a cycle.
 					// With 3 values and 4 matches, the values used are 0, 1, 2, 0. The index lives
 					// on the main form, so it carries over from one file to the next.
-					if(frmMain.Instance.ReplaceListValues != null)
+					if(frmMain.Instance != null && frmMain.Instance.ReplaceListValues != null)
 					{
 						replace_text = frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
 						frmMain.Instance.ReplaceListIndex++;
@@ -782,7 +782,7 @@ namespace MultipleSearchReplace
 				if(SettingsHelper.KeepBackupFiles)
 				{
 					string file2 = srf.FilePath + SettingsHelper.BackupFilesExtension;
-					File.Copy(srf.FilePath,file2,true);
+					File.Copy(TempFile,file2,true);
 					
 					if(KeepTimestamp1)
 					{
@@ -954,7 +954,7 @@ namespace MultipleSearchReplace
 		/// </summary>
 		public static string ReplaceGroupsAndCaptures(string replace_text,SearchResultMatch ma)
 		{
-			if(!frmMain.Instance.NoFindReplacePairs)
+			if(frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs)
 			{
 				for(int x=1;x<ma.Groups.Count;x++)
 				{
@@ -1203,8 +1203,11 @@ namespace MultipleSearchReplace
 		/// </summary>
 		public static int ReplaceForSearchResultFile(SearchResultFile srf,string replace_text,ListBox.SelectedIndexCollection selected_indexes,int ReplaceAction,bool KeepTimestamp)
 		{
-			Settings.Default.ShowMessageOnSucess = frmMain.Instance.showMessageOnSucessToolStripMenuItem.Checked;
-			Settings.Default.ShowReplaceConfirmation = frmMain.Instance.showReplaceConfirmationWindowToolStripMenuItem.Checked;
+			if(frmMain.Instance != null)
+			{
+				Settings.Default.ShowMessageOnSucess = frmMain.Instance.showMessageOnSucessToolStripMenuItem.Checked;
+				Settings.Default.ShowReplaceConfirmation = frmMain.Instance.showReplaceConfirmationWindowToolStripMenuItem.Checked;
+			}
             // Any running Office instances are closed before replacing. Office files are reopened
             // by their own helpers, and this keeps those files from being held open.
             clsModule.QuitOfficeApplications();
@@ -1296,9 +1299,9 @@ namespace MultipleSearchReplace
 					SearchResultMatch ma = (SearchResultMatch)srf.SearchResultMatches[search_result_index];
 					replace_text = ReplaceGroupsAndCaptures(saved_replace_text,ma);
 
-					if(!frmMain.Instance.NoFindReplacePairs) ReplaceAction = ReplaceGroupsReplaceAction(ma);
+					if(frmMain.Instance != null && !frmMain.Instance.NoFindReplacePairs) ReplaceAction = ReplaceGroupsReplaceAction(ma);
 
-					if(frmMain.Instance.ReplaceListValues != null)
+					if(frmMain.Instance != null && frmMain.Instance.ReplaceListValues != null)
 					{
 						replace_text = frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
 						frmMain.Instance.ReplaceListIndex++;

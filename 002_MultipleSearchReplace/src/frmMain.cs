@@ -143,6 +143,26 @@ namespace MultipleSearchReplace
             excludeMatchToolStripMenuItem.Click += new EventHandler(excludeMatchToolStripMenuItem_Click);
             btnExcludedRemove.Click += delegate { RemoveSelected(lstExcludedFiles); RemoveSelected(lstExcludedMatches); };
             exitToolStripMenuItem.Click += delegate { this.Close(); };
+            tsbReplace.Click += delegate { ReplaceHelper.ReplaceAllForFile(); };
+            tsbReplaceSelected.Click += delegate { ReplaceHelper.ReplaceSelected(); };
+            btnReplaceFile.Click += new EventHandler(btnReplaceFile_Click);
+            btnImport.Click += delegate { new frmImport().ShowDialog(this); };
+            importPairsToolStripMenuItem.Click += delegate { new frmImport().ShowDialog(this); };
+            undoToolStripMenuItem2.Click += new EventHandler(undoToolStripMenuItem2_Click);
+            optionsToolStripMenuItem.Click += delegate { new frmOptions().ShowDialog(this); };
+            externalEditToolStripMenuItem.Click += new EventHandler(externalEditToolStripMenuItem_Click);
+            newProjectToolStripMenuItem.Click += new EventHandler(newProjectToolStripMenuItem_Click);
+            openProjectToolStripMenuItem.Click += new EventHandler(openProjectToolStripMenuItem_Click);
+            saveProjectToolStripMenuItem.Click += new EventHandler(saveProjectToolStripMenuItem_Click);
+            saveProjectAsToolStripMenuItem.Click += new EventHandler(saveProjectAsToolStripMenuItem_Click);
+            recentProjectsToolStripMenuItem.DropDownOpening += new EventHandler(recentProjectsToolStripMenuItem_DropDownOpening);
+            tsbAddPair.Click += new EventHandler(tsbAddPair_Click);
+            tsbRemovePair.Click += new EventHandler(tsbRemovePair_Click);
+            tsbPreviousPair.Click += delegate { ShowPair(SearchItemIndex - 1); };
+            tsbNextPair.Click += delegate { ShowPair(SearchItemIndex + 1); };
+            tsbViewDetails.Click += new EventHandler(tsbViewDetails_Click);
+            tsbExecuteProject.Click += new EventHandler(tsbExecuteProject_Click);
+            this.FormClosing += delegate { Properties.Settings.Default.ShowReplaceConfirmation = showReplaceConfirmationWindowToolStripMenuItem.Checked; Properties.Settings.Default.ShowMessageOnSucess = showMessageOnSucessToolStripMenuItem.Checked; Properties.Settings.Default.Save(); };
             this.Load += new EventHandler(frmMain_Load);
         }
 
@@ -152,6 +172,7 @@ namespace MultipleSearchReplace
             splitResults.SplitterDistance = 300;
             RegExpListHelper.AddRegExpListMenuItems();
             ArgsHelper.ExamineArgs(Module.args == null ? new string[0] : Module.args);
+            try { SavedProjectDetails = GetProjectDetails(); } catch (Exception ex) { Console.WriteLine(ex); }
         }
 
         #region Layout of the option controls
@@ -608,6 +629,11 @@ namespace MultipleSearchReplace
             SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultFiles = RunningSearch.ExcludedSearchResultFiles;
             SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultMatches = RunningSearch.ExcludedSearchResultMatches;
             ShowResults();
+            if (SearchProject.Instance.ExecutingProject)
+            {
+                BeginInvoke(new Action(ExecuteProjectNextStep));
+                return;
+            }
             if (Module.ErrorMsg != string.Empty)
             {
                 Module.ShowMessage(Module.ErrorMsg);
@@ -751,6 +777,223 @@ namespace MultipleSearchReplace
             {
                 if (LastSearchResultFile != null && lst0ResultDetails.Items.Count != LastSearchResultFile.SearchResultMatches.Count) ShowMatches();
             }
+        }
+        #endregion
+
+        #region Replace
+        /// <summary>
+        /// The replace text becomes the content of a file, or, for the replace list action, the
+        /// list file's path.
+        /// </summary>
+        private void btnReplaceFile_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dlg = new OpenFileDialog();
+            if (dlg.ShowDialog(this) != DialogResult.OK) return;
+            if (cmbActionType.SelectedIndex == 7)
+                txtReplace.Text = dlg.FileName;
+            else
+                txtReplace.Text = TranslateHelper.Translate("Replace with file : ") + dlg.FileName;
+        }
+
+        /// <summary>
+        /// Puts back the files as the backups of the last replace hold them.
+        /// </summary>
+        private void undoToolStripMenuItem2_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show(TranslateHelper.Translate("Are you sure that you want to undo the last replace ?"), Module.ApplicationTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
+            try
+            {
+                for (int i = 0; i < SearchProject.Instance.LastBackupFiles.Count; i++)
+                {
+                    string backup = SearchProject.Instance.LastBackupFiles[i];
+                    File.Copy(backup, backup.Substring(0, backup.Length - SettingsHelper.BackupFilesExtension.Length), true);
+                }
+                SearchProject.Instance.LastBackupFiles = new LastBackupStringArrayList();
+                Module.ShowMessage("Operation completed successfully");
+            }
+            catch (Exception ex)
+            {
+                Module.ShowError("An error occured", ex);
+            }
+        }
+
+        private void externalEditToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (LastSearchResultFile == null)
+            {
+                Module.ShowMessage("Please select a file");
+                return;
+            }
+            try
+            {
+                Process.Start(MiscHelper.GetExternalApplicationFilepath(), MiscHelper.GetExternalApplicationParameters(LastSearchResultFile.FilePath));
+            }
+            catch (Exception ex)
+            {
+                Module.ShowError("An error occured", ex);
+            }
+        }
+        #endregion
+
+        #region Project
+        private string SavedProjectDetails = "";
+
+        /// <summary>
+        /// The project as ViewSearchDetails shows each pair, to tell unsaved changes.
+        /// </summary>
+        private string GetProjectDetails()
+        {
+            SearchProject.Instance.UpdateSearchCriteria();
+            string details = "";
+            for (int i = 0; i < SearchProject.Instance.SearchItems.Count; i++)
+            {
+                details += SearchProject.Instance.ViewSearchDetails(i);
+            }
+            return details;
+        }
+
+        /// <summary>
+        /// True when nothing is unsaved or the user lets it go.
+        /// </summary>
+        private bool ConfirmDropChanges()
+        {
+            if (GetProjectDetails() == SavedProjectDetails) return true;
+            return MessageBox.Show(TranslateHelper.Translate("The project has unsaved changes. Do you want to continue ?"), Module.ApplicationTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        private void newProjectToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (!ConfirmDropChanges()) return;
+            btnClear_Click(null, null);
+            dtPairs.Rows.Clear();
+            new SearchProject();
+            this.Text = Module.ApplicationTitle;
+            SearchProject.Instance.UpdateSearchPositionLabel();
+            SavedProjectDetails = GetProjectDetails();
+        }
+
+        public void LoadProject(string filepath)
+        {
+            if (!ConfirmDropChanges()) return;
+            try
+            {
+                SearchProjectFileHelper.LoadProject(filepath, false);
+                SavedProjectDetails = GetProjectDetails();
+            }
+            catch (Exception ex)
+            {
+                Module.ShowError("Error could not load project", ex);
+            }
+        }
+
+        private void openProjectToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dlg = new OpenFileDialog();
+            dlg.Filter = TranslateHelper.Translate("Project Files") + " (*.msr)|*.msr|" + TranslateHelper.Translate("All Files") + " (*.*)|*.*";
+            if (dlg.ShowDialog(this) == DialogResult.OK) LoadProject(dlg.FileName);
+        }
+
+        public void SaveProject(string filepath)
+        {
+            try
+            {
+                SearchProjectFileHelper.SaveProject(filepath);
+                SearchProject.Instance.Filepath = filepath;
+                SavedProjectDetails = GetProjectDetails();
+            }
+            catch (Exception ex)
+            {
+                Module.ShowError("An error occured", ex);
+            }
+        }
+
+        private void saveProjectToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (SearchProject.Instance.Filepath == "")
+                saveProjectAsToolStripMenuItem_Click(sender, e);
+            else
+                SaveProject(SearchProject.Instance.Filepath);
+        }
+
+        private void saveProjectAsToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.Filter = TranslateHelper.Translate("Project Files") + " (*.msr)|*.msr";
+            if (dlg.ShowDialog(this) == DialogResult.OK) SaveProject(dlg.FileName);
+        }
+
+        private void recentProjectsToolStripMenuItem_DropDownOpening(object sender, EventArgs e)
+        {
+            recentProjectsToolStripMenuItem.DropDownItems.Clear();
+            foreach (string filepath in SettingsHelper.GetString("RecentProjects", "").Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string path = filepath;
+                recentProjectsToolStripMenuItem.DropDownItems.Add(path, null, delegate { LoadProject(path); });
+            }
+        }
+
+        private void tsbAddPair_Click(object sender, EventArgs e)
+        {
+            SearchProject.Instance.UpdateSearchCriteria();
+            SearchItemIndex = SearchProject.Instance.SearchItems.Count - 1;
+            SearchProject.Instance.AddSearchToProject();
+            SearchProject.Instance.DisplayProject();
+        }
+
+        private void tsbRemovePair_Click(object sender, EventArgs e)
+        {
+            if (SearchProject.Instance.SearchItems.Count < 2) return;
+            SearchProject.Instance.RemoveSearchFromProject(SearchItemIndex);
+            if (SearchItemIndex >= SearchProject.Instance.SearchItems.Count) SearchItemIndex = SearchProject.Instance.SearchItems.Count - 1;
+            SearchProject.Instance.DisplayProject();
+        }
+
+        /// <summary>
+        /// Keeps the shown pair's settings and shows the pair at index.
+        /// </summary>
+        public void ShowPair(int index)
+        {
+            if (index < 0 || index >= SearchProject.Instance.SearchItems.Count) return;
+            SearchProject.Instance.UpdateSearchCriteria();
+            SearchItemIndex = index;
+            SearchProject.Instance.DisplayProject();
+        }
+
+        private void tsbViewDetails_Click(object sender, EventArgs e)
+        {
+            SearchProject.Instance.UpdateSearchCriteria();
+            frmMessage frm = new frmMessage();
+            frm.lblMsg.Text = TranslateHelper.Translate("SEARCH AND REPLACE DETAILS");
+            frm.txtMsg.Text = SearchProject.Instance.ViewSearchDetails(SearchItemIndex);
+            frm.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// Searches each pair in turn and, unless it is find only, replaces in all its results.
+        /// </summary>
+        private void tsbExecuteProject_Click(object sender, EventArgs e)
+        {
+            SearchProject.Instance.UpdateSearchCriteria();
+            SearchProject.Instance.ExecutingProject = true;
+            ShowPair(0);
+            tsbFind_Click(null, null);
+        }
+
+        private void ExecuteProjectNextStep()
+        {
+            if (!CancelledSearch && !SearchProject.Instance.CurrentSearchCriteria.chkFindOnly && lv0Results.Items.Count > 0)
+            {
+                tcFind.SelectedTab = tpResults;
+                foreach (ListViewItem lvi in lv0Results.Items) lvi.Selected = true;
+                ReplaceHelper.ReplaceAllForFile();
+            }
+            if (CancelledSearch || SearchItemIndex + 1 >= SearchProject.Instance.SearchItems.Count)
+            {
+                SearchProject.Instance.ExecutingProject = false;
+                return;
+            }
+            ShowPair(SearchItemIndex + 1);
+            tsbFind_Click(null, null);
         }
         #endregion
 

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
+// The main program is a single instance on the machine: one window test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MultipleSearchReplace.Tests
 {
 	/// <summary>

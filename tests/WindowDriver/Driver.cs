@@ -31,8 +31,12 @@ namespace WindowDriver
 			int rc = 0;
 			try
 			{
-				WaitFor(() => frmMain.Instance != null && frmMain.Instance.IsHandleCreated && frmMain.Instance.Visible);
+				// Mono shows the form before it raises Load: wait until Load has begun, then for
+				// the UI thread to finish it.
+				FieldInfo loaded = typeof(Form).GetField("is_loaded", BindingFlags.NonPublic | BindingFlags.Instance);
+				WaitFor(() => frmMain.Instance != null && frmMain.Instance.IsHandleCreated && (bool)loaded.GetValue(frmMain.Instance));
 				Window = frmMain.Instance;
+				Ui(() => { });
 				Thread closer = new Thread(CloseMessageBoxes);
 				closer.IsBackground = true;
 				closer.Start();
@@ -46,6 +50,8 @@ namespace WindowDriver
 			if (Window != null) Ui(() => Window.Close());
 			if (!ui.Join(30000)) { Console.WriteLine("WINDOW DID NOT CLOSE"); rc = 2; }
 			Console.Out.Flush();
+			// A window that did not close must not keep the process, and the single instance.
+			Environment.Exit(rc);
 			return rc;
 		}
 
@@ -60,6 +66,36 @@ namespace WindowDriver
 		public static void UiAsync(Action action)
 		{
 			Window.BeginInvoke(action);
+		}
+
+		/// <summary>
+		/// Clicks a toolbar button or menu item of the main window by its field name.
+		/// </summary>
+		public static void Click(string name)
+		{
+			((ToolStripItem)typeof(frmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(Window)).PerformClick();
+		}
+
+		/// <summary>
+		/// Clicks Find and waits until the search has ended.
+		/// </summary>
+		public static void Find()
+		{
+			Ui(() => Click("tsbFind"));
+			WaitFor(() => !Window.tsbCancel.Visible && NoDialog());
+			WaitFor(() => ((ToolStripItem)typeof(frmMain).GetField("tsbFind", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Window)).Enabled);
+		}
+
+		/// <summary>
+		/// True when no message box is open.
+		/// </summary>
+		public static bool NoDialog()
+		{
+			foreach (Form f in Application.OpenForms)
+			{
+				if (f.GetType().Name == "MessageBoxForm" && f.Visible) return false;
+			}
+			return true;
 		}
 
 		public static void WaitFor(Func<bool> condition)
@@ -89,14 +125,17 @@ namespace WindowDriver
 							if (f.GetType().Name != "MessageBoxForm" || !f.Visible) continue;
 							string answer = Environment.GetEnvironmentVariable("ANSWER");
 							Console.WriteLine("MESSAGE: " + GetMessageText(f));
+							Button first = null;
 							foreach (Control c in f.Controls)
 							{
-								if (c is Button && (answer == null || c.Text.Replace("&", "") == answer))
-								{
-									((Button)c).PerformClick();
-									return;
-								}
+								if (!(c is Button)) continue;
+								if (first == null) first = (Button)c;
+								if (c.Text.Replace("&", "") == answer) first = (Button)c;
 							}
+							// A button of a message box that has not been painted yet ignores
+							// PerformClick, so its Click is raised directly.
+							if (first != null) typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(first, new object[] { EventArgs.Empty });
+							return;
 						}
 					}));
 				}
