@@ -117,6 +117,13 @@ namespace MultipleSearchReplace
             Properties.Settings.Default.ArchiveBZIP2 = chkBZIP2.Checked;
 
             Properties.Settings.Default.ShowReplaceConfirmation = chkShowReplaceConfirmation.Checked;
+            // While the main window is open its Tools menu item holds this setting: a replace
+            // and the closing of the window copy the item into the setting, so it takes the
+            // new value too.
+            if (frmMain.Instance != null)
+            {
+                frmMain.Instance.showReplaceConfirmationWindowToolStripMenuItem.Checked = chkShowReplaceConfirmation.Checked;
+            }
 
             Properties.Settings.Default.Save(); 
 
@@ -259,7 +266,8 @@ namespace MultipleSearchReplace
             chkRTF.Checked = Properties.Settings.Default.OfficeRTF;
             chkWord.Checked = Properties.Settings.Default.OfficeWord;
 
-            chkShowReplaceConfirmation.Checked = Properties.Settings.Default.ShowReplaceConfirmation;
+            // The main window's menu item may have been changed since the setting was last saved.
+            chkShowReplaceConfirmation.Checked = frmMain.Instance != null ? frmMain.Instance.showReplaceConfirmationWindowToolStripMenuItem.Checked : Properties.Settings.Default.ShowReplaceConfirmation;
 
             chkRAR.Checked = Properties.Settings.Default.ArchiveRAR;
             chkZIP.Checked = Properties.Settings.Default.ArchiveZIP;

@@ -13,7 +13,7 @@ namespace MultipleSearchReplace.Tests
 		public void SettingsSurviveARestartAndChangeWhatTheyName()
 		{
 			string dir = Build.TempDir();
-			File.WriteAllText(Path.Combine(dir, "ctx.txt"), "one\ntwo cat\nthree\nfour\n");
+			File.WriteAllText(Path.Combine(dir, "ctx.txt"), "zero\none\ntwo cat\nthree\nfour\n");
 			File.WriteAllBytes(Path.Combine(dir, "enc.txt"), Encoding.GetEncoding(28591).GetBytes("caf\u00e9\n"));
 			File.WriteAllText(Path.Combine(dir, "rep.txt"), "a cat\n");
 			string home = Build.TempDir();
@@ -22,13 +22,15 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("DIALOG: OK", output);
 
 			Assert.Equal(0, Build.RunWindow("UseOptions", home, out output, "Yes", dir));
-			Assert.Contains("OPTIONS: context 0, backup True .orig, do not search backups False, include file name False, encoding False True 28591 autodetect False, line numbers False, edit gedit -s %1, new line False False True, escapes True, office False True True False True, archives False True True False True, confirmation False", output);
+			Assert.Contains("OPTIONS: context 1, backup True .orig, do not search backups False, include file name False, encoding False True 28591 autodetect False, line numbers False, edit gedit -s %1, new line False False True, escapes True, office False True True False True, archives False True True False True, confirmation False", output);
 			Assert.Contains("CONFIRMATION MENU: False", output);
-			Assert.Contains("CONTEXT: two cat", output);
+			// One line before the match's line (the context starts at the line break before it).
+			Assert.Matches(@"(?m)^CONTEXT: \|?one\|two cat$", output);
 			Assert.Contains("LATIN-1 FOUND: 1", output);
 			Assert.Contains("CONFIRMATION WINDOW: False", output);
 			Assert.Contains("REPLACED: a dog<CR><TAB>.<LF>", output);
 			Assert.Contains("BACKUP: .orig True, .bak False", output);
+			Assert.Contains("RESULT: rep.txt.orig", output);
 		}
 
 		[Fact]

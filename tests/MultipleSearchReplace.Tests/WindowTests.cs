@@ -62,5 +62,135 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("PAIR: bird dog 3 True " + dir, output);
 			Assert.Contains("POSITION: Search and Replace Pair 2 / 2", output);
 		}
+			static string SearchFolder()
+		{
+			string dir = Build.TempDir();
+			File.WriteAllText(Path.Combine(dir, "a.txt"), "the cat sat\nsat\n");
+			File.WriteAllText(Path.Combine(dir, "b.txt"), "one Cat\ncat two\n");
+			File.WriteAllText(Path.Combine(dir, "c.txt"), "concatenate\n");
+			string zipped = Path.Combine(Build.TempDir(), "inner.txt");
+			File.WriteAllText(zipped, "zipped cat\n");
+			using (System.IO.Compression.ZipArchive zip = System.IO.Compression.ZipFile.Open(Path.Combine(dir, "arc.zip"), System.IO.Compression.ZipArchiveMode.Create))
+				System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, zipped, "inner.txt");
+			return dir;
+		}
+
+		[Fact]
+		public void FindHonoursTheOptionsPatternsBoundsArchivesAndExclusions()
+		{
+			Assert.Equal(0, Build.RunWindow("FindOptions", Build.TempDir(), out string output, null, SearchFolder()));
+			Assert.Contains("NEAR ROW SHOWS TERM BOX: False", output);
+			Assert.Contains("NEAR: a.txt(1)", output);
+			Assert.Contains("WHOLE WORD: b.txt(2)", output);
+			Assert.Contains("NOT b*: a.txt(1) c.txt(1)", output);
+			Assert.Contains("LINE 2: b.txt(1)", output);
+			Assert.Matches("ARCHIVES:.*inner.txt", output);
+			Assert.Contains("EXCLUDED: 1", output);
+			Assert.DoesNotMatch("AFTER EXCLUDE:.* a.txt", output);
+			Assert.Contains("TWIN: True", output);
+			Assert.Contains("IN RESULTS:\n", output.Replace("\r", ""));
+		}
+
+		[Fact]
+		public void CancelStopsTheSearchAndTheWindowSearchesAgain()
+		{
+			Assert.Equal(0, Build.RunWindow("FindCancel", Build.TempDir(), out string output, null, SearchFolder()));
+			Assert.Contains("CANCELLED RESULTS: 0", output);
+			Assert.Contains("AGAIN: a.txt(1) b.txt(1) c.txt(1)", output);
+		}
+
+		[Fact]
+		public void PairsImportedFromCsvAreReplacedInOneRun()
+		{
+			string dir = Folder();
+			File.WriteAllText(Path.Combine(dir, "pairs.csv"), "\"cat\";\"dog\"\nhello;bye\n");
+			Assert.Equal(0, Build.RunWindow("ImportPairsAndReplace", Build.TempDir(), out string output, "Yes", dir));
+			Assert.Contains("PAIR: cat > dog 1", output);
+			Assert.Contains("PAIR: hello > bye 1", output);
+			Assert.Contains("USE PAIRS: True False", output);
+			Assert.Contains("REPLACED: bye dog|the dog sat|", output);
+		}
+
+		[Fact]
+		public void TheConfirmationWindowReplacesSkipsAndCancelsAsAsked()
+		{
+			string dir = Build.TempDir();
+			File.WriteAllText(Path.Combine(dir, "r11.txt"), "cat cat cat\n");
+			File.WriteAllText(Path.Combine(dir, "r12.txt"), "cat cat\n");
+			File.WriteAllText(Path.Combine(dir, "r13.txt"), "cat\n");
+			File.WriteAllText(Path.Combine(dir, "r21.txt"), "cat\n");
+			File.WriteAllText(Path.Combine(dir, "r22.txt"), "cat\n");
+			Assert.Equal(0, Build.RunWindow("ConfirmCancel", Build.TempDir(), out string output, "Yes", dir));
+			Assert.Contains("CANCELLED: cat| cat|", output);
+			Assert.Equal(0, Build.RunWindow("ConfirmEachReplace", Build.TempDir(), out output, "Yes", dir));
+			Assert.Contains("ROUND1: dog cat dog| cat cat| cat|", output);
+			Assert.Contains("ROUND2: dog| dog|", output);
+		}
+
+		[Fact]
+		public void ReplaceActionsOfTheWindow()
+		{
+			string dir = Build.TempDir();
+			File.WriteAllText(Path.Combine(dir, "x.txt"), "cat cat\n");
+			File.WriteAllText(Path.Combine(dir, "y.txt"), "a <b> c\n");
+			File.WriteAllText(Path.Combine(dir, "z.txt"), "w 10px\n");
+			File.WriteAllText(Path.Combine(dir, "w.txt"), "cat cat\n");
+			File.WriteAllText(Path.Combine(dir, "list.txt"), "one\ntwo");
+			Assert.Equal(0, Build.RunWindow("ReplaceActions", Build.TempDir(), out string output, "Yes", dir));
+			Assert.Contains("INSERT AFTER SELECTED: cat cat!|", output);
+			Assert.Contains("BETWEEN: a [b] c|", output);
+			Assert.Contains("GROUP: w 42px|", output);
+			Assert.Contains("LIST: one two|", output);
+			Assert.Contains("WINDOW: frmPleaseBuy", output);
+		}
+
+		[Fact]
+		public void PairsOfAProjectAreSteppedThroughShownRunAndRemoved()
+		{
+			Assert.Equal(0, Build.RunWindow("ProjectPairs", Build.TempDir(), out string output, "Yes", Folder()));
+			Assert.Contains("SHOWN: cat dog Search and Replace Pair 1 / 2", output);
+			Assert.Contains("SHOWN: sat ran Search and Replace Pair 2 / 2", output);
+			Assert.Contains("DETAILS:", output);
+			Assert.Contains("AND sat", output);
+			Assert.Contains("PROJECT RAN: hello dog|the dog ran|", output);
+			Assert.Contains("SHOWN: cat dog Search and Replace Pair 1 / 1", output);
+		}
+
+		[Fact]
+		public void TheRegularExpressionMenuNeedsATermBoxAndFillsIt()
+		{
+			Assert.Equal(0, Build.RunWindow("RegExpMenu", Build.TempDir(), out string output, null, Folder()));
+			Assert.Contains("MESSAGE: Please select a Search Term Textbox first !", output);
+			Assert.Contains("TERM: [A-Za-z0-9._%+-]+@[A-Za-z0-9.-]+\\.[A-Za-z]{2,} REGEXP: True", output);
+		}
+
+		[Fact]
+		public void ExternalEditOpensTheResultInTheApplicationOfTheOptions()
+		{
+			string dir = Folder();
+			string home = Build.TempDir();
+			string script = Path.Combine(dir, "edit.sh");
+			File.WriteAllText(script, "#!/bin/sh\necho \"$1\" > " + Path.Combine(dir, "edited.txt") + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+			Directory.CreateDirectory(Path.Combine(home, ".config", "Multiple Search and Replace"));
+			File.WriteAllText(Path.Combine(home, ".config", "Multiple Search and Replace", "settings.xml"), "<Settings><EditApplication>" + script + "</EditApplication><EditApplicationParameters>%1</EditApplicationParameters></Settings>");
+			Assert.Equal(0, Build.RunWindow("ExternalEdit", home, out string output, null, dir));
+			Assert.Contains("EDITED: " + Path.Combine(dir, "a.txt"), output);
+		}
+
+		[Fact]
+		public void InitAppRegistersTheContextMenuAndUninstallDeletesTheSettings()
+		{
+			string home = Build.TempDir();
+			Assert.Equal(0, Build.RunMain(home, out string output, "-initapp"));
+			string command = Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "classes", "directory", "shell", "multiple search and replace", "command", "values.xml");
+			Assert.Contains("MultipleSearchReplace.exe&quot; &quot;%1&quot;", File.ReadAllText(command));
+
+			string settings = Path.Combine(home, ".config", "Multiple Search and Replace", "settings.xml");
+			Directory.CreateDirectory(Path.GetDirectoryName(settings));
+			File.WriteAllText(settings, "<Settings />");
+			Build.RunMain(home, out output, "/uninstall");
+			Assert.False(File.Exists(settings));
+		}
 	}
 }

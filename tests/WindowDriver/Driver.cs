@@ -122,6 +122,12 @@ namespace WindowDriver
 					{
 						foreach (Form f in Application.OpenForms)
 						{
+							if (f.Visible && f is frmPleaseBuy)
+							{
+								Console.WriteLine("WINDOW: " + f.GetType().Name);
+								f.Close();
+								return;
+							}
 							if (f.GetType().Name != "MessageBoxForm" || !f.Visible) continue;
 							string answer = Environment.GetEnvironmentVariable("ANSWER");
 							Console.WriteLine("MESSAGE: " + GetMessageText(f));

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using MultipleSearchReplace;
 using static WindowDriver.Driver;
@@ -79,7 +78,7 @@ namespace WindowDriver
 			Ui(() =>
 			{
 				PrintOptions(frm);
-				Field<NumericUpDown>(frm, "nudContextLines").Value = 0;
+				Field<NumericUpDown>(frm, "nudContextLines").Value = 1;
 				Field<CheckBox>(frm, "chkBackup").Checked = true;
 				Field<TextBox>(frm, "txtBackupExtension").Text = ".orig";
 				Field<CheckBox>(frm, "chkBackupDoNotSearch").Checked = false;
@@ -105,9 +104,9 @@ namespace WindowDriver
 
 		/// <summary>
 		/// After SetOptions in an earlier start: the options window shows the saved settings, and
-		/// a search shows no context lines, reads files as Latin-1, and a replace turns escape
+		/// a search shows one context line, reads files as Latin-1, and a replace turns escape
 		/// sequences and new lines of the replace text into characters, keeps an ".orig" backup
-		/// and asks nothing in a confirmation window.
+		/// and asks nothing in a confirmation window; a later search looks into the backup.
 		/// </summary>
 		public static void UseOptions()
 		{
@@ -126,9 +125,16 @@ namespace WindowDriver
 			string file = Path.Combine(dir, "rep.txt");
 			UiAsync(() => Click("tsbReplace"));
 			WaitFor(() => (frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible) || (File.ReadAllText(file) != "a cat\n" && NoDialog()));
-			Ui(() => Console.WriteLine("CONFIRMATION WINDOW: " + (frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible)));
+			bool asked = false;
+			Ui(() => asked = frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible);
+			Console.WriteLine("CONFIRMATION WINDOW: " + asked);
+			if (asked) Answer("Cancel");
+			WaitFor(() => NoDialog());
 			Console.WriteLine("REPLACED: " + File.ReadAllText(file).Replace("\r", "<CR>").Replace("\t", "<TAB>").Replace("\n", "<LF>"));
 			Console.WriteLine("BACKUP: .orig " + File.Exists(file + ".orig") + ", .bak " + File.Exists(file + ".bak"));
+			Ui(() => ((ComboBox)Window.alFilePatternsComboText[0]).Text = "rep.txt*");
+			Find();
+			PrintResults();
 		}
 
 		/// <summary>
@@ -157,38 +163,6 @@ namespace WindowDriver
 			// Nothing was saved: the settings file holds none of the values typed.
 			string settings = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Multiple Search and Replace", "settings.xml");
 			Console.WriteLine("SAVED: " + (File.Exists(settings) ? File.ReadAllText(settings) : "nothing"));
-		}
-
-		/// <summary>
-		/// TEMPORARY: opens the options from the menu and shows each group for a screenshot.
-		/// </summary>
-		public static void LookAtOptions()
-		{
-			UiAsync(() => Click("optionsToolStripMenuItem"));
-			frmOptions frm = null;
-			WaitFor(() => { foreach (Form f in Application.OpenForms) if (f is frmOptions && f.Visible) frm = (frmOptions)f; return frm != null; });
-			Thread.Sleep(1500);
-			for (int i = 0; i < 5; i++)
-			{
-				Ui(() => Field<ListBox>(frm, "lstOptions").SelectedIndex = i);
-				Console.WriteLine("GROUP " + i);
-				Thread.Sleep(3000);
-			}
-			Ui(() => Invoke(frm, "btnCancel_Click"));
-		}
-
-		public static void LookAtImport()
-		{
-			UiAsync(() => Click("importPairsToolStripMenuItem"));
-			Form frm = null;
-			WaitFor(() => { foreach (Form f in Application.OpenForms) if (f is frmImport && f.Visible) frm = f; return frm != null; });
-			Thread.Sleep(1500);
-			Console.WriteLine("IMPORT");
-			Thread.Sleep(3000);
-			Ui(() => Field<ComboBox>(frm, "cmbDelimiter").SelectedIndex = 5);
-			Console.WriteLine("OTHER");
-			Thread.Sleep(3000);
-			Ui(() => frm.Close());
 		}
 	}
 }
