@@ -1029,14 +1029,14 @@ In case a Project File is specified , the options of the project will be used. I
 				Find=sc.SearchTerms[i].value;
 				Near=sc.SearchTerms[i].near_value;
 
-				// Without regex mode, terms are escaped so they match literally; the pairs' pattern
-				// comes escaped already, one group per pair.
-				if (!sc.chkRegularExpression && !sc.UsePairsFindAndReplace)
+				// Without regex or wildcard mode, terms are escaped so they match literally; the
+				// pairs' pattern comes escaped already, one group per pair.
+				if (!sc.chkRegularExpression && !sc.chkWildcards && !sc.UsePairsFindAndReplace)
 				{
 					FindPattern=Module.RegexEscape(FindPattern);
 					Find=Module.RegexEscape(Find);
 				}
-				if (sc.chkWildcards && !sc.chkRegularExpression)
+				else if (sc.chkWildcards)
 				{
 					// In wildcard mode, the two-character forms \? and \* become "one character"
 					// and "any run".

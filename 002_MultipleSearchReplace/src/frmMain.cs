@@ -681,7 +681,8 @@ namespace MultipleSearchReplace
         /// </summary>
         public void AddMatchToResult(SearchResultFile srf)
         {
-            ListViewItem lvi = new ListViewItem(new string[] { srf.Name, srf.Path, srf.FoundString, srf.SizeInKB.ToString(), srf.Date.ToString(), srf.FileType, srf.AttributesString });
+            // A file inside an archive exists only unpacked, so it has no attributes to show.
+            ListViewItem lvi = new ListViewItem(new string[] { srf.Name, srf.Path, srf.FoundString, srf.SizeInKB.ToString(), srf.Date.ToString(), srf.FileType, srf.IsArchive ? "" : srf.AttributesString });
             lv0Results.Items.Add(lvi);
             lv1ResultsContext.Items.Add(new ListViewItem(new string[] { srf.Name, srf.Path, srf.FoundString }));
         }

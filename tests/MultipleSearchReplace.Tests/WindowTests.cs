@@ -80,15 +80,30 @@ namespace MultipleSearchReplace.Tests
 		{
 			Assert.Equal(0, Build.RunWindow("FindOptions", Build.TempDir(), out string output, null, SearchFolder()));
 			Assert.Contains("NEAR ROW SHOWS TERM BOX: False", output);
-			Assert.Contains("NEAR: a.txt(1)", output);
-			Assert.Contains("WHOLE WORD: b.txt(2)", output);
-			Assert.Contains("NOT b*: a.txt(1) c.txt(1)", output);
-			Assert.Contains("LINE 2: b.txt(1)", output);
-			Assert.Matches("ARCHIVES:.*inner.txt", output);
+			Assert.Equal(new[] { "a.txt(1)" }, Results(output, "NEAR"));
+			Assert.Equal(new[] { "a.txt(1)", "b.txt(2)" }, Results(output, "WHOLE WORD"));
+			Assert.Equal(new[] { "a.txt(1)", "c.txt(1)" }, Results(output, "NOT b*"));
+			Assert.Equal(new[] { "b.txt(1)" }, Results(output, "LINE 2"));
+			Assert.Equal(new[] { "a.txt(1)", "b.txt(1)", "c.txt(1)", "inner.txt(1)" }, Results(output, "ARCHIVES"));
 			Assert.Contains("EXCLUDED: 1", output);
-			Assert.DoesNotMatch("AFTER EXCLUDE:.* a.txt", output);
+			Assert.Equal(new[] { "b.txt(1)", "c.txt(1)" }, Results(output, "AFTER EXCLUDE"));
 			Assert.Contains("TWIN: True", output);
-			Assert.Contains("IN RESULTS:\n", output.Replace("\r", ""));
+			Assert.Empty(Results(output, "IN RESULTS"));
+		}
+
+		/// <summary>
+		/// The results a scenario printed after label, in name order.
+		/// </summary>
+		static string[] Results(string output, string label)
+		{
+			foreach (string line in output.Replace("\r", "").Split('\n'))
+			{
+				if (!line.StartsWith(label + ":")) continue;
+				string[] names = line.Substring(label.Length + 1).Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+				System.Array.Sort(names, System.StringComparer.Ordinal);
+				return names;
+			}
+			throw new Xunit.Sdk.XunitException(label + " not printed");
 		}
 
 		[Fact]
@@ -96,7 +111,7 @@ namespace MultipleSearchReplace.Tests
 		{
 			Assert.Equal(0, Build.RunWindow("FindCancel", Build.TempDir(), out string output, null, SearchFolder()));
 			Assert.Contains("CANCELLED RESULTS: 0", output);
-			Assert.Contains("AGAIN: a.txt(1) b.txt(1) c.txt(1)", output);
+			Assert.Equal(new[] { "a.txt(1)", "b.txt(1)", "c.txt(1)" }, Results(output, "AGAIN"));
 		}
 
 		[Fact]
@@ -122,9 +137,9 @@ namespace MultipleSearchReplace.Tests
 			File.WriteAllText(Path.Combine(dir, "r22.txt"), "cat\n");
 			Assert.Equal(0, Build.RunWindow("ConfirmCancel", Build.TempDir(), out string output, "Yes", dir));
 			Assert.Contains("CANCELLED: cat| cat|", output);
+			Assert.Contains("REPLACED ALL: dog| dog|", output);
 			Assert.Equal(0, Build.RunWindow("ConfirmEachReplace", Build.TempDir(), out output, "Yes", dir));
 			Assert.Contains("ROUND1: dog cat dog| cat cat| cat|", output);
-			Assert.Contains("ROUND2: dog| dog|", output);
 		}
 
 		[Fact]

@@ -11,6 +11,13 @@ namespace WindowDriver
 	/// </summary>
 	static partial class Scenarios
 	{
+		static bool ExecutingProject()
+		{
+			Type project = typeof(frmMain).Assembly.GetType("MultipleSearchReplace.SearchProject");
+			object instance = project.GetField("Instance").GetValue(null);
+			return (bool)project.GetField("ExecutingProject").GetValue(instance);
+		}
+
 		static void PrintPair()
 		{
 			Ui(() => Console.WriteLine("SHOWN: " + ((TextBox)Window.alFindTxt[0]).Text + " " + Window.txtReplace.Text + " " + Window.lblSearchPosition.Text.Replace("\n", " ")));
@@ -24,6 +31,7 @@ namespace WindowDriver
 			Ui(() =>
 			{
 				Window.showReplaceConfirmationWindowToolStripMenuItem.Checked = false;
+				((ComboBox)Window.alFilePatternsComboText[0]).Text = "a.txt";
 				((TextBox)Window.alFindTxt[0]).Text = "cat";
 				Window.txtReplace.Text = "dog";
 				Click("tsbAddPair");
@@ -39,10 +47,10 @@ namespace WindowDriver
 			Ui(() =>
 			{
 				foreach (Form f in Application.OpenForms)
-					if (f is frmMessage) { Console.WriteLine("DETAILS: " + ((frmMessage)f).txtMsg.Text.Replace("\r\n", "|")); f.Close(); }
+					if (f is frmMessage) { Console.WriteLine("DETAILS: " + ((frmMessage)f).txtMsg.Text.Replace("\r\n", "|")); f.Close(); break; }
 			});
 			Ui(() => Click("tsbExecuteProject"));
-			WaitFor(() => File.ReadAllText(Path.Combine(Dir(), "a.txt")).Contains("ran") && NoDialog());
+			WaitFor(() => !ExecutingProject() && NoDialog());
 			Console.WriteLine("PROJECT RAN: " + Read("a.txt"));
 			Ui(() => Click("tsbRemovePair"));
 			PrintPair();

@@ -97,7 +97,8 @@ namespace WindowDriver
 		}
 
 		/// <summary>
-		/// Replace, Skip, Replace All in File and Skip All; then Cancel; then Replace All.
+		/// Replace, Skip, Replace All in File and Skip All. Each question counts toward the 5
+		/// replaces of the unregistered copy.
 		/// </summary>
 		public static void ConfirmEachReplace()
 		{
@@ -107,16 +108,10 @@ namespace WindowDriver
 			Answer("Replace", "Skip", "Replace All in File", "Skip All");
 			WaitFor(() => ReplaceDone);
 			Console.WriteLine("ROUND1: " + Read("r11.txt") + " " + Read("r12.txt") + " " + Read("r13.txt"));
-			Ui(() => ((ComboBox)Window.alFilePatternsComboText[0]).Text = "r2*.txt");
-			Find();
-			ReplaceFound();
-			Answer("Replace All");
-			WaitFor(() => ReplaceDone);
-			Console.WriteLine("ROUND2: " + Read("r21.txt") + " " + Read("r22.txt"));
 		}
 
 		/// <summary>
-		/// Cancel at the first question: nothing is replaced.
+		/// Cancel at the first question: nothing is replaced; then Replace All at the first.
 		/// </summary>
 		public static void ConfirmCancel()
 		{
@@ -126,6 +121,11 @@ namespace WindowDriver
 			Answer("Cancel");
 			WaitFor(() => ReplaceDone);
 			Console.WriteLine("CANCELLED: " + Read("r21.txt") + " " + Read("r22.txt"));
+			Find();
+			ReplaceFound();
+			Answer("Replace All");
+			WaitFor(() => ReplaceDone);
+			Console.WriteLine("REPLACED ALL: " + Read("r21.txt") + " " + Read("r22.txt"));
 		}
 
 		/// <summary>

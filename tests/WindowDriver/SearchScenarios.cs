@@ -60,10 +60,11 @@ namespace WindowDriver
 			Ui(() => { Window.cmbLineNumber1.SelectedIndex = 0; Window.chkArchives.Checked = true; });
 			PrintFind("ARCHIVES");
 
+			Ui(() => Window.chkArchives.Checked = false);
+			Find();
 			Ui(() =>
 			{
-				Window.chkArchives.Checked = false;
-				Window.lv0Results.Items[0].Selected = true;
+				foreach (ListViewItem lvi in Window.lv0Results.Items) lvi.Selected = lvi.Text == "a.txt";
 				Window.lv0Results.ContextMenuStrip.Items[0].PerformClick();
 				Console.WriteLine("EXCLUDED: " + Window.lstExcludedFiles.Items.Count);
 			});
