@@ -139,6 +139,9 @@ namespace MultipleSearchReplace
             lst1ResultsContext.SelectedIndexChanged += new EventHandler(lstResultDetails_SelectedIndexChanged);
             sortAscendingToolStripMenuItem.Click += delegate { SortMatches(new SearchResultMatchComparerAscending()); };
             sortDescendingToolStripMenuItem.Click += delegate { SortMatches(new SearchResultMatchComparerDescending()); };
+            // Matches are kept in file order for a replace; ordering them by value is for the
+            // results of a find only search.
+            cmsResultDetails.Opening += delegate { sortAscendingToolStripMenuItem.Enabled = sortDescendingToolStripMenuItem.Enabled = SearchCriteria.chkFindOnly; };
             excludeFileToolStripMenuItem.Click += new EventHandler(excludeFileToolStripMenuItem_Click);
             excludeMatchToolStripMenuItem.Click += new EventHandler(excludeMatchToolStripMenuItem_Click);
             btnExcludedRemove.Click += delegate { RemoveSelected(lstExcludedFiles); RemoveSelected(lstExcludedMatches); };

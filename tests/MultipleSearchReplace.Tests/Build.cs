@@ -50,13 +50,14 @@ namespace MultipleSearchReplace.Tests
 			using (Process p = Process.Start(psi))
 			{
 				var err = p.StandardError.ReadToEndAsync();
-				output = p.StandardOutput.ReadToEnd();
+				var outText = p.StandardOutput.ReadToEndAsync();
 				if (!p.WaitForExit(120000))
 				{
 					p.Kill();
 					throw new TimeoutException(exe + " did not end");
 				}
-				output += err.Result;
+				// A program that the run started may keep the output open after the run ended.
+				output = (outText.Wait(5000) ? outText.Result : "") + (err.Wait(5000) ? err.Result : "");
 				return p.ExitCode;
 			}
 		}

@@ -164,6 +164,34 @@ namespace MultipleSearchReplace.Tests
 			Assert.False(File.Exists(Path.Combine(dir, "c.txt")));
 		}
 
+		[Fact]
+		public void PrintFileListPrintsOnTheDefaultPrinter()
+		{
+			// .ci/run makes cups-pdf the default printer; it writes each job as a PDF into ~/PDF.
+			string pdfDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+			string dir = Build.TempDir();
+			string a = Write(dir, "a.txt", "cat\n"), b = Write(dir, "sub/b.txt", "cat\n"), c = Write(dir, "c.txt", "dog\n");
+			DateTime start = DateTime.UtcNow.AddSeconds(-2);
+
+			Assert.Equal(0, Build.RunMain(Build.TempDir(), out string output, "/search:cat", "/subdirectories", "/include_paths:" + dir, "/print_file_list"));
+			Assert.DoesNotContain("Error", output);
+			// The job goes through the CUPS filters: wait a bounded time for the PDF listing these files.
+			string text = "";
+			for (int i = 0; i < 60 && !(text.Contains(a) && text.Contains(b)); i++, System.Threading.Thread.Sleep(500))
+				if (Directory.Exists(pdfDir))
+					foreach (string pdf in new DirectoryInfo(pdfDir).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= start).Select(f => f.FullName))
+						using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+						{
+							string t = p.StandardOutput.ReadToEnd();
+							p.WaitForExit();
+							if (t.Contains(a))
+								text = t;
+						}
+			Assert.Contains(a, text);
+			Assert.Contains(b, text);
+			Assert.DoesNotContain(c, text);
+		}
+
 		static string ProjectItem(string dir, string term, string replace, int action)
 		{
 			return "<SearchItem><SearchTerms><SearchTerm Operation=\"0\" NearType=\"0\" NearVal=\"0\" NearValue=\"\">" + term + "</SearchTerm></SearchTerms>" +

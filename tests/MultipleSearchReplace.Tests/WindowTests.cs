@@ -57,7 +57,10 @@ namespace MultipleSearchReplace.Tests
 			string dir = Folder();
 			string home = Build.TempDir();
 			Assert.Equal(0, Build.RunWindow("SaveProject", home, out string output, null, dir));
-			Assert.Equal(0, Build.RunWindow("LoadProject", home, out output, null, dir));
+			Assert.Equal(0, Build.RunWindow("LoadProject", home, out output, "No", dir));
+			Assert.Contains("RECENT: " + Path.Combine(dir, "p.msr"), output);
+			Assert.Contains("MESSAGE: The project has unsaved changes. Do you want to continue ?", output);
+			Assert.Contains("KEPT: changed", output);
 			Assert.Contains("PAIR: cat dog 1 False " + dir, output);
 			Assert.Contains("PAIR: bird dog 3 True " + dir, output);
 			Assert.Contains("POSITION: Search and Replace Pair 2 / 2", output);
@@ -82,6 +85,7 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("NEAR ROW SHOWS TERM BOX: False", output);
 			Assert.Equal(new[] { "a.txt(1)" }, Results(output, "NEAR"));
 			Assert.Equal(new[] { "a.txt(1)", "b.txt(2)" }, Results(output, "WHOLE WORD"));
+			Assert.Contains("SORTED ASCENDING: cat Cat", output);
 			Assert.Equal(new[] { "a.txt(1)", "c.txt(1)" }, Results(output, "NOT b*"));
 			Assert.Equal(new[] { "b.txt(1)" }, Results(output, "LINE 2"));
 			Assert.Equal(new[] { "a.txt(1)", "b.txt(1)", "c.txt(1)", "inner.txt(1)" }, Results(output, "ARCHIVES"));

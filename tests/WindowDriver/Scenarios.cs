@@ -131,7 +131,9 @@ namespace WindowDriver
 			string dir = Dir();
 			Ui(() =>
 			{
-				Window.LoadProject(Path.Combine(dir, "p.msr"));
+				Window.recentProjectsToolStripMenuItem.ShowDropDown();
+				Console.WriteLine("RECENT: " + Window.recentProjectsToolStripMenuItem.DropDownItems[0].Text);
+				Window.recentProjectsToolStripMenuItem.DropDownItems[0].PerformClick();
 				string[] position = Window.lblSearchPosition.Text.Split('\n')[1].Split('/');
 				for (int i = 0; i < int.Parse(position[1].Trim()); i++)
 				{
@@ -139,6 +141,9 @@ namespace WindowDriver
 					Console.WriteLine("PAIR: " + ((TextBox)Window.alFindTxt[0]).Text + " " + Window.txtReplace.Text + " " + Window.cmbActionType.SelectedIndex + " " + Window.chkIgnoreCase.Checked + " " + Window.lstIncludePaths.Items[0]);
 				}
 				Console.WriteLine("POSITION: " + Window.lblSearchPosition.Text.Replace("\n", " "));
+				((TextBox)Window.alFindTxt[0]).Text = "changed";
+				Window.LoadProject(Path.Combine(dir, "p.msr"));
+				Console.WriteLine("KEPT: " + ((TextBox)Window.alFindTxt[0]).Text);
 			});
 		}
 	}

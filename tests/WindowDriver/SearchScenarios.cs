@@ -46,9 +46,19 @@ namespace WindowDriver
 			});
 			PrintFind("NEAR");
 
-			Ui(() => { ((ComboBox)Window.alFindOperation[0]).SelectedIndex = 0; Window.chkWholeWord.Checked = true; Window.chkIgnoreCase.Checked = true; });
+			Ui(() => { ((ComboBox)Window.alFindOperation[0]).SelectedIndex = 0; Window.chkWholeWord.Checked = true; Window.chkIgnoreCase.Checked = true; Window.chkFindOnly.Checked = true; });
 			Term("CAT");
 			PrintFind("WHOLE WORD");
+			Ui(() =>
+			{
+				foreach (ListViewItem lvi in Window.lv0Results.Items) lvi.Selected = lvi.Text == "b.txt";
+				ContextMenuStrip menu = Window.lst0ResultDetails.ContextMenuStrip;
+				menu.Show(Window.lst0ResultDetails, 0, 0);
+				menu.Items[0].PerformClick();
+				menu.Close();
+				Console.WriteLine("SORTED ASCENDING: " + Window.lst0ResultDetails.Items[0] + " " + Window.lst0ResultDetails.Items[1]);
+				Window.chkFindOnly.Checked = false;
+			});
 
 			Ui(() => { Window.chkWholeWord.Checked = false; Window.chkIgnoreCase.Checked = false; Window.btnFilesPatternIncAdd_Click(null, null); ((ComboBox)Window.alFilePatternsComboOperation[1]).SelectedIndex = 1; ((ComboBox)Window.alFilePatternsComboText[1]).Text = "b*"; });
 			Term("cat");
