@@ -274,18 +274,27 @@ namespace MultipleSearchReplace
         #endregion
 
         #region Search terms and file patterns
-        public void btnFindAdd_Click(object sender, EventArgs e)
+        /// <summary>
+        /// A row of a term or file pattern, with its operation combo on index 0.
+        /// </summary>
+        private FlowLayoutPanel NewRow(int width, string[] operations, out ComboBox cmbOperation)
         {
             FlowLayoutPanel row = new FlowLayoutPanel();
             row.AutoSize = true;
             row.WrapContents = false;
             row.Margin = new Padding(0);
-
-            ComboBox cmbOperation = new ComboBox();
+            cmbOperation = new ComboBox();
             cmbOperation.DropDownStyle = ComboBoxStyle.DropDownList;
-            cmbOperation.Width = 110;
-            cmbOperation.Items.AddRange(new object[] { TranslateHelper.Translate("AND"), TranslateHelper.Translate("OR"), TranslateHelper.Translate("AND NOT"), TranslateHelper.Translate("OR NOT (XOR)"), TranslateHelper.Translate("NEAR") });
+            cmbOperation.Width = width;
+            foreach (string operation in operations) cmbOperation.Items.Add(TranslateHelper.Translate(operation));
             cmbOperation.SelectedIndex = 0;
+            return row;
+        }
+
+        public void btnFindAdd_Click(object sender, EventArgs e)
+        {
+            ComboBox cmbOperation;
+            FlowLayoutPanel row = NewRow(110, new string[] { "AND", "OR", "AND NOT", "OR NOT (XOR)", "NEAR" }, out cmbOperation);
 
             TextBox txt = new TextBox();
             txt.Width = 260;
@@ -346,15 +355,8 @@ namespace MultipleSearchReplace
 
         public void btnFilesPatternIncAdd_Click(object sender, EventArgs e)
         {
-            FlowLayoutPanel row = new FlowLayoutPanel();
-            row.AutoSize = true;
-            row.WrapContents = false;
-            row.Margin = new Padding(0);
-            ComboBox cmbOperation = new ComboBox();
-            cmbOperation.DropDownStyle = ComboBoxStyle.DropDownList;
-            cmbOperation.Width = 150;
-            cmbOperation.Items.AddRange(new object[] { TranslateHelper.Translate("Include"), TranslateHelper.Translate("Exclude"), TranslateHelper.Translate("Regular Expression") });
-            cmbOperation.SelectedIndex = 0;
+            ComboBox cmbOperation;
+            FlowLayoutPanel row = NewRow(150, new string[] { "Include", "Exclude", "Regular Expression" }, out cmbOperation);
             ComboBox cmbText = new ComboBox();
             cmbText.Width = 300;
             cmbText.Items.AddRange(new object[] { "*.*", "*.txt", "*.htm;*.html", "*.doc;*.docx;*.xls;*.xlsx;*.ppt;*.pptx;*.pdf" });

@@ -211,5 +211,16 @@ namespace MultipleSearchReplace.Tests
 			Build.RunMain(home, out output, "/uninstall");
 			Assert.False(File.Exists(settings));
 		}
+	
+
+		[Fact]
+		public void ReplaceRefusesNoSelectionAMissingListAndAMissingFile()
+		{
+			Assert.Equal(0, Build.RunWindow("ReplaceMistakes", Build.TempDir(), out string output, "Yes", Folder()));
+			Assert.Contains("MESSAGE: Please select a file", output);
+			Assert.Contains("MESSAGE: Please specify a valid Replace List Text File !", output);
+			Assert.Contains("MESSAGE: Please specify a valid replace file", output);
+			Assert.Contains("FILE: hello cat|the cat sat|", output);
+		}
 	}
 }

@@ -166,5 +166,18 @@ namespace WindowDriver
 			Ui(() => Click("tsbReplace"));
 			Console.WriteLine("LIST: " + Read("w.txt"));
 		}
+	
+
+		/// <summary>
+		/// Replace with no file selected, with a replace list and a replace file that do not exist.
+		/// </summary>
+		public static void ReplaceMistakes()
+		{
+			FindIn("a.txt", "cat", 1, "dog");
+			Ui(() => { Window.lv0Results.SelectedItems.Clear(); Click("tsbReplace"); });
+			Ui(() => { Window.lv0Results.Items[0].Selected = true; Window.cmbActionType.SelectedIndex = 7; Window.txtReplace.Text = Path.Combine(Dir(), "nolist.txt"); Click("tsbReplace"); });
+			Ui(() => { Window.cmbActionType.SelectedIndex = 1; Window.txtReplace.Text = "Replace with file : " + Path.Combine(Dir(), "nofile.txt"); Click("tsbReplace"); });
+			Console.WriteLine("FILE: " + Read("a.txt"));
+		}
 	}
 }
