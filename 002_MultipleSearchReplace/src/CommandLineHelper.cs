@@ -109,6 +109,7 @@ namespace MultipleSearchReplace
 						sc=new SearchCriteria();
 						sc.chkArchives=false;
 						sc.chkMicrosoftWord=false;
+						sc.chkSubdirectories=false;
 						// Without /replace or /replace_action the run only searches.
 						if (!Array.Exists(args,a=>a.ToLower().StartsWith("/replace")))
 							sc.ReplaceAction=(int)ReplaceHelper.eReplaceAction.NONE;
@@ -1953,6 +1954,7 @@ In case a Project File is specified , the options of the project will be used. I
 
 						// m advances only when a match is kept. Remove shifts later matches down
 						// into slot m, so the same index is checked again.
+						int MatchesPassed=0;
 						for (int m=0;m<currsrf.SearchResultMatches.Count;)
 						{
 														
@@ -2058,34 +2060,35 @@ In case a Project File is specified , the options of the project will be used. I
 									IsFiltered=true;
 							}
 
+							// Positions in the file count from 1, as the filter values do.
 							if (criteria.CMB_FILE_CHAR_INDEX1==(int)SearchHelper.eCountType.EQUAL)
 							{
-								if (srm.spos!=criteria.FILE_CHAR_INDEX1)
+								if (srm.spos+1!=criteria.FILE_CHAR_INDEX1)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_FILE_CHAR_INDEX2==(int)SearchHelper.eCountType.EQUAL)
 							{
-								if (srm.spos!=criteria.FILE_CHAR_INDEX2)
+								if (srm.spos+1!=criteria.FILE_CHAR_INDEX2)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_FILE_CHAR_INDEX1==(int)SearchHelper.eCountType.AT_LEAST)
 							{
-								if (srm.spos<criteria.FILE_CHAR_INDEX1)
+								if (srm.spos+1<criteria.FILE_CHAR_INDEX1)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_FILE_CHAR_INDEX2==(int)SearchHelper.eCountType.AT_LEAST)
 							{
-								if (srm.spos<criteria.FILE_CHAR_INDEX2)
+								if (srm.spos+1<criteria.FILE_CHAR_INDEX2)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_FILE_CHAR_INDEX1==(int)SearchHelper.eCountType.AT_MOST)
 							{
-								if (srm.spos>criteria.FILE_CHAR_INDEX1)
+								if (srm.spos+1>criteria.FILE_CHAR_INDEX1)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_FILE_CHAR_INDEX2==(int)SearchHelper.eCountType.AT_MOST)
 							{
-								if (srm.spos>criteria.FILE_CHAR_INDEX2)
+								if (srm.spos+1>criteria.FILE_CHAR_INDEX2)
 									IsFiltered=true;
 							}
 							if (criteria.CMB_LINE_NUMBER1==(int)SearchHelper.eCountType.EQUAL)
@@ -2119,10 +2122,12 @@ In case a Project File is specified , the options of the project will be used. I
 									IsFiltered=true;
 							}
 
-							// mindex is the 1-based position among matches kept so far in this
-							// file, because removed matches no longer count. Example: if match 1
-							// was filtered out, the next match is checked as mindex 1.
-							int mindex=m+1;
+							// mindex is the 1-based position among the matches that pass the
+							// other filters, so matches they remove no longer count. Example: if
+							// match 1 was filtered out by its line, the next match is checked as
+							// mindex 1.
+							if (!IsFiltered) MatchesPassed++;
+							int mindex=MatchesPassed;
 
 							if (criteria.CMB_MATCH_INDEX1==(int)SearchHelper.eCountType.EQUAL)
 							{

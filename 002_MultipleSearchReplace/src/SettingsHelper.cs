@@ -182,7 +182,9 @@ namespace MultipleSearchReplace
             }
             if (DefaultEncodingCodePage == "System's Default")
             {
-                return Encoding.Default;
+                // Mono's default is UTF-8 with a byte order mark, which a replace would add to
+                // files that had none.
+                return Encoding.Default is UTF8Encoding ? new UTF8Encoding(false) : Encoding.Default;
             }
             return Encoding.GetEncoding(int.Parse(DefaultEncodingCodePage));
         }

@@ -6,9 +6,10 @@ namespace MultipleSearchReplace
 {
     /// <summary>
     /// Asks, per match, whether to replace. The replace loops fill the texts and positions, call
-    /// ShowConfirmation and wait until ResultAction is set by one of the buttons.
+    /// ShowConfirmation and wait until ResultAction is set by one of the buttons. The window is
+    /// made when it is first shown, so a command-line replace, which never asks, needs no display.
     /// </summary>
-    public class frmReplaceConfirmation : CustomForm
+    public class frmReplaceConfirmation
     {
         public enum ResultActionEnum
         {
@@ -32,6 +33,7 @@ namespace MultipleSearchReplace
         public int ToStart = 0;
         public int ToEnd = 0;
 
+        private CustomForm Dialog;
         private Label lblFile;
         private RichTextBox rtbFrom;
         private RichTextBox rtbTo;
@@ -45,24 +47,23 @@ namespace MultipleSearchReplace
         {
             get
             {
-                return chkShowReplaceConfirmation.Checked;
+                return Dialog == null || chkShowReplaceConfirmation.Checked;
             }
         }
 
         public frmReplaceConfirmation()
         {
             Instance = this;
-            InitializeComponent();
         }
 
         private void InitializeComponent()
         {
+            this.Dialog = new CustomForm();
             this.lblFile = new Label();
             this.rtbFrom = new RichTextBox();
             this.rtbTo = new RichTextBox();
             this.chkShowReplaceConfirmation = new CheckBox();
             this.pnlButtons = new FlowLayoutPanel();
-            this.SuspendLayout();
             this.lblFile.SetBounds(12, 8, 600, 20);
             this.rtbFrom.SetBounds(12, 30, 600, 120);
             this.rtbFrom.ReadOnly = true;
@@ -83,11 +84,11 @@ namespace MultipleSearchReplace
             btnCancel.AutoSize = true;
             btnCancel.Click += delegate { Cancel(); };
             this.pnlButtons.Controls.Add(btnCancel);
-            this.ClientSize = new Size(624, 346);
-            this.Controls.AddRange(new Control[] { this.lblFile, this.rtbFrom, this.rtbTo, this.chkShowReplaceConfirmation, this.pnlButtons });
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.Text = TranslateHelper.Translate("Replace Confirmation");
-            this.FormClosing += delegate(object sender, FormClosingEventArgs e)
+            this.Dialog.ClientSize = new Size(624, 346);
+            this.Dialog.Controls.AddRange(new Control[] { this.lblFile, this.rtbFrom, this.rtbTo, this.chkShowReplaceConfirmation, this.pnlButtons });
+            this.Dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.Dialog.Text = TranslateHelper.Translate("Replace Confirmation");
+            this.Dialog.FormClosing += delegate(object sender, FormClosingEventArgs e)
             {
                 if (e.CloseReason == CloseReason.UserClosing)
                 {
@@ -95,7 +96,6 @@ namespace MultipleSearchReplace
                     Cancel();
                 }
             };
-            this.ResumeLayout(false);
         }
 
         private void AddButton(string text, ResultActionEnum action)
@@ -109,7 +109,7 @@ namespace MultipleSearchReplace
 
         private void SetResult(ResultActionEnum action)
         {
-            this.Hide();
+            Dialog.Hide();
             ResultAction = action;
         }
 
@@ -129,11 +129,12 @@ namespace MultipleSearchReplace
         public void ShowConfirmation()
         {
             ResultAction = ResultActionEnum.NotSet;
+            if (Dialog == null) InitializeComponent();
             lblFile.Text = File;
             ShowText(rtbFrom, ReplaceFromText, FromStart, FromEnd);
             ShowText(rtbTo, ReplaceToText, ToStart, ToEnd);
-            if (!this.Visible) this.Show(frmMain.Instance);
-            this.Activate();
+            if (!Dialog.Visible) Dialog.Show(frmMain.Instance);
+            Dialog.Activate();
         }
 
         private static void ShowText(RichTextBox rtb, string text, int start, int end)

@@ -92,6 +92,13 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal(2, Found(dir, "/search:cat", "/match_index_all1_value:2", "/match_index_all1_type:ATMOST").Split(',').Sum(f => int.Parse(f.Substring(f.IndexOf(':') + 1))));
 			Assert.Equal("a.txt : 1", Found(dir, "/search:cat", "/char_pos_in_line1_value:5", "/char_pos_in_line1_type:EQUAL"));
 			Assert.Equal("a.txt : 1", Found(dir, "/search:cat", "/char_pos_in_file1_value:10", "/char_pos_in_file1_type:ATLEAST"));
+			// Positions and indexes count from 1: the first character, the second match.
+			Assert.Equal("a.txt : 1,b.txt : 1", Found(dir, "/search:cat", "/char_pos_in_file1_value:1", "/char_pos_in_file1_type:EQUAL"));
+			Assert.Equal("a.txt : 1", Found(dir, "/search:cat", "/match_index1_value:2", "/match_index1_type:EQUAL"));
+			// Subfolders only with /subdirectories.
+			Write(dir, "sub/c.txt", "cat\n");
+			Assert.Equal("a.txt : 4,b.txt : 1", Found(dir, "/search:cat"));
+			Assert.Equal("a.txt : 4,b.txt : 1,sub/c.txt : 1", Found(dir, "/search:cat", "/subdirectories"));
 		}
 
 		[Fact]
@@ -135,7 +142,7 @@ namespace MultipleSearchReplace.Tests
 			Write(dir, "c.txt", "dog\n");
 			Write(outDir, "copy/a.txt", "old\n");
 
-			Assert.Equal(0, Build.RunMain(home, out string output, "/search:cat", "/include_paths:" + dir,
+			Assert.Equal(0, Build.RunMain(home, out string output, "/search:cat", "/subdirectories", "/include_paths:" + dir,
 				"/save_list_to_file:" + Path.Combine(outDir, "list.txt"),
 				"/compress_to_file:" + Path.Combine(outDir, "found.zip"),
 				"/export_list_to_pdf:" + Path.Combine(outDir, "list.pdf"),

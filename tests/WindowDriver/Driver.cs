@@ -87,6 +87,20 @@ namespace WindowDriver
 		}
 
 		/// <summary>
+		/// The confirmation window of a replace, once it has been shown.
+		/// </summary>
+		public static Form ConfirmationDialog()
+		{
+			if (frmReplaceConfirmation.Instance == null) return null;
+			return (Form)typeof(frmReplaceConfirmation).GetField("Dialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frmReplaceConfirmation.Instance);
+		}
+
+		public static bool ConfirmationVisible()
+		{
+			return ConfirmationDialog() != null && ConfirmationDialog().Visible;
+		}
+
+		/// <summary>
 		/// True when no message box is open.
 		/// </summary>
 		public static bool NoDialog()

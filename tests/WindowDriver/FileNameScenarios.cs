@@ -100,12 +100,12 @@ namespace WindowDriver
 			UiAsync(() => { replaceAll.Invoke(null, null); done = true; });
 			foreach (string button in buttons)
 			{
-				WaitFor(() => frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible);
+				WaitFor(() => ConfirmationVisible());
 				Ui(() =>
 				{
 					frmReplaceConfirmation f = frmReplaceConfirmation.Instance;
 					Console.WriteLine("CONFIRM: " + f.File + ": " + f.ReplaceFromText + " -> " + f.ReplaceToText);
-					FindButton(f, button).PerformClick();
+					FindButton(ConfirmationDialog(), button).PerformClick();
 				});
 			}
 			// The errors window of a replace is modal: its text is printed and it is closed.

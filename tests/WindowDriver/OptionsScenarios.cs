@@ -124,9 +124,9 @@ namespace WindowDriver
 			FindIn("rep.txt", "cat", 1, "dog\r\n\\t.");
 			string file = Path.Combine(dir, "rep.txt");
 			UiAsync(() => Click("tsbReplace"));
-			WaitFor(() => (frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible) || (File.ReadAllText(file) != "a cat\n" && NoDialog()));
+			WaitFor(() => (ConfirmationVisible()) || (File.ReadAllText(file) != "a cat\n" && NoDialog()));
 			bool asked = false;
-			Ui(() => asked = frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible);
+			Ui(() => asked = ConfirmationVisible());
 			Console.WriteLine("CONFIRMATION WINDOW: " + asked);
 			if (asked) Answer("Cancel");
 			WaitFor(() => NoDialog());

@@ -74,11 +74,11 @@ namespace WindowDriver
 		{
 			foreach (string text in buttons)
 			{
-				WaitFor(() => frmReplaceConfirmation.Instance != null && frmReplaceConfirmation.Instance.Visible);
+				WaitFor(() => ConfirmationVisible());
 				Ui(() =>
 				{
 					Console.WriteLine("ASKED: " + frmReplaceConfirmation.Instance.ReplaceFromText.Replace("\n", "|") + " > " + frmReplaceConfirmation.Instance.ReplaceToText.Replace("\n", "|"));
-					foreach (Control c in ((Control)frmReplaceConfirmation.Instance.Controls[4]).Controls)
+					foreach (Control c in ((Control)ConfirmationDialog().Controls[4]).Controls)
 						if (c.Text == text) typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
 				});
 			}
