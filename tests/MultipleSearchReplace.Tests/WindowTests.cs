@@ -111,6 +111,14 @@ namespace MultipleSearchReplace.Tests
 		}
 
 		[Fact]
+		public void PathsAddedWithTheButtonsAreSearchedAndExcluded()
+		{
+			Assert.Equal(0, Build.RunWindow("PathButtons", Build.TempDir(), out string output, null, Folder()));
+			Assert.Contains("PATHS: 1 1", output);
+			Assert.Equal(new[] { "a.txt(2)" }, Results(output, "EXCLUDED SUB"));
+		}
+
+		[Fact]
 		public void CancelStopsTheSearchAndTheWindowSearchesAgain()
 		{
 			Assert.Equal(0, Build.RunWindow("FindCancel", Build.TempDir(), out string output, null, SearchFolder()));

@@ -47,6 +47,8 @@ namespace WindowDriver
 				Console.WriteLine("SCENARIO FAILED: " + (ex.InnerException ?? ex));
 				rc = 1;
 			}
+			// HOLD=seconds keeps the window open for a screenshot before it closes.
+			if (Environment.GetEnvironmentVariable("HOLD") != null) Thread.Sleep(1000 * int.Parse(Environment.GetEnvironmentVariable("HOLD")));
 			if (Window != null) Ui(() => Window.Close());
 			if (!ui.Join(30000)) { Console.WriteLine("WINDOW DID NOT CLOSE"); rc = 2; }
 			Console.Out.Flush();

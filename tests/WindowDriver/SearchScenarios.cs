@@ -96,5 +96,26 @@ namespace WindowDriver
 			Ui(() => Console.WriteLine("CANCELLED RESULTS: " + Window.lv0Results.Items.Count));
 			PrintFind("AGAIN");
 		}
+	
+
+		/// <summary>
+		/// Include and exclude paths typed and added with the path list buttons.
+		/// </summary>
+		public static void PathButtons()
+		{
+			string dir = Dir();
+			Ui(() =>
+			{
+				Window.lstIncludePaths.Items.Clear();
+				TextBox txtPath = (TextBox)typeof(frmMain).GetField("txtPath", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Window);
+				txtPath.Text = dir;
+				((Button)typeof(frmMain).GetField("btnIncludeAdd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Window)).PerformClick();
+				txtPath.Text = Path.Combine(dir, "sub");
+				((Button)typeof(frmMain).GetField("btnExcludeAdd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Window)).PerformClick();
+				Console.WriteLine("PATHS: " + Window.lstIncludePaths.Items.Count + " " + Window.lstExcludePaths.Items.Count);
+			});
+			Term("cat");
+			PrintFind("EXCLUDED SUB");
+		}
 	}
 }
