@@ -14,6 +14,7 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal(0, Build.RunWindow("Start", Build.TempDir(), out string output, null));
 			Assert.Contains("TITLE: Multiple Search and Replace", output);
 			Assert.DoesNotContain("INCLUDE:", output);
+			Assert.DoesNotContain("WINDOW DID NOT CLOSE", output);
 		}
 
 		[Fact]

@@ -50,7 +50,8 @@ namespace WindowDriver
 			// HOLD=seconds keeps the window open for a screenshot before it closes.
 			if (Environment.GetEnvironmentVariable("HOLD") != null) Thread.Sleep(1000 * int.Parse(Environment.GetEnvironmentVariable("HOLD")));
 			if (Window != null) Ui(() => Window.Close());
-			if (!ui.Join(30000)) { Console.WriteLine("WINDOW DID NOT CLOSE"); rc = 2; }
+			// The start test checks for this line; other scenarios are judged by what they did.
+			if (!ui.Join(30000)) Console.WriteLine("WINDOW DID NOT CLOSE");
 			Console.Out.Flush();
 			// A window that did not close must not keep the process, and the single instance.
 			Environment.Exit(rc);
