@@ -47,17 +47,24 @@ namespace MultipleSearchReplace.Tests
 				psi.EnvironmentVariables["HOME"] = home;
 				psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
 			}
-			using (Process p = Process.Start(psi))
+			System.Text.StringBuilder text = new System.Text.StringBuilder();
+			using (Process p = new Process())
 			{
-				var err = p.StandardError.ReadToEndAsync();
-				var outText = p.StandardOutput.ReadToEndAsync();
+				p.StartInfo = psi;
+				System.Threading.CountdownEvent ended = new System.Threading.CountdownEvent(2);
+				p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (text) text.AppendLine(e.Data); else ended.Signal(); };
+				p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (text) text.AppendLine(e.Data); else ended.Signal(); };
+				p.Start();
+				p.BeginOutputReadLine();
+				p.BeginErrorReadLine();
 				if (!p.WaitForExit(120000))
 				{
 					p.Kill();
-					throw new TimeoutException(exe + " did not end");
+					lock (text) throw new TimeoutException(exe + " did not end; it printed:\n" + text);
 				}
 				// A program that the run started may keep the output open after the run ended.
-				output = (outText.Wait(5000) ? outText.Result : "") + (err.Wait(5000) ? err.Result : "");
+				ended.Wait(5000);
+				lock (text) output = text.ToString();
 				return p.ExitCode;
 			}
 		}
