@@ -11,9 +11,6 @@ namespace MultipleSearchReplace
         public static object WordApp = null;
         public static object ExcelApp = null;
         public static object PPApp = null;
-        public static Type WordApplicationType;
-        public static Type ExcelApplicationType;
-        public static Type PPApplicationType;
 
         [DllImport("user32.dll", EntryPoint = "SetFocus", SetLastError = true)]
         public static extern IntPtr SetFocus(IntPtr hWnd);

@@ -59,7 +59,6 @@ namespace MultipleSearchReplace
         public TextBox txtCharIndex1, txtCharIndex2, txtFileCharIndex1, txtFileCharIndex2, txtPageNumber1, txtPageNumber2;
 
         private CommandLineHelper SearchHelper = null;
-        private SearchCriteria RunningSearch = null;
         private bool SettingTwin = false;
 
         /// <summary>
@@ -91,8 +90,8 @@ namespace MultipleSearchReplace
             CreateOptionControls();
             this.Text = Module.ApplicationTitle;
 
+            // The helper also makes the project, with the one pair the window shows.
             SearchHelper = new CommandLineHelper();
-            new SearchProject();
 
             cmbActionType.Items.AddRange(new object[] { TranslateHelper.Translate("None"), TranslateHelper.Translate("Replace"), TranslateHelper.Translate("Insert Before"), TranslateHelper.Translate("Insert After"), TranslateHelper.Translate("Delete"), TranslateHelper.Translate("Delete Line"), TranslateHelper.Translate("Clear"), TranslateHelper.Translate("Replace with List File"), TranslateHelper.Translate("Replace Text Between"), TranslateHelper.Translate("Replace Match Group") });
             cmbActionType.SelectedIndex = 1;
@@ -174,8 +173,8 @@ namespace MultipleSearchReplace
             splitMain.SplitterDistance = 190;
             splitResults.SplitterDistance = 300;
             RegExpListHelper.AddRegExpListMenuItems();
-            ArgsHelper.ExamineArgs(Module.args == null ? new string[0] : Module.args);
-            try { SavedProjectDetails = GetProjectDetails(); } catch (Exception ex) { Console.WriteLine(ex); }
+            ArgsHelper.ExamineArgs(Module.args);
+            SavedProjectDetails = GetProjectDetails();
         }
 
         #region Layout of the option controls
@@ -594,7 +593,6 @@ namespace MultipleSearchReplace
             Module.ErrorMsg = "";
             CancelledSearch = false;
             SearchCriteria = sc;
-            RunningSearch = sc;
             tsbProgress.Value = 0;
             tsbProgress.Visible = true;
             tsbCancel.Visible = true;
@@ -605,7 +603,7 @@ namespace MultipleSearchReplace
 
         private void bwSearch_DoWork(object sender, DoWorkEventArgs e)
         {
-            SearchHelper.SearchFiles(RunningSearch, bwSearch);
+            SearchHelper.SearchFiles(SearchCriteria, bwSearch);
         }
 
         private void bwSearch_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -630,9 +628,9 @@ namespace MultipleSearchReplace
                 Module.ShowError("An error occured", e.Error);
                 return;
             }
-            SearchProject.Instance.alSearchResultFiles = RunningSearch.SearchResultFiles;
-            SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultFiles = RunningSearch.ExcludedSearchResultFiles;
-            SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultMatches = RunningSearch.ExcludedSearchResultMatches;
+            SearchProject.Instance.alSearchResultFiles = SearchCriteria.SearchResultFiles;
+            SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultFiles = SearchCriteria.ExcludedSearchResultFiles;
+            SearchProject.Instance.CurrentSearchCriteria.ExcludedSearchResultMatches = SearchCriteria.ExcludedSearchResultMatches;
             ShowResults();
             if (SearchProject.Instance.ExecutingProject)
             {

@@ -91,6 +91,8 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal(new[] { "a.txt(1)", "b.txt(1)", "c.txt(1)", "inner.txt(1)" }, Results(output, "ARCHIVES"));
 			Assert.Contains("EXCLUDED: 1", output);
 			Assert.Equal(new[] { "b.txt(1)", "c.txt(1)" }, Results(output, "AFTER EXCLUDE"));
+			Assert.Empty(Results(output, "AT LEAST 1 KB"));
+			Assert.Empty(Results(output, "MODIFIED IN 2000"));
 			Assert.Contains("TWIN: True", output);
 			Assert.Empty(Results(output, "IN RESULTS"));
 		}

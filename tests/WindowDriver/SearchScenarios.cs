@@ -46,6 +46,12 @@ namespace WindowDriver
 			});
 			PrintFind("NEAR");
 
+			Ui(() => { Window.chkSizeMinimum.Checked = true; Window.nudSizeMinimum.Value = 1; });
+			PrintFind("AT LEAST 1 KB");
+			Ui(() => { Window.chkSizeMinimum.Checked = false; Window.chkDateBetween.Checked = true; Window.datDateFrom.Value = new DateTime(2000, 1, 1); Window.datDateTo.Value = new DateTime(2001, 1, 1); });
+			PrintFind("MODIFIED IN 2000");
+			Ui(() => Window.chkDateBetween.Checked = false);
+
 			Ui(() => { ((ComboBox)Window.alFindOperation[0]).SelectedIndex = 0; Window.chkWholeWord.Checked = true; Window.chkIgnoreCase.Checked = true; Window.chkFindOnly.Checked = true; });
 			Term("CAT");
 			PrintFind("WHOLE WORD");

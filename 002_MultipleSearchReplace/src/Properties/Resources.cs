@@ -3,24 +3,10 @@ using System.Drawing;
 namespace MultipleSearchReplace.Properties
 {
     /// <summary>
-    /// The images of the windows' buttons are blank 16 x 16 placeholders made in code. No
-    /// resources are embedded under this class's name, so ResourceManager finds none.
+    /// The images of the windows' buttons are blank 16 x 16 placeholders made in code.
     /// </summary>
     internal class Resources
     {
-        private static System.Resources.ResourceManager resourceMan;
-
-        internal static System.Resources.ResourceManager ResourceManager
-        {
-            get
-            {
-                if (object.ReferenceEquals(resourceMan, null))
-                {
-                    resourceMan = new System.Resources.ResourceManager("MultipleSearchReplace.Properties.Resources", typeof(Resources).Assembly);
-                }
-                return resourceMan;
-            }
-        }
 
         internal static Bitmap check
         {
