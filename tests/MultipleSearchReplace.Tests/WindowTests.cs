@@ -170,7 +170,7 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("BETWEEN: a [b] c|", output);
 			Assert.Contains("GROUP: w 42px|", output);
 			Assert.Contains("LIST: one two|", output);
-			Assert.Contains("WINDOW: frmPleaseBuy", output);
+			Assert.Contains("WINDOW: frmPleaseBuy: Some Replaces have not been made. The trial version is limited to 5 only Replaces.\n\nPlease buy the full version for unlimited Replaces !", output);
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using MultipleSearchReplace;
@@ -53,10 +54,15 @@ namespace WindowDriver
 			// The start test checks for this line; other scenarios are judged by what they did.
 			if (!ui.Join(30000)) Console.WriteLine("WINDOW DID NOT CLOSE");
 			Console.Out.Flush();
-			// A window that did not close must not keep the process, and the single instance.
-			Environment.Exit(rc);
+			// A window that did not close must not keep the process, and the single instance. Mono's
+			// shutdown (Environment.Exit) can race with the single-instance pipe thread and spin
+			// forever, so the process ends at once, without the runtime's shutdown.
+			_exit(rc);
 			return rc;
 		}
+
+		[DllImport("libc")]
+		private static extern void _exit(int status);
 
 		public static void Ui(Action action)
 		{
@@ -141,7 +147,10 @@ namespace WindowDriver
 						{
 							if (f.Visible && f is frmPleaseBuy)
 							{
-								Console.WriteLine("WINDOW: " + f.GetType().Name);
+								string text = "";
+								foreach (Control c in f.Controls)
+									if (c is Label) text += c.Text;
+								Console.WriteLine("WINDOW: " + f.GetType().Name + ": " + text);
 								f.Close();
 								return;
 							}
