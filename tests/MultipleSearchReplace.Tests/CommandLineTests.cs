@@ -189,7 +189,9 @@ namespace MultipleSearchReplace.Tests
 					foreach (string pdf in new DirectoryInfo(pdfDir).GetFiles("*.pdf").Where(f => f.LastWriteTimeUtc >= start).Select(f => f.FullName))
 						using (System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
 						{
-							string t = p.StandardOutput.ReadToEnd();
+							// The printed font joins "ff" (a GUID of the path may hold it) into a ligature
+							// glyph that pdftotext gives as \u0001.
+							string t = p.StandardOutput.ReadToEnd().Replace("\u0001", "ff");
 							p.WaitForExit();
 							if (t.Contains(a))
 								text = t;
