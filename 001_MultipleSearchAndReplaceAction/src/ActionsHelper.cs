@@ -88,6 +88,10 @@ namespace MultipleSearchAndReplaceAction
 									destination_file = Path.Combine( destination, Path.GetFileNameWithoutExtension( file ) + "." + num.ToString() + Path.GetExtension( file ) );
 									num ++;
 								}
+							// File.Move cannot overwrite: with overwrite on, an existing file from
+							// before is deleted first, as CopyToFolder overwrites it (never the source itself).
+							if ( File.Exists( destination_file ) && Path.GetFullPath( destination_file ) != Path.GetFullPath( file ) )
+								File.Delete( destination_file );
 							File.Move( file, destination_file );
 							copied_files.Add( destination_file );
 						}

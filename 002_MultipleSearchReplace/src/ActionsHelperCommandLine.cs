@@ -437,12 +437,16 @@ namespace MultipleSearchReplace
                 {
                     e.HasMorePages = true;
                     yOffset = 0;
+                    font.Dispose();
+                    header_font.Dispose();
                     return;
                 }
                 printk++;
                 e.Graphics.DrawString(fullfilename, font, System.Drawing.Brushes.Black, x, y + yOffset);
                 yOffset += font.Height;
             }
+            font.Dispose();
+            header_font.Dispose();
         }
     }
 }

@@ -142,13 +142,13 @@ namespace MultipleSearchReplace
 
                 if (Properties.Settings.Default.ShowLineNumbers)
                 {
-                    e.Graphics.DrawString(line_number, FontRegular, new SolidBrush(Color.Gray), rectNum);
+                    e.Graphics.DrawString(line_number, FontRegular, Brushes.Gray, rectNum);
                 }
-                e.Graphics.DrawString(line1, FontRegular, new SolidBrush(Color.Black), rect1);
+                e.Graphics.DrawString(line1, FontRegular, Brushes.Black, rect1);
                 // The fill must come before the highlight text, or it would paint over it.
-                e.Graphics.FillRectangle(new SolidBrush(Color.Yellow), rectH);
-                e.Graphics.DrawString(highlight1, FontBold, new SolidBrush(Color.Blue), rectH);
-                e.Graphics.DrawString(line2, FontRegular, new SolidBrush(Color.Black), rect2);
+                e.Graphics.FillRectangle(Brushes.Yellow, rectH);
+                e.Graphics.DrawString(highlight1, FontBold, Brushes.Blue, rectH);
+                e.Graphics.DrawString(line2, FontRegular, Brushes.Black, rect2);
 
                 float lineWidth = rectNum.Width + rect1.Width + rectH.Width + rect2.Width;
                 int lineWidthAsInt = (int)lineWidth;
@@ -280,7 +280,7 @@ namespace MultipleSearchReplace
 
                         if (Properties.Settings.Default.ShowLineNumbers)
                         {
-                            e.Graphics.DrawString(line_number, FontRegular, new SolidBrush(Color.Gray), rectNum);
+                            e.Graphics.DrawString(line_number, FontRegular, Brushes.Gray, rectNum);
                         }
 
                         // The match's own line is drawn from SearchResultContext.line, not from
@@ -322,10 +322,10 @@ namespace MultipleSearchReplace
                             RectangleF rectH = new RectangleF(rect1.Left + rect1.Width, rect1.Top, sizeH.Width, sizeH.Height);
                             RectangleF rect2 = new RectangleF(rectH.Left + rectH.Width, rect1.Top, size2.Width, size2.Height);
 
-                            e.Graphics.DrawString(Line1, FontRegular, new SolidBrush(Color.Black), rect1);
-                            e.Graphics.FillRectangle(new SolidBrush(Color.Yellow), rectH);
-                            e.Graphics.DrawString(Highlight1, FontBold, new SolidBrush(Color.Blue), rectH);
-                            e.Graphics.DrawString(Line2, FontRegular, new SolidBrush(Color.Black), rect2);
+                            e.Graphics.DrawString(Line1, FontRegular, Brushes.Black, rect1);
+                            e.Graphics.FillRectangle(Brushes.Yellow, rectH);
+                            e.Graphics.DrawString(Highlight1, FontBold, Brushes.Blue, rectH);
+                            e.Graphics.DrawString(Line2, FontRegular, Brushes.Black, rect2);
                         }
                         else if (match.epos >= line_starts[i] && !(match.spos > line_starts[i]))
                         {
@@ -368,9 +368,9 @@ namespace MultipleSearchReplace
                             RectangleF rectH = new RectangleF(rectNum.Left + (rectNum.Width), rectNum.Top, sizeH.Width, sizeH.Height);
                             RectangleF rect2 = new RectangleF(rectH.Left + rectH.Width, rectNum.Top, size2.Width, size2.Height);
 
-                            e.Graphics.FillRectangle(new SolidBrush(Color.Yellow), rectH);
-                            e.Graphics.DrawString(Highlight2, FontBold, new SolidBrush(Color.Blue), rectH);
-                            e.Graphics.DrawString(Line2, FontRegular, new SolidBrush(Color.Black), rect2);
+                            e.Graphics.FillRectangle(Brushes.Yellow, rectH);
+                            e.Graphics.DrawString(Highlight2, FontBold, Brushes.Blue, rectH);
+                            e.Graphics.DrawString(Line2, FontRegular, Brushes.Black, rect2);
                         }
                         else
                         {
@@ -380,7 +380,7 @@ namespace MultipleSearchReplace
                             SizeF size = e.Graphics.MeasureString(lines[i], FontRegular);
                             RectangleF rect = new RectangleF(rectNum.Left + (rectNum.Width), rectNum.Top, size.Width, size.Height);
 
-                            e.Graphics.DrawString(lines[i], FontRegular, new SolidBrush(Color.Black), rect);
+                            e.Graphics.DrawString(lines[i], FontRegular, Brushes.Black, rect);
                         }
                     }
                 }

@@ -32,30 +32,32 @@ namespace MultipleSearchReplace
             ea.DrawFocusRectangle();
             Size imageSize = this.imageList.ImageSize;
             Rectangle bounds = ea.Bounds;
+            SolidBrush brush = new SolidBrush(ea.ForeColor);
             try
             {
                 ComboBoxExItem comboBoxExItem = (ComboBoxExItem)this.Items[ea.Index];
                 if (comboBoxExItem.ImageIndex != -1)
                 {
                     this.imageList.Draw(ea.Graphics, bounds.Left, bounds.Top, comboBoxExItem.ImageIndex);
-                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, new SolidBrush(ea.ForeColor), (float)(bounds.Left + imageSize.Width), (float)bounds.Top);
+                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, (float)(bounds.Left + imageSize.Width), (float)bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, new SolidBrush(ea.ForeColor), (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
                 }
             }
             catch
             {
                 if (ea.Index != -1)
                 {
-                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, new SolidBrush(ea.ForeColor), (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(this.Text, ea.Font, new SolidBrush(ea.ForeColor), (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(this.Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
                 }
             }
+            brush.Dispose();
             base.OnDrawItem(ea);
         }
     }

@@ -23,11 +23,11 @@ namespace MultipleSearchReplace
         [DllImport("kernel32.dll")]
         public static extern bool FreeConsole();
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool AttachConsole(int dwProcessId);
         private const int ATTACH_PARENT_PROCESS = -1;
 
-        private const int ERROR_ACCESS_DENIED = 5;
+        private const int ERROR_INVALID_HANDLE = 6;
         #endregion
 
         /// <summary>
@@ -79,9 +79,9 @@ namespace MultipleSearchReplace
                     // No GUI if executed with parameters found with CommandLineHelper
                     if (!AttachConsole(ATTACH_PARENT_PROCESS))
                     {
-                        // Only an access-denied failure leads to a new console; other attach
-                        // failures leave the run without one.
-                        if (Marshal.GetLastWin32Error() == ERROR_ACCESS_DENIED)
+                        // A parent without a console (invalid handle) leads to a new console; other
+                        // attach failures leave the run without one.
+                        if (Marshal.GetLastWin32Error() == ERROR_INVALID_HANDLE)
                             AllocConsole();
                     }
                     CommandLineHelper cl = new CommandLineHelper();

@@ -170,6 +170,7 @@ namespace MultipleSearchReplace
                 for (int k = 0; k <= _processes.Length - 1; k++)
                 {
                     _processes[k].Kill();
+                    _processes[k].Dispose();
                 }
             }
             catch
@@ -182,6 +183,7 @@ namespace MultipleSearchReplace
                 for (int k = 0; k <= _processes.Length - 1; k++)
                 {
                     _processes[k].Kill();
+                    _processes[k].Dispose();
                 }
             }
             catch
@@ -194,6 +196,7 @@ namespace MultipleSearchReplace
                 for (int k = 0; k <= _processes.Length - 1; k++)
                 {
                     _processes[k].Kill();
+                    _processes[k].Dispose();
                 }
             }
             catch
@@ -206,6 +209,7 @@ namespace MultipleSearchReplace
             proc.StartInfo.CreateNoWindow = true;
             proc.Start();
             proc.WaitForExit();
+            proc.Dispose();
         }
 
         /// <summary>

@@ -28,6 +28,7 @@ namespace MultipleSearchReplace
                 System.Drawing.Drawing2D.LinearGradientBrush lgBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new Point(0, 0), new Point(width, height), Color.White, Color.FromArgb(190, 190, 190));
                 lgBrush.GammaCorrection = true;
                 graphics.FillRectangle(lgBrush, 0, 0, width, height);
+                lgBrush.Dispose();
             }
             catch (Exception)
             {
@@ -132,8 +133,8 @@ namespace MultipleSearchReplace
         }
 
         /// <summary>
-        /// Fills the grid with six common encodings first, then every system encoding whose Name
-        /// matches no existing encoding_name. It then restores the saved choice.
+        /// Fills the grid with six common encodings first, then every system encoding whose code
+        /// page is not listed yet. It then restores the saved choice.
         /// </summary>
         private void AddEncodings() {
             EncodingInfo[] ei = Encoding.GetEncodings();
@@ -173,7 +174,7 @@ namespace MultipleSearchReplace
                 Boolean found = false;
                 foreach (DataRow r in dt.Rows)
                 {
-                    if (r["encoding_name"].ToString() == eis[i].Name)
+                    if ((int)r["codepage"] == eis[i].CodePage)
                     {
                         found = true;
                         break;

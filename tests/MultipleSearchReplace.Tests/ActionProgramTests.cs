@@ -55,6 +55,12 @@ namespace MultipleSearchReplace.Tests
 			Assert.False(File.Exists(Path.Combine(dir, "a", "x.txt")));
 			Assert.Equal("old", File.ReadAllText(Path.Combine(dir, "dest", "x.txt")));
 			Assert.Equal("one", File.ReadAllText(Path.Combine(dir, "dest", "x.0.txt")));
+
+			// With overwrite on, a same-named file from before is replaced.
+			File.WriteAllText(Path.Combine(dir, "a", "x.txt"), "two");
+			Assert.Equal(0, Run("/12888:" + list, "/action:MoveToFolder", "/destination:" + Path.Combine(dir, "dest"), "/o:True"));
+			Assert.False(File.Exists(Path.Combine(dir, "a", "x.txt")));
+			Assert.Equal("two", File.ReadAllText(Path.Combine(dir, "dest", "x.txt")));
 		}
 
 		[Fact]
