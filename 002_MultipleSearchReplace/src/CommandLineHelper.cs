@@ -1039,8 +1039,13 @@ In case a Project File is specified , the options of the project will be used. I
 				}
 				else if (sc.chkWildcards)
 				{
-					// In wildcard mode, the two-character forms \? and \* become "one character"
-					// and "any run".
+					// In wildcard mode the term is escaped first (the pairs' pattern comes escaped
+					// already), then the escaped ? and * become "one character" and "any run".
+					if (!sc.UsePairsFindAndReplace)
+					{
+						FindPattern=Module.RegexEscape(FindPattern);
+						Find=Module.RegexEscape(Find);
+					}
 					FindPattern=FindPattern.Replace(@"\?",".{1}").Replace(@"\*",".*");
 					Find=Find.Replace(@"\?",".{1}").Replace(@"\*",".*");
 				}
@@ -2197,27 +2202,27 @@ In case a Project File is specified , the options of the project will be used. I
 								if (totalMatch!=criteria.MATCH_COUNT1)
 									SkipSaveResult=false;
 							}
-							else if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.EQUAL)
+							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.EQUAL)
 							{
 								if (totalMatch!=criteria.MATCH_COUNT2)
 									SkipSaveResult=false;
 							}
-							else if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_LEAST)
+							if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_LEAST)
 							{
 								if (totalMatch<criteria.MATCH_COUNT1)
 									SkipSaveResult=false;
 							}
-							else if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_LEAST)
+							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_LEAST)
 							{
 								if (totalMatch<criteria.MATCH_COUNT2)
 									SkipSaveResult=false;
 							}
-							else if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_MOST)
+							if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_MOST)
 							{
 								if (totalMatch>criteria.MATCH_COUNT1)
 									SkipSaveResult=false;
 							}
-							else if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_MOST)
+							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_MOST)
 							{
 								if (totalMatch>criteria.MATCH_COUNT2)
 									SkipSaveResult=false;

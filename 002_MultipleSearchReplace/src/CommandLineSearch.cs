@@ -104,6 +104,9 @@ namespace MultipleSearchReplace
 
                 // Gets all the files to search
                 ArrayList alFiles = GetInitialFilesToSearch(SearchCriteria, alAllFiles);
+                // The listing has reported its error; there is nothing to search.
+                if (alFiles == null)
+                    return null;
 
                 // Filter the files using the file pattern regex
                 for (int n = 0; n < alFiles.Count; n++)
@@ -128,7 +131,8 @@ namespace MultipleSearchReplace
                 Replace("$", "\\$").Replace("^", "\\^").
                 Replace("{", "\\{").Replace("}", "\\}").
                 Replace("(", "\\(").Replace(")", "\\)").
-                Replace("|", "\\|").Replace("+", "\\+");
+                Replace("|", "\\|").Replace("+", "\\+").
+                Replace(".", "\\.").Replace("[", "\\[");
 
                     // Replace wildcards with equivalent regular expression pattern
                     strPattern = strPattern.Replace("?", ".{1}").Replace("*", ".*");
@@ -252,8 +256,7 @@ namespace MultipleSearchReplace
                     dtan = dtan.AddYears(-nOlderThan);
 
                 // Modes 0 to 2 drop files older than the cut-off. Modes 3 to 5 keep only older
-                // files, but they compare access, creation and write time in the reverse order
-                // from the range check above.
+                // files, comparing write, creation and access time as the range check above.
                 if (SearchCriteria.cmbFileDate == 0)
                 {
                     if (fi.LastWriteTime.CompareTo(dtan) < 0)
@@ -271,7 +274,7 @@ namespace MultipleSearchReplace
                 }
                 else if (SearchCriteria.cmbFileDate == 3)
                 {
-                    if (!(fi.LastAccessTime.CompareTo(dtan) < 0))
+                    if (!(fi.LastWriteTime.CompareTo(dtan) < 0))
                         return false;
                 }
                 else if (SearchCriteria.cmbFileDate == 4)
@@ -281,7 +284,7 @@ namespace MultipleSearchReplace
                 }
                 else if (SearchCriteria.cmbFileDate == 5)
                 {
-                    if (!(fi.LastWriteTime.CompareTo(dtan) < 0))
+                    if (!(fi.LastAccessTime.CompareTo(dtan) < 0))
                         return false;
                 }                
             }
@@ -325,7 +328,7 @@ namespace MultipleSearchReplace
                     return false;
             }
 
-            else if (SearchCriteria.chkCompressed != CheckState.Indeterminate)
+            if (SearchCriteria.chkCompressed != CheckState.Indeterminate)
             {
                 bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Compressed) == System.IO.FileAttributes.Compressed;
 
@@ -333,7 +336,7 @@ namespace MultipleSearchReplace
                     return false;
             }
 
-            else if (SearchCriteria.chkEncrypted != CheckState.Indeterminate)
+            if (SearchCriteria.chkEncrypted != CheckState.Indeterminate)
             {
                 bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted;
 
@@ -343,7 +346,7 @@ namespace MultipleSearchReplace
 
             }
 
-            else if (SearchCriteria.chkHidden != CheckState.Indeterminate)
+            if (SearchCriteria.chkHidden != CheckState.Indeterminate)
             {
                 bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden;
 
@@ -351,7 +354,7 @@ namespace MultipleSearchReplace
                     return false;
             }
 
-            else if (SearchCriteria.chkReadOnly != CheckState.Indeterminate)
+            if (SearchCriteria.chkReadOnly != CheckState.Indeterminate)
             {
                 bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly;
 
@@ -359,7 +362,7 @@ namespace MultipleSearchReplace
                     return false;
             }
 
-            else if (SearchCriteria.chkSystem != CheckState.Indeterminate)
+            if (SearchCriteria.chkSystem != CheckState.Indeterminate)
             {
                 bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.System) == System.IO.FileAttributes.System;
 

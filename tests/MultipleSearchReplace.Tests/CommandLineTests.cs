@@ -49,7 +49,9 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal("a.txt : 2,b.txt : 1,d.txt : 1", Found(dir, "/search:cat", "/ignore_case"));
 			Assert.Equal("a.txt : 1,b.txt : 1,d.txt : 1", Found(dir, "/search:cat", "/ignore_case", "/whole_word"));
 			Assert.Equal("a.txt : 1", Found(dir, "/search:c.t s", "/regexp"));
-			Assert.Equal("a.txt : 1", Found(dir, "/search:c\\?t s\\*r", "/wildcards"));
+			// ? and * are the wildcards; other characters, the dot too, match as they are.
+			Assert.Equal("a.txt : 1", Found(dir, "/search:c?t s*r", "/wildcards"));
+			Assert.Equal("", Found(dir, "/search:c?t.", "/wildcards"));
 			Assert.Equal("d.txt : 1", Found(dir, "/search:cat.dog", "/regexp", "/single_line"));
 			Assert.Equal("", Found(dir, "/search:cat.dog", "/regexp"));
 			Assert.Equal("d.txt : 1", Found(dir, "/search:dog.x", "/regexp"));
@@ -75,6 +77,13 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("arc.zip/inner.txt : 1", Found(dir, "/search:cat", "/archives"));
 			Assert.DoesNotContain("arc.zip", Found(dir, "/search:cat"));
 			Assert.Contains("arc.zip : ", Found(dir, "/search:inner", "/binary"));
+			// A workbook with matches in two cells is one result, replaced once.
+			string book = Build.TempDir();
+			Write(book, "w.xlsx", "cat\tx\ncat\n");
+			Assert.Equal("w.xlsx : 2", Found(book, "/search:cat", "/word"));
+			Assert.Equal(0, Build.RunMain(Build.TempDir(), out string output, "/search:cat", "/replace:dog", "/word", "/include_paths:" + book));
+			Assert.Contains("Matches Replaced : 2 in 1 Files", output);
+			Assert.Equal("dog\tx\ndog\n", File.ReadAllText(Path.Combine(book, "w.xlsx")));
 		}
 
 		[Fact]
@@ -86,6 +95,7 @@ namespace MultipleSearchReplace.Tests
 
 			Assert.Equal("a.txt : 4", Found(dir, "/search:cat", "/match_count1_value:3", "/match_count1_type:ATLEAST"));
 			Assert.Equal("b.txt : 1", Found(dir, "/search:cat", "/match_count1_value:1", "/match_count1_type:EQUAL", "/match_count2_value:2", "/match_count2_type:ATMOST"));
+			Assert.Equal("b.txt : 1", Found(dir, "/search:cat", "/match_count1_value:1", "/match_count1_type:ATLEAST", "/match_count2_value:2", "/match_count2_type:ATMOST"));
 			Assert.Equal("a.txt : 1", Found(dir, "/search:cat", "/line_number1_value:2", "/line_number1_type:EQUAL"));
 			Assert.Equal("a.txt : 1,b.txt : 1", Found(dir, "/search:cat", "/match_index1_value:1", "/match_index1_type:ATMOST"));
 			// The first two matches of all files, in the order the files are searched.
