@@ -1060,7 +1060,7 @@ namespace MultipleSearchReplace
 
             // if depth hasnt been reached, proced to subsequence
             // or if max depth is untill as long as posible then dont break
-            if (maxDepth == 0 || !(currentDepth > maxDepth + 1))
+            if (maxDepth == 0 || !(currentDepth > maxDepth))
             {
                 string[] strDirectories = Directory.GetDirectories(path);
 
@@ -1081,7 +1081,7 @@ namespace MultipleSearchReplace
                     // if depth hasnt been reached, proced to subsequence
                     // or if max depth is untill as long as posible then dont break
                     // with all the break checks we cant miss
-                    if (maxDepth == 0 || !(currentDepth > maxDepth + 1))
+                    if (maxDepth == 0 || !(currentDepth > maxDepth))
                     {
                         try
                         {
@@ -1137,6 +1137,13 @@ namespace MultipleSearchReplace
                     prevSearchCrit.chkSizeMinimum != curSearchCrit.chkSizeMinimum ||
                     prevSearchCrit.chkSubdirectories != curSearchCrit.chkSubdirectories ||
                     prevSearchCrit.chkSystem != curSearchCrit.chkSystem ||
+                    prevSearchCrit.subDirectoryDepth != curSearchCrit.subDirectoryDepth ||
+                    prevSearchCrit.chkFilename != curSearchCrit.chkFilename ||
+                    prevSearchCrit.chkFilenameFile != curSearchCrit.chkFilenameFile ||
+                    prevSearchCrit.chkFilenameDirectory != curSearchCrit.chkFilenameDirectory ||
+                    prevSearchCrit.chkArchives != curSearchCrit.chkArchives ||
+                    prevSearchCrit.chkBinary != curSearchCrit.chkBinary ||
+                    prevSearchCrit.chkMicrosoftWord != curSearchCrit.chkMicrosoftWord ||
                     prevSearchCrit.cmbDateOlderType != curSearchCrit.cmbDateOlderType ||
                     prevSearchCrit.cmbFileDate != curSearchCrit.cmbFileDate ||
                     prevSearchCrit.cmbFileSizeMaximum != curSearchCrit.cmbFileSizeMaximum ||

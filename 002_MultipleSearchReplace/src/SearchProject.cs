@@ -112,9 +112,8 @@ namespace MultipleSearchReplace {
             sc.ShortExcludedSearchResultFiles.Clear();
             sc.ExcludedSearchResultMatches.Clear();
             sc.ExcludedSearchResultFiles.Clear();
-            // The index moves forward by one rather than to Count - 1. It lands on the new pair
-            // only when it pointed at the last pair before the call.
-            frmMain.Instance.SearchItemIndex++;
+            // The index moves to the new pair, the last one.
+            frmMain.Instance.SearchItemIndex = SearchItems.Count - 1;
             this.UpdateSearchPositionLabel();
         }
 

@@ -29,7 +29,7 @@ namespace MultipleSearchReplace
 			xh.AddAttributeToElement(default_encoding, "UseApplicationSettings", SearchProject.Instance.UseApplicationDefaultEncoding.ToString());
 
 			DataSet ds = new DataSet();
-			ds.Tables.Add(frmMain.Instance.dtPairs);
+			ds.Tables.Add(frmMain.Instance.dtPairs.Copy());
 			System.Xml.XmlElement pairs = xh.AddChildToElement(root, "SearchPairsDataSet", ds.GetXml());
 
 			xh.AddAttributeToElement(root, "UsePairsFindAndReplace", frmMain.Instance.chkUsePairsFindReplace.Checked.ToString());

@@ -87,8 +87,6 @@ namespace MultipleSearchReplace
 		/// </summary>
 		public void AddSearchResultMatch(SearchResultMatch srm)
 		{
-			// The sorted-insert branch never adds to SearchResultMatchesSpos, so the parallel list
-			// only stays aligned in find-only mode.
 			if(frmMain.Instance == null || !frmMain.Instance.SearchCriteria.chkFindOnly)
 			{			
 				for(int i=0;i<this.SearchResultMatches.Count;i++)
@@ -122,6 +120,7 @@ namespace MultipleSearchReplace
 						if(shouldInsert)
 						{
 							this.SearchResultMatches.Insert(i, srm);
+							this.SearchResultMatchesSpos.Insert(i, srm.spos);
 							return;
 						}
 					}
@@ -146,6 +145,7 @@ namespace MultipleSearchReplace
 						if(shouldInsert)
 						{
 							this.SearchResultMatches.Insert(i, srm);
+							this.SearchResultMatchesSpos.Insert(i, srm.spos);
 							return;
 						}
 					}
@@ -189,6 +189,7 @@ namespace MultipleSearchReplace
 						if(shouldInsert)
 						{
 							this.SearchResultMatches.Insert(i, srm);
+							this.SearchResultMatchesSpos.Insert(i, srm.spos);
 							return;
 						}
 					}
@@ -197,6 +198,7 @@ namespace MultipleSearchReplace
 						if(srm.spos < currSrm.spos)
 						{
 							this.SearchResultMatches.Insert(i, srm);
+							this.SearchResultMatchesSpos.Insert(i, srm.spos);
 							return;
 						}
 					}

@@ -57,6 +57,7 @@ namespace MultipleSearchReplace.Tests
 			string dir = Folder();
 			string home = Build.TempDir();
 			Assert.Equal(0, Build.RunWindow("SaveProject", home, out string output, null, dir));
+			Assert.DoesNotContain("MESSAGE:", output);
 			Assert.Equal(0, Build.RunWindow("LoadProject", home, out output, "No", dir));
 			Assert.Contains("RECENT: " + Path.Combine(dir, "p.msr"), output);
 			Assert.Contains("MESSAGE: The project has unsaved changes. Do you want to continue ?", output);
@@ -115,9 +116,13 @@ namespace MultipleSearchReplace.Tests
 		[Fact]
 		public void PathsAddedWithTheButtonsAreSearchedAndExcluded()
 		{
-			Assert.Equal(0, Build.RunWindow("PathButtons", Build.TempDir(), out string output, null, Folder()));
+			string dir = Folder();
+			Directory.CreateDirectory(Path.Combine(dir, "sub", "deep"));
+			File.WriteAllText(Path.Combine(dir, "sub", "deep", "d.txt"), "cat\n");
+			Assert.Equal(0, Build.RunWindow("PathButtons", Build.TempDir(), out string output, null, dir));
 			Assert.Contains("PATHS: 1 1", output);
 			Assert.Equal(new[] { "a.txt(2)" }, Results(output, "EXCLUDED SUB"));
+			Assert.Equal(new[] { "a.txt(2)", "b.txt(2)" }, Results(output, "DEPTH 1"));
 		}
 
 		[Fact]

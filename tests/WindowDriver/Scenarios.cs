@@ -106,7 +106,7 @@ namespace WindowDriver
 		}
 
 		/// <summary>
-		/// A project of two pairs saved to the folder's p.msr.
+		/// A project of two pairs saved to the folder's p.msr, after a first save of one pair.
 		/// </summary>
 		public static void SaveProject()
 		{
@@ -115,6 +115,7 @@ namespace WindowDriver
 			{
 				((TextBox)Window.alFindTxt[0]).Text = "cat";
 				Window.txtReplace.Text = "dog";
+				Window.SaveProject(Path.Combine(dir, "p.msr"));
 				Click("tsbAddPair");
 				((TextBox)Window.alFindTxt[0]).Text = "bird";
 				Window.cmbActionType.SelectedIndex = 3;

@@ -105,7 +105,8 @@ namespace WindowDriver
 	
 
 		/// <summary>
-		/// Include and exclude paths typed and added with the path list buttons.
+		/// Include and exclude paths typed and added with the path list buttons; then a subfolder
+		/// depth of one.
 		/// </summary>
 		public static void PathButtons()
 		{
@@ -122,6 +123,8 @@ namespace WindowDriver
 			});
 			Term("cat");
 			PrintFind("EXCLUDED SUB");
+			Ui(() => { Window.lstExcludePaths.Items.Clear(); Window.nudSubdirectoryDepth.Value = 1; });
+			PrintFind("DEPTH 1");
 		}
 	}
 }
