@@ -58,7 +58,7 @@ namespace MultipleSearchReplace
                     {
                         index = contents.IndexOf("\n", index);
 
-                        if (index > (ma.Index + splitted_offset) || index < 0)
+                        if (index >= (ma.Index + splitted_offset) || index < 0)
                             break;
 
                         line_number++;
@@ -107,10 +107,9 @@ namespace MultipleSearchReplace
 				end_of_actual_line = 0;
 				
 				end_of_actual_line = contents.IndexOf( "\n", ma.Index + splitted_offset );
-				// Treating 0 as "not found" also catches a "\n" at index 0. Without a later
-				// newline the line runs to the last character; otherwise it ends before the "\n",
-				// so a "\r" from CRLF stays in the line.
-				if ( end_of_actual_line <= 0 )
+				// Without a later newline the line runs to the last character; otherwise it ends
+				// before the "\n", so a "\r" from CRLF stays in the line.
+				if ( end_of_actual_line < 0 )
 				{
 					end_of_actual_line = contents.Length - 1;
 				}
@@ -168,14 +167,14 @@ namespace MultipleSearchReplace
 				// initialise end position
 				end_of_context_line = ma.Index + splitted_offset;
 
-				// Walks forward NumberOfContextLines line breaks. The block ends before the last
-				// break found, or at the end of the text.
-				for ( int i = 0; i < SettingsHelper.NumberOfContextLines; i++ )
+				// Walks forward NumberOfContextLines + 1 line breaks, the first one ending the
+				// match's line. The block ends before the last break found, or at the end of the text.
+				for ( int i = 0; i < SettingsHelper.NumberOfContextLines + 1; i++ )
 				{
 					//if we are at the end of the file, then return the rest 
-					if ( (end_of_context_line + 1) == contents.Length )
+					if ( (end_of_context_line + 1) >= contents.Length )
 					{
-						end_of_context_line = contents.Length -1;
+						end_of_context_line = ( i == 0 ) ? contents.Length : contents.Length -1;
 						break;
 					}
 

@@ -87,9 +87,8 @@ namespace MultipleSearchReplace
                             frmMain.Instance.rtbResult.SelectionColor = System.Drawing.Color.Blue;
 
                             // Positions refer to the box text, not to file offsets. The start is
-                            // one before the insert point: with 10 characters already in the box
-                            // it is 9.
-                            int this_text_selection_start = (frmMain.Instance.rtbResult.Text.Length > 0 ? frmMain.Instance.rtbResult.Text.Length - 1 : 0);
+                            // the insert point: with 10 characters already in the box it is 10.
+                            int this_text_selection_start = frmMain.Instance.rtbResult.Text.Length;
                             frmMain.Instance.rtbResult.alResultMatchesSpos.Add(this_text_selection_start);
                         }
                         else
@@ -102,7 +101,7 @@ namespace MultipleSearchReplace
                         if (IsYelldowBackGround)
                         {
                             // The end is the last character of the inserted match: with 10
-                            // characters before a 3-character match, start 9 and end 12.
+                            // characters before a 3-character match, start 10 and end 12.
                             frmMain.Instance.rtbResult.alResultMatchesEpos.Add(frmMain.Instance.rtbResult.Text.Length - 1);
                         }
 

@@ -66,7 +66,7 @@ namespace MultipleSearchReplace
             this.label1.Name = "label1";
             resources.ApplyResources(this.rtbText, "rtbText");
             this.rtbText.Name = "rtbText";
-            this.rtbText.Text = ResTranslate.An_error_has_occured_during_the_search_output;
+            this.rtbText.Text = "";
             this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.newToolStripButton, this.openToolStripButton, this.saveToolStripButton, this.tbSaveAs, this.toolStripSeparator, this.cutToolStripButton, this.copyToolStripButton, this.pasteToolStripButton, this.tbDelete, this.toolStripSeparator1 });
             resources.ApplyResources(this.toolStrip1, "toolStrip1");
             this.toolStrip1.Name = "toolStrip1";

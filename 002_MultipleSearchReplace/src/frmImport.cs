@@ -92,8 +92,22 @@ namespace MultipleSearchReplace
                     return;
                 }
                 // ImportCSV lets exceptions pass out, so the tab switch, the mode checkboxes and
-                // Close only run after a complete import.
-                this.ImportCSV(this.txtFilePath.Text);
+                // Close only run after a complete import. A failed import is shown, and the rows
+                // it added are taken out again.
+                int count = frmMain.Instance.dtPairs.Rows.Count;
+                try
+                {
+                    this.ImportCSV(this.txtFilePath.Text);
+                }
+                catch (Exception ex)
+                {
+                    while (frmMain.Instance.dtPairs.Rows.Count > count)
+                    {
+                        frmMain.Instance.dtPairs.Rows.RemoveAt(count);
+                    }
+                    Module.ShowError("An error occured", ex);
+                    return;
+                }
                 frmMain.Instance.tcFind.SelectedIndex = 1;
                 frmMain.Instance.chkUsePairsFindReplace.Checked = true;
                 frmMain.Instance.chkUseTextFindReplace.Checked = false;
@@ -405,8 +419,8 @@ namespace MultipleSearchReplace
             {
                 base.Enabled = false;
                 base.Cursor = Cursors.WaitCursor;
-                Environment.CurrentDirectory = Path.GetDirectoryName(filepath);
-                StreamReader textReader = new StreamReader(filepath);
+                Environment.CurrentDirectory = Path.GetDirectoryName(Path.GetFullPath(filepath));
+                using (StreamReader textReader = new StreamReader(filepath))
                 // Only the first character of the delimiter, qualifier and escape settings reaches
                 // the reader. An empty escape box makes Text[0] throw; frmImport_Load fills it
                 // with a backslash.

@@ -24,8 +24,9 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal(0, Build.RunWindow("UseOptions", home, out output, "Yes", dir));
 			Assert.Contains("OPTIONS: context 1, backup True .orig, do not search backups False, include file name False, encoding False True 28591 autodetect False, line numbers False, edit gedit -s %1, new line False False True, escapes True, office False True True False True, archives False True True False True, confirmation False", output);
 			Assert.Contains("CONFIRMATION MENU: False", output);
-			// One line before the match's line (the context starts at the line break before it).
-			Assert.Matches(@"(?m)^CONTEXT: \|?one\|two cat$", output);
+			// One line before the match's line (the context starts at the line break before it)
+			// and one after it.
+			Assert.Matches(@"(?m)^CONTEXT: \|?one\|two cat\|three$", output);
 			Assert.Contains("LATIN-1 FOUND: 1", output);
 			Assert.Contains("CONFIRMATION WINDOW: False", output);
 			Assert.Contains("REPLACED: a dog<CR><TAB>.<LF>", output);

@@ -29,6 +29,7 @@ namespace MultipleSearchReplace.Tests
 			Assert.Contains("MATCHES: 2", output);
 			Assert.Contains("CONTEXT: a cat|and a cat", output);
 			Assert.Contains("EDITOR: a cat|and a cat|", output);
+			Assert.Contains("EDITOR WINDOW: []", output);
 		}
 
 		[Fact]
@@ -133,7 +134,10 @@ namespace MultipleSearchReplace.Tests
 		{
 			string dir = Folder();
 			File.WriteAllText(Path.Combine(dir, "pairs.csv"), "\"cat\";\"dog\"\nhello;bye\n");
+			File.WriteAllText(Path.Combine(dir, "bad.csv"), "cat;dog\nhello\n");
 			Assert.Equal(0, Build.RunWindow("ImportPairsAndReplace", Build.TempDir(), out string output, "Yes", dir));
+			Assert.Contains("MESSAGE: An error occured", output);
+			Assert.Contains("PAIRS AFTER BAD FILE: 0", output);
 			Assert.Contains("PAIR: cat > dog 1", output);
 			Assert.Contains("PAIR: hello > bye 1", output);
 			Assert.Contains("USE PAIRS: True False", output);

@@ -41,7 +41,8 @@ namespace WindowDriver
 		}
 
 		/// <summary>
-		/// Pairs imported from a CSV file with frmImport, then replaced in one run.
+		/// A CSV file with a record short of the replace column is refused and adds no pair; then
+		/// pairs imported from a CSV file with frmImport, then replaced in one run.
 		/// </summary>
 		public static void ImportPairsAndReplace()
 		{
@@ -51,11 +52,14 @@ namespace WindowDriver
 				Window.showReplaceConfirmationWindowToolStripMenuItem.Checked = false;
 				frmImport frm = new frmImport();
 				frm.Show(Window);
-				SetPrivate(frm, "txtFilePath", Path.Combine(dir, "pairs.csv"));
+				SetPrivate(frm, "txtFilePath", Path.Combine(dir, "bad.csv"));
 				SetPrivate(frm, "txtFindColumn", "1");
 				SetPrivate(frm, "txtReplaceColumn", "2");
 				SetPrivate(frm, "txtReplaceAction", "3");
 				((ComboBox)frm.GetType().GetField("cmbDelimiter", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm)).SelectedIndex = 2;
+				frm.GetType().GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, null });
+				Console.WriteLine("PAIRS AFTER BAD FILE: " + Window.dtPairs.Rows.Count);
+				SetPrivate(frm, "txtFilePath", Path.Combine(dir, "pairs.csv"));
 				frm.GetType().GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, null });
 				foreach (DataRow dr in Window.dtPairs.Rows)
 					Console.WriteLine("PAIR: " + dr["find"] + " > " + dr["replace"] + " " + dr["change"]);

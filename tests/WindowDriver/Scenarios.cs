@@ -62,6 +62,7 @@ namespace WindowDriver
 				Console.WriteLine("CONTEXT: " + srm.SearchResultContext.context.Replace("\n", "|"));
 				Console.WriteLine("EDITOR: " + Window.rtbResult.Text.Replace("\n", "|"));
 				Console.WriteLine("CARET: " + Window.rtbResult.SelectionStart);
+				Console.WriteLine("EDITOR WINDOW: [" + Field<RichTextBox>(new frmEditor(), "rtbText").Text + "]");
 			});
 		}
 
