@@ -332,36 +332,38 @@ namespace MultipleSearchReplace
 							int line_s = 0;
 							// PPText was read before this match's edits. Positions are moved by
 							// this match's adjustment to look for the line boundaries around the
-							// match.
+							// match. Paragraphs in a text range end with a lone \r. line_s and
+							// line_e are 0-based; the line starts just after the \r before it, so
+							// the earlier line keeps its own line break.
 							if (srm.PPCharPosInTextRange + TotalAdjustement >= 0)
 							{
-								line_s = PPText.ToString().LastIndexOf("\r\n", srm.PPCharPosInTextRange + TotalAdjustement - 1);
+								line_s = PPText.ToString().LastIndexOf("\r", srm.PPCharPosInTextRange + TotalAdjustement - 1) + "\r".Length;
 							}
 							int line_e = PPText.ToString().Length;
 							if (srm.PPCharPosInTextRange + TotalAdjustement >= 0)
 							{
-								line_e = PPText.ToString().IndexOf("\r\n", srm.PPCharPosInTextRange + TotalAdjustement);
+								line_e = PPText.ToString().IndexOf("\r", srm.PPCharPosInTextRange + TotalAdjustement);
 							}
 							else
 							{
-								line_e = PPText.ToString().IndexOf("\r\n", 0);
+								line_e = PPText.ToString().IndexOf("\r", 0);
 							}
 							// With no break before the match, the line starts at the beginning of
 							// the text. With no break after it, the line runs to the end.
-							// Otherwise the trailing \r\n is part of what gets deleted.
+							// Otherwise the trailing \r is part of what gets deleted.
 							if (line_s < 0) line_s = 0;
-							if (line_e < 0) line_e = PPText.ToString().Length; else line_e += "\r\n".Length;
+							if (line_e < 0) line_e = PPText.ToString().Length; else line_e += "\r".Length;
 
-							// When a break precedes the line, the start steps past it, so the
-							// earlier line keeps its own line break.
-							PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { line_s + (line_s > 0 ? "\r\n".Length : 0), line_e - line_s });
+							// Characters counts from 1.
+							PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { line_s + 1, line_e - line_s });
 
 							PPACharacters.GetType().InvokeMember("Text", System.Reflection.BindingFlags.SetProperty, null, PPACharacters, new object[] { "" });
 							TotalAdjustement -= line_e - line_s;
 
 							// Later selected matches in the same slide and shape that end within
 							// the deleted line are skipped by moving row forward. The first one
-							// past the line stops the skipping.
+							// past the line stops the skipping. PPCharPosInTextRange counts from 1,
+							// line_e from 0.
 							for (int room = row + 1; room < loops; room++)
 							{
 								if (selected_indexes == null)
@@ -375,7 +377,7 @@ namespace MultipleSearchReplace
 								SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[index];
 								if (srm2.SearchResultPowerPointContext.Shape == srm.SearchResultPowerPointContext.Shape && srm2.SearchResultPowerPointContext.Slide == srm.SearchResultPowerPointContext.Slide)
 								{
-									if (srm2.PPCharPosInTextRange + srm2.value.Length <= line_e)
+									if (srm2.PPCharPosInTextRange - 1 + srm2.value.Length <= line_e)
 									{
 										// he deleted it, let's move along
 										row++;

@@ -466,12 +466,16 @@ namespace MultipleSearchReplace
                                 objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start});
                                 objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end});
                                 objDocRange.GetType().InvokeMember("Text", BindingFlags.SetProperty, null, objDocRange, new object[] { replace_text });
+								// The length change is counted only once Word has taken the text.
+								replaced_chars_count = replaced_chars_count + replace_text.Length - ma.value.Length;
 							}
-							catch{}
-							
-							// The length change is counted even if the Word call above threw. The
-							// catch is empty, so a failed edit still shifts the later offsets.
-							replaced_chars_count = replaced_chars_count + replace_text.Length - ma.value.Length;
+							catch
+							{
+								// A match Word refused is not counted as replaced and is reported
+								// with the changed-value warning.
+								find_pattern_mismatch = true;
+								continue;
+							}
 						}
 						else if(ReplaceAction == 8)
 						{
@@ -653,8 +657,8 @@ namespace MultipleSearchReplace
 							}
 							else
 							{
-								// Moving old_end past the "\r" makes the deletion include the line
-								// break.
+								// old_end is moved past the "\r"; the deletion below ends one
+								// before it, so the line's own mark stays.
 								old_end++;
 							}
 
@@ -662,7 +666,10 @@ namespace MultipleSearchReplace
 							int l_old_end;
 
 							l_old_start = (int)obj + old_start;
-							l_old_end = (int)obj + old_end - old_start - 1;
+							// The deletion runs from old_start for old_end - old_start - 1
+							// characters, up to the line's own mark. A later line goes with the
+							// mark before it; the first line is emptied and keeps its mark.
+							l_old_end = (int)obj + old_end - 1;
 							temp_start = l_old_start;
 							temp_end = l_old_end;
 
@@ -764,9 +771,20 @@ namespace MultipleSearchReplace
 						}
 						else if(ma.SearchResultWordContext.IsHeader || ma.SearchResultWordContext.IsFooter)
 						{
-							// The footer branch compares only the section, not the footer number.
+							// Only the same header or footer (kind, section and number) is shifted.
 							if(ma1.SearchResultWordContext.IsHeader == ma.SearchResultWordContext.IsHeader && ma1.SearchResultWordContext.SectionNumber == ma.SearchResultWordContext.SectionNumber && ma1.SearchResultWordContext.HeaderNumber == ma.SearchResultWordContext.HeaderNumber
-								|| ma1.SearchResultWordContext.IsFooter == ma.SearchResultWordContext.IsFooter && ma1.SearchResultWordContext.SectionNumber == ma.SearchResultWordContext.SectionNumber)
+								&& ma1.SearchResultWordContext.IsFooter == ma.SearchResultWordContext.IsFooter)
+							{
+								ma1.spos = ma1.spos + replaced_chars_count;
+								ma1.epos = ma1.epos + replaced_chars_count;
+							}
+						}
+						else if(ma.SearchResultWordContext.IsComment || ma.SearchResultWordContext.IsShape)
+						{
+							// Only the same comment or the same shape (and group items) is shifted.
+							if(ma1.SearchResultWordContext.IsComment == ma.SearchResultWordContext.IsComment && ma1.SearchResultWordContext.CommentNumber == ma.SearchResultWordContext.CommentNumber
+								&& ma1.SearchResultWordContext.IsShape == ma.SearchResultWordContext.IsShape && ma1.SearchResultWordContext.ShapeNumber == ma.SearchResultWordContext.ShapeNumber
+								&& ma1.SearchResultWordContext.ShapeGroupItemNumber == ma.SearchResultWordContext.ShapeGroupItemNumber && ma1.SearchResultWordContext.ShapeGroupItemNumber2 == ma.SearchResultWordContext.ShapeGroupItemNumber2)
 							{
 								ma1.spos = ma1.spos + replaced_chars_count;
 								ma1.epos = ma1.epos + replaced_chars_count;
@@ -1473,11 +1491,12 @@ namespace MultipleSearchReplace
 						}
 						else if(ReplaceAction == 5)
 						{
-
+							// The line starts just after the "\n" before the match, so the
+							// previous line keeps its line break.
 							int old_start = 0;
 							if(!(ma.spos+replaced_chars_count < 0))
 							{
-								old_start = fileContent.LastIndexOf("\n",ma.spos);
+								old_start = fileContent.LastIndexOf("\n",ma.spos) + 1;
 							}
 							old_end = fileContent.Length;
 							if(!(ma.spos < 0))

@@ -120,6 +120,10 @@ namespace MultipleSearchReplace.Tests
 				Assert.Equal(expected[i], File.ReadAllText(file));
 				Assert.Equal(stamp, File.GetLastWriteTime(file));
 			}
+			// Delete-line on a later line keeps the lines before and after it apart.
+			string later = Write(dir, "DELETE_LINE2/t.txt", "a\nb [cat]\nend\n");
+			Assert.Equal(0, Build.RunMain(home, out string o0, "/search:[cat]", "/include_paths:" + Path.GetDirectoryName(later), "/replace_action:DELETE_LINE", "/replace:X"));
+			Assert.Equal("a\nend\n", File.ReadAllText(later));
 
 			// A plain search changes nothing; more than 5 matches: 5 are replaced, then it stops.
 			string many = Write(dir, "many/m.txt", "x x x x\nx x x\n");

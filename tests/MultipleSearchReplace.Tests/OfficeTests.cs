@@ -62,6 +62,19 @@ namespace MultipleSearchReplace.Tests
 			Assert.Equal("first page apple\fsecond page pear\n", File.ReadAllText(Path.Combine(dir, "a.docx")));
 			Assert.Equal("x\ty\napple\tz\fsheet2\tpear\n", File.ReadAllText(Path.Combine(dir, "b.xlsx")));
 			Assert.Equal("title\n\nbody apple\fslide2 pear\n", File.ReadAllText(Path.Combine(dir, "c.pptx")));
+			// The kept backup holds the document as it was.
+			Assert.Equal("first page apple\fsecond page apple\n", File.ReadAllText(Path.Combine(dir, "a.docx.bak")));
+
+			// Delete-line takes only the matched line and one line break: a later line of the Word
+			// text; the middle, first and last line of a shape (the last holds two matches).
+			string lines = Build.TempDir();
+			File.WriteAllText(Path.Combine(lines, "a.docx"), "one\ntwo apple\nthree\n");
+			File.WriteAllText(Path.Combine(lines, "c.pptx"), "title\n\nbody\nmore apple\nend\fapple first\nsecond\nlast apple apple\n");
+			Assert.Equal(0, Build.RunMain(Build.TempDir(), out output, "/search:apple", "/replace:X", "/replace_action:DELETE_LINE", "/include_paths:" + lines, "/word"));
+			Assert.Contains("Matches Replaced : 4 in 2 Files", output);
+			Assert.DoesNotContain("Some Replaces may not have taken place", output);
+			Assert.Equal("one\nthree\n", File.ReadAllText(Path.Combine(lines, "a.docx")));
+			Assert.Equal("title\n\nbody\nend\fsecond\n\n", File.ReadAllText(Path.Combine(lines, "c.pptx")));
 		}
 
 		[Fact]
