@@ -70,7 +70,7 @@ namespace MultipleSearchAndReplaceAction
 		static public int MoveToFolder( string list_file, string destination, System.Text.Encoding encoding, bool autodetect_encoding, bool overwrite ) 
 		{
 			bool has_error = false;
-			ArrayList copied_files = new ArrayList();
+			ArrayList moved_files = new ArrayList();
 			try
 			{
 				using ( StreamReader reader = new StreamReader( list_file, encoding, autodetect_encoding ) ) 
@@ -82,7 +82,7 @@ namespace MultipleSearchAndReplaceAction
 						{
 							string destination_file = Path.Combine( destination, Path.GetFileName( file ) );
 							int num = 0;
-							if ( ! overwrite || copied_files.IndexOf( destination_file ) >= 0 )
+							if ( ! overwrite || moved_files.IndexOf( destination_file ) >= 0 )
 								while ( File.Exists( destination_file ) )
 								{
 									destination_file = Path.Combine( destination, Path.GetFileNameWithoutExtension( file ) + "." + num.ToString() + Path.GetExtension( file ) );
@@ -93,7 +93,7 @@ namespace MultipleSearchAndReplaceAction
 							if ( File.Exists( destination_file ) && Path.GetFullPath( destination_file ) != Path.GetFullPath( file ) )
 								File.Delete( destination_file );
 							File.Move( file, destination_file );
-							copied_files.Add( destination_file );
+							moved_files.Add( destination_file );
 						}
 						catch ( Exception ex )
 						{

@@ -17,10 +17,6 @@ namespace MultipleSearchAndReplaceAction
 			Encoding encoding=Encoding.Default;
 			bool autodetect_encoding=true;
 			bool overwrite=true;
-			
-			string br="";
-			for(int i=0;i<args.Length;i++)
-				br+=args[i]+" ||| ";
 
 			try
 			{
