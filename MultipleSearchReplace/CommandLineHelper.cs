@@ -115,7 +115,7 @@ namespace MultipleSearchReplace
 							sc.ReplaceAction=(int)ReplaceHelper.eReplaceAction.NONE;
 					}
 					else
-						sc=(SearchCriteria)SearchProject.Instance.SearchItems[item];
+						sc=SearchProject.Instance.SearchItems[item];
 					
 
 
@@ -1020,7 +1020,6 @@ In case a Project File is specified , the options of the project will be used. I
 
 			string FindPattern="";
 			string Find;
-			string Near="";
 			ArrayList alSearch=new ArrayList();
 
 			for (int i=0;i<sc.SearchTerms.Count;i++)
@@ -1028,7 +1027,6 @@ In case a Project File is specified , the options of the project will be used. I
 
 				FindPattern=sc.SearchTerms[i].value;
 				Find=sc.SearchTerms[i].value;
-				Near=sc.SearchTerms[i].near_value;
 
 				// Without regex or wildcard mode, terms are escaped so they match literally; the
 				// pairs' pattern comes escaped already, one group per pair.
@@ -1075,13 +1073,11 @@ In case a Project File is specified , the options of the project will be used. I
 					{
 						// Multiline makes ^ and $ match at each line, so anchored patterns work
 						// per line. Single line mode lets . match the line breaks too.
-						Regex regex=new Regex(FindPattern,RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None));
-						alRegex.Add(regex);
+						alRegex.Add(new Regex(FindPattern,RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None)));
 					}
 					else
 					{
-						Regex regex=new Regex(FindPattern, RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None));
-						alRegex.Add(regex);
+						alRegex.Add(new Regex(FindPattern, RegexOptions.Multiline | RegexOptions.Compiled | (sc.chkSingleLine?RegexOptions.Singleline:RegexOptions.None)));
 					}
 				}
 				catch (Exception ex)
@@ -1096,13 +1092,6 @@ In case a Project File is specified , the options of the project will be used. I
 			// Office reports true as -1 (msoTrue), so HasTextFrame and HasText are compared with
 			// this value, not with 1.
 			int MSO_TRUE=-1;
-			Object objNull=null;
-
-			Object objExl1 =null;
-			Object objExl2 =null;
-			Object objExl3 =null;
-			Object objExl4 =null;
-			Object objExl5 =null;
 
 			Object range=null;
 			Object doc=null;
@@ -1141,13 +1130,12 @@ In case a Project File is specified , the options of the project will be used. I
 
 			// This count covers all files found before the search filters are applied.
 			Console.WriteLine("Number of Files to search :"+alSearchedFiles.Count );
-			ArrayList alSearchResults2=null;
+			ArrayList alTermMatches=null;
 			SearchCriteria criteria=sc;
-			ArrayList presults=new ArrayList();
 			System.Text.Encoding defaultEncoding=SettingsHelper.GetSearchDefaultEncoding();
 			bool DefaultEncodingAutoDetect=SettingsHelper.GetSearchDefaultEncodingAutoDetect();
-			CultureInfo cul=new CultureInfo("en-US");
-			CultureInfo ci1=Thread.CurrentThread.CurrentCulture;
+			CultureInfo enUsCulture=new CultureInfo("en-US");
+			CultureInfo savedCulture=Thread.CurrentThread.CurrentCulture;
 	
 			for (int r=0;r<alSearchedFiles.Count;r++)
 			{
@@ -1156,7 +1144,7 @@ In case a Project File is specified , the options of the project will be used. I
 				SearchResultFile currsrf=null;
 
 				IntArrayList alPartsIndexes=new IntArrayList();
-				IntArrayList alWellFormedIndexes=new IntArrayList();
+				IntArrayList alTermMatchCounts=new IntArrayList();
 				StringArrayList alParts=new StringArrayList();
 				ArrayList alContexts=new ArrayList();
 
@@ -1192,10 +1180,6 @@ In case a Project File is specified , the options of the project will be used. I
 						{
 							clsModule.CreateWordApplication();
 
-
-							objNull=System.Reflection.Missing.Value;
-
-							string filename = (string)alSearchedFiles[r].ToString();
 
 							docs=clsModule.WordApp.GetType().InvokeMember("Documents",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,clsModule.WordApp,null);
 							// Open gets only the path, so Word's own defaults apply to everything
@@ -1299,10 +1283,9 @@ In case a Project File is specified , the options of the project will be used. I
 
 							// The body context is added just before the body text so its index
 							// equals the body part's index in alParts.
-							SearchResultWordContext context2=new SearchResultWordContext();
 							// This keeps alContexts in step with alParts, as the per-part lookup
 							// below requires.
-							alContexts.Add(context2);
+							alContexts.Add(new SearchResultWordContext());
 
 							content=doc.GetType().InvokeMember("Content",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,doc,null);
 							contentText=content.GetType().InvokeMember("Text",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,content,null);
@@ -1330,107 +1313,100 @@ In case a Project File is specified , the options of the project will be used. I
 						))
 					{
 						IsPowerPoint=true;
-						objExl1=null;
-						objExl2=null;
-						objExl3=null;
-						objExl4=null;
-						objExl5=null;
-						object objExl6=null;
-						object objExl7=null;
-						object objExl8=null;
-						object objExl9=null;
-						object objExl10=null;
-						object objExl11=null;
-						object objExl12=null;
+						object objPresentation=null;
+						object objSlides=null;
+						object objShape=null;
+						object objTextFrame=null;
+						object objHasTextFrame=null;
+						object objHasText=null;
+						object objSlide=null;
+						object objShapes=null;
+						object objShapeCount=null;
+						object objSlideCount=null;
+						object objTextRange=null;
+						object objText=null;
 						try
 						{
 							// Office calls run under en-US culture. The finally block always
-							// restores the saved culture ci1, even when the file fails.
-							Thread.CurrentThread.CurrentCulture=cul;
+							// restores the saved culture, even when the file fails.
+							Thread.CurrentThread.CurrentCulture=enUsCulture;
 
 							clsModule.CreatePowerPointApplication();
 
-							objNull=System.Reflection.Missing.Value;	
-							String filename = (string)alSearchedFiles[r].ToString();
 
-
-							object objExcelBooks=clsModule.PPApp.GetType().InvokeMember("Presentations",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,clsModule.PPApp,null);
+							object objPresentations=clsModule.PPApp.GetType().InvokeMember("Presentations",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,clsModule.PPApp,null);
 
 							Thread.Sleep(100);
 
 							clsModule.PPApp.GetType().InvokeMember("Activate",BindingFlags.IgnoreReturn |BindingFlags.Public| BindingFlags.Static | BindingFlags.InvokeMethod,null,clsModule.PPApp,null);
-							objExl1=objExcelBooks.GetType().InvokeMember("Open",BindingFlags.InvokeMethod |BindingFlags.GetProperty,null,objExcelBooks,new object[]{alSearchedFiles[r].ToString()});
+							objPresentation=objPresentations.GetType().InvokeMember("Open",BindingFlags.InvokeMethod |BindingFlags.GetProperty,null,objPresentations,new object[]{alSearchedFiles[r].ToString()});
 							Thread.Sleep(100);
 
-							objExl2=objExl1.GetType().InvokeMember("Slides",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl1,null);
+							objSlides=objPresentation.GetType().InvokeMember("Slides",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objPresentation,null);
 
-							objExl10=objExl2.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl2,null);
+							objSlideCount=objSlides.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSlides,null);
 
-							int objExl11int=(int) objExl10;
+							int slideCount=(int)objSlideCount;
 							// Slides and shapes are also 1-based.
-							for (int i=1;i<=objExl11int;i++)
+							for (int i=1;i<=slideCount;i++)
 							{
-								objExl7=objExl1.GetType().InvokeMember("Slides",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl1,new object[]{i});
+								objSlide=objPresentation.GetType().InvokeMember("Slides",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objPresentation,new object[]{i});
 
-								objExl8=objExl7.GetType().InvokeMember("Shapes",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl7,null);
+								objShapes=objSlide.GetType().InvokeMember("Shapes",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSlide,null);
 
-								objExl9=objExl8.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl8,null);
-								int shapeCount=(int)objExl9;
+								objShapeCount=objShapes.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objShapes,null);
+								int shapeCount=(int)objShapeCount;
 
 								for (int j=1;j<=shapeCount;j++)
 								{
-									objExl3=objExl7.GetType().InvokeMember("Shapes",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl7,new object[]{j});
-									objExl5=objExl3.GetType().InvokeMember("HasTextFrame",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl3,null);
+									objShape=objSlide.GetType().InvokeMember("Shapes",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSlide,new object[]{j});
+									objHasTextFrame=objShape.GetType().InvokeMember("HasTextFrame",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objShape,null);
 
-									int objExl5int=(int)objExl5;
-
-									if (objExl5int==MSO_TRUE)
+									if ((int)objHasTextFrame==MSO_TRUE)
 									{
-										objExl4=objExl3.GetType().InvokeMember("TextFrame",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl3,null);					
-										objExl6=objExl4.GetType().InvokeMember("HasText",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl4,null);
+										objTextFrame=objShape.GetType().InvokeMember("TextFrame",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objShape,null);					
+										objHasText=objTextFrame.GetType().InvokeMember("HasText",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objTextFrame,null);
 
-										int objExl6int=(int)objExl6;
-
-										if (objExl6int==MSO_TRUE)
+										if ((int)objHasText==MSO_TRUE)
 										{
-											objExl11=objExl4.GetType().InvokeMember("TextRange",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl4,null);
-											objExl12=objExl11.GetType().InvokeMember("Text",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl11,null);
+											objTextRange=objTextFrame.GetType().InvokeMember("TextRange",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objTextFrame,null);
+											objText=objTextRange.GetType().InvokeMember("Text",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objTextRange,null);
 											// The trailing "\r" separates shapes in the joined
 											// text. It becomes "\n" below, so each shape starts on
 											// its own line for line numbers and context.
-											string text2=objExl12.ToString()+"\r";
-											SearchResultPowerPointContext context3=new SearchResultPowerPointContext();
-											context3.Shape=j;
-											context3.Slide=i;
-											// ShapeSpos is read before text2 is appended, so it is
+											string shapeText=objText.ToString()+"\r";
+											SearchResultPowerPointContext shapeContext=new SearchResultPowerPointContext();
+											shapeContext.Shape=j;
+											shapeContext.Slide=i;
+											// ShapeSpos is read before shapeText is appended, so it is
 											// this shape's start offset, the same value stored in
 											// alPartsIndexes.
-											context3.ShapeSpos=text.Length;
-											context3.Text=text2;
-											alContexts.Add(context3);
+											shapeContext.ShapeSpos=text.Length;
+											shapeContext.Text=shapeText;
+											alContexts.Add(shapeContext);
 											// alPartsIndexes gets the start offset of each shape's
 											// text within the joined slide text. OfficeSRHelper
 											// later maps a match position back to its shape with
 											// it. Example: a first shape "Hi\r" starts at 0, so
 											// the next shape starts at 3.
 											alPartsIndexes.Add(text.Length);
-											text+=text2;
+											text+=shapeText;
 										}
-										objExl4=null;
-										objExl12=null;
-										objExl6=null;
+										objTextFrame=null;
+										objText=null;
+										objHasText=null;
 										GC.Collect();
 										GC.WaitForPendingFinalizers();
 									}
-									objExl3=null;
-									objExl5=null;
+									objShape=null;
+									objHasTextFrame=null;
 
 									GC.Collect();
 									GC.WaitForPendingFinalizers();
 								}
-								objExl7=null;
-								objExl8=null;
-								objExl9=null;
+								objSlide=null;
+								objShapes=null;
+								objShapeCount=null;
 								GC.Collect();
 								GC.WaitForPendingFinalizers();
 							}
@@ -1451,25 +1427,25 @@ In case a Project File is specified , the options of the project will be used. I
 							// culture restore and cleanup that follow.
 							try
 							{
-								objExl1.GetType().InvokeMember("Close",BindingFlags.InvokeMethod,null,objExl1,null);
+								objPresentation.GetType().InvokeMember("Close",BindingFlags.InvokeMethod,null,objPresentation,null);
 							}
 							catch
 							{
 							}
-							Thread.CurrentThread.CurrentCulture=ci1;
+							Thread.CurrentThread.CurrentCulture=savedCulture;
 
-							objExl1=null;
-							objExl2=null;
-							objExl3=null;
-							objExl4=null;
-							objExl5=null;
-							objExl6=null;
-							objExl7=null;
-							objExl8=null;
-							objExl9=null;
-							objExl10=null;
-							objExl11=null;
-							objExl12=null;
+							objPresentation=null;
+							objSlides=null;
+							objShape=null;
+							objTextFrame=null;
+							objHasTextFrame=null;
+							objHasText=null;
+							objSlide=null;
+							objShapes=null;
+							objShapeCount=null;
+							objSlideCount=null;
+							objTextRange=null;
+							objText=null;
 							GC.Collect();
 							GC.WaitForPendingFinalizers();
 
@@ -1484,55 +1460,55 @@ In case a Project File is specified , the options of the project will be used. I
 					{
 						IsExcel=true;
 
-						objExl1=null;
-						objExl2=null;
-						objExl3=null;
-						objExl4=null;
-						objExl5=null;
-						Object objExl6=null;	
-						Object objExl7=null;
-						Object objExl8=null;
-						Object objExl9=null;
-						Object objExl10=null;
-						Object objExl11=null;
-						Object objExl12=null;	
-						Object objExl13=null;
-						Object objExl14=null;
+						Object objWorkbooks=null;
+						Object objWorkbook=null;
+						Object objWorksheets=null;
+						Object objWorksheetCount=null;
+						Object objWorksheet=null;
+						Object objFirstRow=null;	
+						Object objRowCount=null;
+						Object objRows=null;
+						Object objUsedRange=null;
+						Object objColumns=null;
+						Object objColumnCount=null;
+						Object objCell=null;	
+						Object objFirstColumn=null;
+						Object objFormula=null;
 						try
 						{
 							// Same culture switch as for PowerPoint. The culture is restored in
 							// finally.
-							Thread.CurrentThread.CurrentCulture=cul;
+							Thread.CurrentThread.CurrentCulture=enUsCulture;
 
 							clsModule.CreateExcelApplication();
-							String filename = (string)alSearchedFiles[r].ToString();
+							String filename = alSearchedFiles[r].ToString();
 
 							// The en-US culture is also passed to InvokeMember so the COM call
 							// itself uses it.
-							objExl1=clsModule.ExcelApp.GetType().InvokeMember("Workbooks",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,clsModule.ExcelApp,null,cul);
-							objExl2=objExl1.GetType().InvokeMember("Open",BindingFlags.InvokeMethod,null,objExl1,new object[]{filename,System.Reflection.Missing.Value,false},cul);
+							objWorkbooks=clsModule.ExcelApp.GetType().InvokeMember("Workbooks",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,clsModule.ExcelApp,null,enUsCulture);
+							objWorkbook=objWorkbooks.GetType().InvokeMember("Open",BindingFlags.InvokeMethod,null,objWorkbooks,new object[]{filename,System.Reflection.Missing.Value,false},enUsCulture);
 							Thread.Sleep(100);
 
-							objExl3=objExl2.GetType().InvokeMember("Worksheets",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl2,null);
-							objExl4=objExl3.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl3,null);
-							int objExl4int=(int)objExl4;
-							for (int i=1;i<=objExl4int;i++)
+							objWorksheets=objWorkbook.GetType().InvokeMember("Worksheets",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objWorkbook,null);
+							objWorksheetCount=objWorksheets.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objWorksheets,null);
+							int worksheetCount=(int)objWorksheetCount;
+							for (int i=1;i<=worksheetCount;i++)
 							{
-								objExl5=objExl3.GetType().InvokeMember("Worksheets",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl2,new object[]{i});
-								objExl9=objExl5.GetType().InvokeMember("UsedRange",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl5,null);
-								objExl8=objExl9.GetType().InvokeMember("Rows",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl9,null);
-								objExl6=objExl9.GetType().InvokeMember("Row",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl9,null);
-								objExl7=objExl8.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl8,null);
+								objWorksheet=objWorksheets.GetType().InvokeMember("Worksheets",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objWorkbook,new object[]{i});
+								objUsedRange=objWorksheet.GetType().InvokeMember("UsedRange",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objWorksheet,null);
+								objRows=objUsedRange.GetType().InvokeMember("Rows",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objUsedRange,null);
+								objFirstRow=objUsedRange.GetType().InvokeMember("Row",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objUsedRange,null);
+								objRowCount=objRows.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objRows,null);
 
-								int rowCount2=(int)objExl7;
-								int rowFirst2=(int)objExl6;
+								int rowCount2=(int)objRowCount;
+								int rowFirst2=(int)objFirstRow;
 
-								objExl10=objExl9.GetType().InvokeMember("Columns",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl9,null);
-								objExl13=objExl9.GetType().InvokeMember("Column",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl9,null);
-								objExl11=objExl10.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl10,null);
+								objColumns=objUsedRange.GetType().InvokeMember("Columns",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objUsedRange,null);
+								objFirstColumn=objUsedRange.GetType().InvokeMember("Column",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objUsedRange,null);
+								objColumnCount=objColumns.GetType().InvokeMember("Count",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objColumns,null);
 								
-								int colCount2=(int)objExl11;
-								int colFirst2=(int)objExl13;
+								int colCount2=(int)objColumnCount;
+								int colFirst2=(int)objFirstColumn;
 								// Rows start at the used range's first row, not at 1. Row offset
 								// plus count gives the cells visited.
 								for (int j=rowFirst2;j<rowFirst2+rowCount2+1;j++)
@@ -1540,13 +1516,13 @@ In case a Project File is specified , the options of the project will be used. I
 									for (int k=colFirst2;k<colFirst2+colCount2+1;k++)
 									{
 
-										objExl12=objExl5.GetType().InvokeMember("Cells",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl5,new object[]{j,k});
-										objExl14=objExl12.GetType().InvokeMember("FormulaR1C1",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objExl12,null);
+										objCell=objWorksheet.GetType().InvokeMember("Cells",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objWorksheet,new object[]{j,k});
+										objFormula=objCell.GetType().InvokeMember("FormulaR1C1",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objCell,null);
 
 										// FormulaR1C1 gives a formula for formula cells and the
 										// plain value otherwise. Empty cells get no part and no
 										// context.
-										string Val=objExl14.ToString();
+										string Val=objFormula.ToString();
 										if (Val!=String.Empty)
 										{
 											SearchResultExcelContext cont=new SearchResultExcelContext();
@@ -1557,8 +1533,8 @@ In case a Project File is specified , the options of the project will be used. I
 
 											alParts.Add(Val);
 										}
-										objExl12=null;
-										objExl14=null;
+										objCell=null;
+										objFormula=null;
 										GC.Collect();
 										GC.WaitForPendingFinalizers();
 
@@ -1567,14 +1543,14 @@ In case a Project File is specified , the options of the project will be used. I
 
 
 								}
-								objExl13=null;
-								objExl8=null;
-								objExl7=null;
-								objExl5=null;
-								objExl9=null;
-								objExl6=null;
-								objExl10=null;
-								objExl11=null;
+								objFirstColumn=null;
+								objRows=null;
+								objRowCount=null;
+								objWorksheet=null;
+								objUsedRange=null;
+								objFirstRow=null;
+								objColumns=null;
+								objColumnCount=null;
 								GC.Collect();
 								GC.WaitForPendingFinalizers();
 							}
@@ -1588,27 +1564,27 @@ In case a Project File is specified , the options of the project will be used. I
 						{
 							try
 							{
-								objExl2.GetType().InvokeMember("Close",BindingFlags.InvokeMethod,null,objExl2,null);
+								objWorkbook.GetType().InvokeMember("Close",BindingFlags.InvokeMethod,null,objWorkbook,null);
 							}
 							catch
 							{
 							}
-							Thread.CurrentThread.CurrentCulture=ci1;
+							Thread.CurrentThread.CurrentCulture=savedCulture;
 
-							objExl1=null;
-							objExl2=null;
-							objExl3=null;
-							objExl4=null;
-							objExl5=null;
-							objExl6=null;
-							objExl7=null;
-							objExl8=null;
-							objExl9=null;
-							objExl10=null;
-							objExl11=null;
-							objExl12=null;
-							objExl13=null;
-							objExl14=null;
+							objWorkbooks=null;
+							objWorkbook=null;
+							objWorksheets=null;
+							objWorksheetCount=null;
+							objWorksheet=null;
+							objFirstRow=null;
+							objRowCount=null;
+							objRows=null;
+							objUsedRange=null;
+							objColumns=null;
+							objColumnCount=null;
+							objCell=null;
+							objFirstColumn=null;
+							objFormula=null;
 							GC.Collect();
 							GC.WaitForPendingFinalizers();
 
@@ -1652,7 +1628,7 @@ In case a Project File is specified , the options of the project will be used. I
 					{
 						// There is one counter per search term, in term order. SearchTermIndex
 						// later indexes it.
-						alWellFormedIndexes.Add(0);
+						alTermMatchCounts.Add(0);
 					}
 
 					int BreakLen=criteria.Delimiter.Length;
@@ -1667,7 +1643,7 @@ In case a Project File is specified , the options of the project will be used. I
 							// StringSplitOptions.None keeps empty pieces. Dropping them would
 							// break the running SplittedOffset sum, which must account for every
 							// delimiter.
-							parts=((string) alParts[p]).Split(new string[]{criteria.Delimiter}, StringSplitOptions.None);
+							parts=alParts[p].Split(new string[]{criteria.Delimiter}, StringSplitOptions.None);
 						}
                         // With no delimiter, parts stays null. The loop condition then never reads
                         // it, and the break at the end of the body runs the body exactly once.
@@ -1676,11 +1652,11 @@ In case a Project File is specified , the options of the project will be used. I
                         {
 							if (!criteria.chkDelimiter)
 							{
-								text=(string) alParts[p];
+								text=alParts[p];
 							}
 							else
 							{
-								text=(string) parts[q];
+								text=parts[q];
 								// SplittedOffset is where piece q starts inside the whole part. It
 								// adds the previous piece's length plus the delimiter length.
 								// Example: "ab||cde" split on "||" (length 2) gives piece 1 an
@@ -1690,7 +1666,7 @@ In case a Project File is specified , the options of the project will be used. I
 									SplittedOffset+=parts[q-1].Length+BreakLen;
 
 							}
-							alSearchResults2=new ArrayList();  
+							alTermMatches=new ArrayList();  
 
 							bool single_match=false;
 
@@ -1710,7 +1686,7 @@ In case a Project File is specified , the options of the project will be used. I
 								{
 
 									rm=objRegex.Matches(text);
-									alSearchResults2.Add(rm);
+									alTermMatches.Add(rm);
 									Found=rm.Count>0;	
 
 									// processed is sized for the current term's matches and is
@@ -1735,7 +1711,7 @@ In case a Project File is specified , the options of the project will be used. I
 									if (Found)
 									{						
 										single_match=true;
-										((IntArrayList)alWellFormedIndexes)[i]=((IntArrayList)alWellFormedIndexes)[i]+rm.Count;
+										alTermMatchCounts[i]=alTermMatchCounts[i]+rm.Count;
 									}
 								}
 								else if (criteria.SearchTerms[i].operation==(int)SearchHelper.eSearchOperation.MUST_CONTAIN)
@@ -1745,14 +1721,14 @@ In case a Project File is specified , the options of the project will be used. I
 										single_match=false;
 										break;
 									}
-									((IntArrayList)alWellFormedIndexes)[i]=((IntArrayList)alWellFormedIndexes)[i]+rm.Count;
+									alTermMatchCounts[i]=alTermMatchCounts[i]+rm.Count;
 								}
 								else if (criteria.SearchTerms[i].operation==(int)SearchHelper.eSearchOperation.MUST_NOT_CONTAIN)
 								{
 									if (Found)
 									{										
 										single_match=false;
-										((IntArrayList)alWellFormedIndexes)[i]=0;
+										alTermMatchCounts[i]=0;
 										break;
 									}
 								}
@@ -1765,7 +1741,7 @@ In case a Project File is specified , the options of the project will be used. I
 									else if (single_match==false && Found)
 									{
 										single_match=true;
-										((IntArrayList)alWellFormedIndexes)[i]=((IntArrayList)alWellFormedIndexes)[i]+rm.Count;
+										alTermMatchCounts[i]=alTermMatchCounts[i]+rm.Count;
 									}
 								}
 								else if (criteria.SearchTerms[i].operation==(int)SearchHelper.eSearchOperation.NEAR)
@@ -1794,7 +1770,7 @@ In case a Project File is specified , the options of the project will be used. I
 									
 									if (isNear)
 									{
-										((IntArrayList)alWellFormedIndexes)[i]=((IntArrayList)alWellFormedIndexes)[i]+isNearCount;
+										alTermMatchCounts[i]=alTermMatchCounts[i]+isNearCount;
 
 									}
 								}
@@ -1830,16 +1806,16 @@ In case a Project File is specified , the options of the project will be used. I
 									currsrf.FilePath=alSearchedFiles[r].ToString();
 									// Found is the same list that is counted above, so later
 									// decrements change the file's totals.
-									currsrf.Found=alWellFormedIndexes;				
+									currsrf.Found=alTermMatchCounts;				
 									if (IsPowerPoint || IsPDF)
 										currsrf.PartsIndexes=alPartsIndexes;
 
 								}
 
-								for (int go=0;go<alSearchResults2.Count;go++)
+								for (int termIndex=0;termIndex<alTermMatches.Count;termIndex++)
 								{
 
-									MatchCollection rm=(MatchCollection)alSearchResults2[go];
+									MatchCollection rm=(MatchCollection)alTermMatches[termIndex];
 
 									for (int i=0;i<rm.Count;i++)
 									{
@@ -1853,7 +1829,7 @@ In case a Project File is specified , the options of the project will be used. I
 										{
 											SearchResultMatch srm=new SearchResultMatch();
 											srm.SplittedOffset=SplittedOffset;
-											srm.SearchTermIndex=go;
+											srm.SearchTermIndex=termIndex;
 											srm.SearchResultFile=currsrf;
 											srm.spos=rm[i].Index+SplittedOffset;
 											srm.epos=rm[i].Index+SplittedOffset+rm[i].Value.Length;
@@ -1861,7 +1837,7 @@ In case a Project File is specified , the options of the project will be used. I
 											// Context is computed on the whole part, with
 											// SplittedOffset, so line numbers count from the start
 											// of the part, not from the piece.
-											srm.SearchResultContext=ContextHelper.GetLineAndContext((string)alParts[p],rm[i],SplittedOffset);
+											srm.SearchResultContext=ContextHelper.GetLineAndContext(alParts[p],rm[i],SplittedOffset);
 
 											// line_spos is 0-based, so the stored character
 											// position is 1-based, matching the filter values,
@@ -1869,12 +1845,12 @@ In case a Project File is specified , the options of the project will be used. I
 											srm.CharPosInLine=srm.SearchResultContext.line_spos+1;
 											srm.Groups=rm[i].Groups;
 											srm.Captures=rm[i].Captures;
-											srm.GroupNames=((Regex)alRegex[go]).GetGroupNames();
+											srm.GroupNames=((Regex)alRegex[termIndex]).GetGroupNames();
 
 											// A match on the short exclusion list (same file,
 											// position and value) goes to
 											// ExcludedSearchResultMatches and not to the file.
-											ShortExcludedSearchResultMatch o4=sc.ShortExcludedSearchResultMatches.Select(currsrf.FilePath,srm.spos,srm.value);
+											ShortExcludedSearchResultMatch shortExcludedMatch=sc.ShortExcludedSearchResultMatches.Select(currsrf.FilePath,srm.spos,srm.value);
 										
 											if (IsPowerPoint)
 											{
@@ -1923,9 +1899,7 @@ In case a Project File is specified , the options of the project will be used. I
 													// page-number filter.
 													pages=range.GetType().InvokeMember("Information",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,range,new Object[]{MSWORD_PAGE_NUMBER});
 
-													int pi=(int)pages;
-
-													srm.PDFPage=pi;
+													srm.PDFPage=(int)pages;
 
 													range=null;
 													pages=null;
@@ -1935,7 +1909,7 @@ In case a Project File is specified , the options of the project will be used. I
 												}
 
 											}										
-											if (o4!=null)
+											if (shortExcludedMatch!=null)
 											{
 
 												sc.ExcludedSearchResultMatches.Add(srm);
@@ -2185,7 +2159,7 @@ In case a Project File is specified , the options of the project will be used. I
 						}
 
 						int totalMatch=0;
-						bool SkipSaveResult=true;
+						bool SaveResult=true;
 						if (currsrf.SearchResultMatches.Count>0)
 						{
 					
@@ -2200,35 +2174,35 @@ In case a Project File is specified , the options of the project will be used. I
 							if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.EQUAL)
 							{
 								if (totalMatch!=criteria.MATCH_COUNT1)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.EQUAL)
 							{
 								if (totalMatch!=criteria.MATCH_COUNT2)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 							if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_LEAST)
 							{
 								if (totalMatch<criteria.MATCH_COUNT1)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_LEAST)
 							{
 								if (totalMatch<criteria.MATCH_COUNT2)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 							if (criteria.CMB_MATCH_COUNT1==(int)SearchHelper.eCountType.AT_MOST)
 							{
 								if (totalMatch>criteria.MATCH_COUNT1)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 							if (criteria.CMB_MATCH_COUNT2==(int)SearchHelper.eCountType.AT_MOST)
 							{
 								if (totalMatch>criteria.MATCH_COUNT2)
-									SkipSaveResult=false;
+									SaveResult=false;
 							}
 
-							if (SkipSaveResult)
+							if (SaveResult)
 							{
 
 								if (currsrf.SearchResultMatches.Count>0)
@@ -2244,8 +2218,8 @@ In case a Project File is specified , the options of the project will be used. I
 
 										currsrf.IsArchive=true;
 										currsrf.UnCompressedFilepath=currsrf.FilePath;
-										currsrf.CompressedFilepath=(string)FileListHelper.ExtractedFilesList.CompressedFilepaths[idx1];
-										currsrf.InitialCompressedFilepath=(string)FileListHelper.ExtractedFilesList.InitialCompressedFilepaths[idx1];
+										currsrf.CompressedFilepath=FileListHelper.ExtractedFilesList.CompressedFilepaths[idx1];
+										currsrf.InitialCompressedFilepath=FileListHelper.ExtractedFilesList.InitialCompressedFilepaths[idx1];
 										currsrf.FilePath=Path.GetDirectoryName(FileListHelper.ExtractedFilesList.CompressedFilepaths[idx1])+@"\"+CustomArchive.GetUnCompressedFileName(currsrf.UnCompressedFilepath,currsrf.CompressedFilepath);
 										currsrf.Path=Path.GetDirectoryName(currsrf.FilePath);
 
@@ -2253,14 +2227,14 @@ In case a Project File is specified , the options of the project will be used. I
 
 									// Files on the short exclusion list go to
 									// ExcludedSearchResultFiles and are not counted.
-									int x=sc.ShortExcludedSearchResultFiles.IndexOf(currsrf.FilePath);
-									if (x<0)
+									int excludedIndex=sc.ShortExcludedSearchResultFiles.IndexOf(currsrf.FilePath);
+									if (excludedIndex<0)
 									{
 								
 								
-										bool SkipIsFiltered=false;
-										bool SkipIsFiltered2=false;
-										bool SkipWithoutIndexes=false;
+										bool FilterByIndexes=false;
+										bool SkipFile=false;
+										bool StopSearch=false;
 										int FromIndex=-1;
 										int ToIndex=-1;
 										int FromIndex2=-1;
@@ -2285,7 +2259,7 @@ In case a Project File is specified , the options of the project will be used. I
 													// gives From=To=7-5-1=1, the file's second match.
 													FromIndex=criteria.MATCH_INDEX_ALL1-srs.TotalMatchesForMatchIndexAll-1;
 													ToIndex=criteria.MATCH_INDEX_ALL1-srs.TotalMatchesForMatchIndexAll-1;
-													SkipIsFiltered=true;
+													FilterByIndexes=true;
 												}
 
 											}	
@@ -2295,7 +2269,7 @@ In case a Project File is specified , the options of the project will be used. I
 												{
 													FromIndex=criteria.MATCH_INDEX_ALL2-srs.TotalMatchesForMatchIndexAll-1;
 													ToIndex=criteria.MATCH_INDEX_ALL2-srs.TotalMatchesForMatchIndexAll-1;
-													SkipIsFiltered=true;
+													FilterByIndexes=true;
 												}
 
 											}	
@@ -2306,7 +2280,7 @@ In case a Project File is specified , the options of the project will be used. I
 												// still added to the running total.
 												if (criteria.MATCH_INDEX_ALL1>curr_totalmatch)
 												{
-													SkipIsFiltered2=true;
+													SkipFile=true;
 												}
 												else if (criteria.MATCH_INDEX_ALL1<=curr_totalmatch && criteria.MATCH_INDEX_ALL1>srs.TotalMatchesForMatchIndexAll)
 												{
@@ -2315,30 +2289,30 @@ In case a Project File is specified , the options of the project will be used. I
 													// start index to its last match. Example: ATLEAST 7,
 													// 5 before and 8 now give indexes 1 to 2.
 													ToIndex=curr_totalmatch-srs.TotalMatchesForMatchIndexAll-1;
-													SkipIsFiltered=true;
+													FilterByIndexes=true;
 												}
 
 
 											}	
-											if (!SkipIsFiltered2 && !SkipWithoutIndexes)
+											if (!SkipFile && !StopSearch)
 											{
 												if (criteria.CMB_MATCH_INDEX_ALL2==(int)SearchHelper.eCountType.AT_LEAST)
 												{
 													if (criteria.MATCH_INDEX_ALL2>curr_totalmatch)
 													{
-														SkipIsFiltered2=true;
+														SkipFile=true;
 													}
 													else if (criteria.MATCH_INDEX_ALL2<=curr_totalmatch && criteria.MATCH_INDEX_ALL2>srs.TotalMatchesForMatchIndexAll)
 													{
 														FromIndex2=criteria.MATCH_INDEX_ALL2-srs.TotalMatchesForMatchIndexAll-1;
 														ToIndex2=curr_totalmatch-srs.TotalMatchesForMatchIndexAll-1;
-														SkipIsFiltered=true;
+														FilterByIndexes=true;
 													}
 
 
 												}	
 											}
-											if (!SkipIsFiltered2 && !SkipWithoutIndexes)
+											if (!SkipFile && !StopSearch)
 											{
 
 												if (criteria.CMB_MATCH_INDEX_ALL1==(int)SearchHelper.eCountType.AT_MOST)
@@ -2350,22 +2324,22 @@ In case a Project File is specified , the options of the project will be used. I
 													// search stops too.
 													if (criteria.MATCH_INDEX_ALL1<srs.TotalMatchesForMatchIndexAll )
 													{
-														SkipIsFiltered2=true;
-														SkipWithoutIndexes=true;
+														SkipFile=true;
+														StopSearch=true;
 													}
 													else if (criteria.MATCH_INDEX_ALL1>=srs.TotalMatchesForMatchIndexAll && criteria.MATCH_INDEX_ALL1<=curr_totalmatch)
 													{
 														FromIndex=0;
 														ToIndex=criteria.MATCH_INDEX_ALL1-srs.TotalMatchesForMatchIndexAll-1;
-														SkipIsFiltered=true;
-														SkipWithoutIndexes=true;
+														FilterByIndexes=true;
+														StopSearch=true;
 
 													}
 
 
 												}	
 											}
-											if (!SkipIsFiltered2 && !SkipWithoutIndexes)
+											if (!SkipFile && !StopSearch)
 											{
 
 												if (criteria.CMB_MATCH_INDEX_ALL2==(int)SearchHelper.eCountType.AT_MOST)
@@ -2373,23 +2347,23 @@ In case a Project File is specified , the options of the project will be used. I
 
 													if (criteria.MATCH_INDEX_ALL2<srs.TotalMatchesForMatchIndexAll )
 													{
-														SkipIsFiltered2=true;
-														SkipWithoutIndexes=true;
+														SkipFile=true;
+														StopSearch=true;
 													}
 													else if (criteria.MATCH_INDEX_ALL2>=srs.TotalMatchesForMatchIndexAll && criteria.MATCH_INDEX_ALL2<=curr_totalmatch)
 													{
 														FromIndex2=0;
 														ToIndex2=criteria.MATCH_INDEX_ALL2-srs.TotalMatchesForMatchIndexAll-1;
-														SkipIsFiltered=true;
-														SkipWithoutIndexes=true;
+														FilterByIndexes=true;
+														StopSearch=true;
 													}
 
 
 												}	
 											}
 
-											int DeletedMatchesHi=0;
-											if (!SkipIsFiltered2 && SkipIsFiltered)
+											int KeptMatches=0;
+											if (!SkipFile && FilterByIndexes)
 											{
 
 												ArrayList idxsToKeep=new ArrayList();
@@ -2423,33 +2397,33 @@ In case a Project File is specified , the options of the project will be used. I
 
 												}
 
-												// Despite the name, this is the count of kept
-												// matches, which is what gets added to TotalMatches.
-												DeletedMatchesHi=idxsToKeep.Count;
+												// The count of kept matches, which is what gets
+												// added to TotalMatches.
+												KeptMatches=idxsToKeep.Count;
 
-												int idtemp=0;
-												int ctotalm=currsrf.SearchResultMatches.Count;
-												for (int i=0;i<ctotalm;i++)
+												int removedCount=0;
+												int originalCount=currsrf.SearchResultMatches.Count;
+												for (int i=0;i<originalCount;i++)
 												{
-													// i-idtemp reads the live list after removals.
-													// idtemp counts items already removed, so i stays
+													// i-removedCount reads the live list after removals.
+													// removedCount counts items already removed, so i stays
 													// the original index tested against idxsToKeep.
 													// Example: after removing index 0, original index 1
 													// is at slot 0.
-													SearchResultMatch srm=(SearchResultMatch)currsrf.SearchResultMatches[i-idtemp];
+													SearchResultMatch srm=(SearchResultMatch)currsrf.SearchResultMatches[i-removedCount];
 													if (idxsToKeep.IndexOf(i)<0)
 													{
 														currsrf.SearchResultMatches.Remove(srm);
 
 														if (currsrf.Found[srm.SearchTermIndex]>0)
 															currsrf.Found[srm.SearchTermIndex]--;
-														idtemp++;
+														removedCount++;
 													}
 						
 												}
 
 												srs.TotalFiles++;
-												srs.TotalMatches+=(int)DeletedMatchesHi;
+												srs.TotalMatches+=KeptMatches;
 												// The running total grows by the file's full count,
 												// not the kept count, so later files' indexes stay
 												// global.
@@ -2457,7 +2431,7 @@ In case a Project File is specified , the options of the project will be used. I
 												alSearchResults.Add(currsrf);
 
 											}
-											else if (SkipIsFiltered2)
+											else if (SkipFile)
 											{
 												srs.TotalMatchesForMatchIndexAll+=totalMatch;								
 											}
@@ -2472,7 +2446,7 @@ In case a Project File is specified , the options of the project will be used. I
 
 											// Returning here ends the search of further files; the matches kept
 											// so far are the results.
-											if (SkipWithoutIndexes)
+											if (StopSearch)
 												{ sc.SearchResultFiles=alSearchResults; return true; }
 										}
 										else
@@ -2622,8 +2596,7 @@ In case a Project File is specified , the options of the project will be used. I
 							// Archive members are skipped for replacement and handled only as
 							// search results.
 							if (srf.IsArchive) continue;
-							int ReplaceCountRet=ReplaceHelper.ReplaceForSearchResultFile(srf,replacetext,null,ReplaceAction,sc.RetainModifiedTimestampOnReplace);
-							ReplaceCount+=ReplaceCountRet;
+							ReplaceCount+=ReplaceHelper.ReplaceForSearchResultFile(srf,replacetext,null,ReplaceAction,sc.RetainModifiedTimestampOnReplace);
 
 						}
 						catch (Exception ex2)
