@@ -35,15 +35,13 @@ namespace MultipleSearchReplace
 			object objDocTemp = null;
 			object objDocs = null;
 
-			object objDocFind = null;
+			object objHeaderFooter = null;
 			
-			object objShapes = null;
 			object objGShapes = null;
 			object objShpGroup = null;
 
 			object objShape = null;
 			
-			object missing=Missing.Value;
 			string TempFile = "";
 			string SrcFile = "";
 
@@ -64,14 +62,12 @@ namespace MultipleSearchReplace
 			{
 				int replaces_done = 0;
 				DateTime TimeStamp = DateTime.Now;
-				bool KeepTimestamp1 = KeepTimestamp;
-				if(KeepTimestamp1)
+				if(KeepTimestamp)
 				{
 					FileInfo fif1 = new FileInfo(srf.FilePath);
 					TimeStamp = fif1.LastWriteTime;
 				}
 				string fileContent = "";
-				string new_fileContent = "";
 				System.Text.Encoding files_encoding = SettingsHelper.GetSearchDefaultEncoding();
 				bool files_encoding_autodetect = SettingsHelper.GetSearchDefaultEncodingAutoDetect();
 				CultureInfo SavedCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -84,7 +80,6 @@ namespace MultipleSearchReplace
 					// opens that copy. Saving then writes a fresh file under the original name,
 					// and the finally block can rename the temp back if no save happened.
 					TempFile = Path.Combine(Path.GetDirectoryName(srf.FilePath),Guid.NewGuid().ToString() + Path.GetExtension(srf.FilePath));
-                    FileInfo fiSrc = new FileInfo(srf.FilePath);
                     File.Move(srf.FilePath,TempFile);
 
                     object FileName = TempFile;
@@ -102,11 +97,10 @@ namespace MultipleSearchReplace
 					objDoc.GetType().InvokeMember("Activate",System.Reflection.BindingFlags.InvokeMethod,null,objDoc,null);
 					System.Threading.Thread.Sleep(100);
 				}
-				catch(Exception ex3)
+				catch(Exception openException)
 				{
-					throw ex3;
+					throw openException;
 				}
-				new_fileContent = fileContent;
 				int replaced_chars_count = 0;
 				int replaced_chars_total = 0;
 				int search_results_count_to_iterate = -1;
@@ -314,15 +308,15 @@ namespace MultipleSearchReplace
 						
                         if(ma.SearchResultWordContext.IsHeader)
 						{
-							objDocFind = objSect.GetType().InvokeMember("Headers",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSect,new object[]{ma.SearchResultWordContext.HeaderNumber});
+							objHeaderFooter = objSect.GetType().InvokeMember("Headers",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSect,new object[]{ma.SearchResultWordContext.HeaderNumber});
 						}
 						else
 						{
-							objDocFind = objSect.GetType().InvokeMember("Footers",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSect,new object[]{ma.SearchResultWordContext.HeaderNumber});
+							objHeaderFooter = objSect.GetType().InvokeMember("Footers",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objSect,new object[]{ma.SearchResultWordContext.HeaderNumber});
 						}
-						objDocTemp = objDocFind.GetType().InvokeMember("Range",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objDocFind,null);
+						objDocTemp = objHeaderFooter.GetType().InvokeMember("Range",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objHeaderFooter,null);
 						
-						objDocPara = objDocFind.GetType().InvokeMember("Text",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objDocTemp,null);
+						objDocPara = objHeaderFooter.GetType().InvokeMember("Text",BindingFlags.GetProperty | BindingFlags.InvokeMethod,null,objDocTemp,null);
 						fileContent = objDocPara.ToString();
 
 						objSect = null;
@@ -352,7 +346,7 @@ namespace MultipleSearchReplace
 						int temp_start = 0;
 						int temp_end = 0;
 
-						object obj = null;
+						object objRangeStart = null;
 
 						if(ma.SearchResultWordContext.IsNormal)
 						{
@@ -446,20 +440,20 @@ namespace MultipleSearchReplace
 							// A header or footer is edited through its own story range. Start and
 							// End are forced to 0, so the Start read below is 0 and ma.spos is
 							// used as the position within that story.
-							objDocRange = objDocFind.GetType().InvokeMember("Range",System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.InvokeMethod,null,objDocFind,null);
+							objDocRange = objHeaderFooter.GetType().InvokeMember("Range",System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.InvokeMethod,null,objHeaderFooter,null);
 							objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{0});
 							objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{0});
 						}
 						
-						obj = objDocRange.GetType().InvokeMember("Start",System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.InvokeMethod,null,objDocRange,null);
+						objRangeStart = objDocRange.GetType().InvokeMember("Start",System.Reflection.BindingFlags.GetProperty | System.Reflection.BindingFlags.InvokeMethod,null,objDocRange,null);
 						// This turns a part-relative offset into a document position. Example: the
 						// paragraph starts at 1200, spos is 15 and the value is "abc", so the
 						// range becomes 1215..1218.
-						temp_spos = (int)obj + ma.spos;
+						temp_spos = (int)objRangeStart + ma.spos;
 						temp_start = temp_spos;
 						temp_end = temp_spos + ma.value.Length;
 
-						if(ReplaceAction == 1 || ReplaceAction == 7)
+						if(ReplaceAction == SearchRelated.ReplaceReplace || ReplaceAction == SearchRelated.ReplaceGroups)
 						{
 							try
 							{
@@ -477,7 +471,7 @@ namespace MultipleSearchReplace
 								continue;
 							}
 						}
-						else if(ReplaceAction == 8)
+						else if(ReplaceAction == SearchRelated.ReplaceBetweenValues)
 						{
 							int replaced_chars_total2 = 0;
 							if(frmMain.Instance.ReplaceBetweenControl.chkTextBefore.Checked)
@@ -489,21 +483,21 @@ namespace MultipleSearchReplace
 										// Group indexes come from the original match text. Adding
 										// replaced_chars_total moves them past edits already made
 										// earlier in the same part.
-										object temp_start2 = ma.Groups[x].Index + replaced_chars_total;
-										object temp_end2 = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
+										object group_start_obj = ma.Groups[x].Index + replaced_chars_total;
+										object group_end_obj = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
 										
-										int temp_spos2 = ma.Groups[x].Index + replaced_chars_total;
-										int temp_end3 = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
+										int group_start = ma.Groups[x].Index + replaced_chars_total;
+										int group_end = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
 
 										try
 										{
-											temp_spos2 = (int)obj + temp_spos2;
-											temp_end3 = (int)obj + temp_end3;
-											temp_start2 = temp_spos2;
-											temp_end2 = temp_end3;
+											group_start = (int)objRangeStart + group_start;
+											group_end = (int)objRangeStart + group_end;
+											group_start_obj = group_start;
+											group_end_obj = group_end;
 
-											objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start2});
-											objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end2});
+											objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{group_start_obj});
+											objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{group_end_obj});
 											objDocRange.GetType().InvokeMember("Text",BindingFlags.SetProperty,null,objDocRange,new object[]{frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text});
 										}
 										catch
@@ -527,21 +521,21 @@ namespace MultipleSearchReplace
 									{
 										// Both the drift from earlier matches and the drift from
 										// the "before" edit in this same match are added here.
-										object temp_start2 = ma.Groups[x].Index + replaced_chars_total2 + replaced_chars_total;
-										object temp_end2 = ma.Groups[x].Index + replaced_chars_total2 + ma.Groups[x].Value.Length + replaced_chars_total;
+										object group_start_obj = ma.Groups[x].Index + replaced_chars_total2 + replaced_chars_total;
+										object group_end_obj = ma.Groups[x].Index + replaced_chars_total2 + ma.Groups[x].Value.Length + replaced_chars_total;
 										
-										int temp_spos2 = ma.Groups[x].Index + replaced_chars_total2 + replaced_chars_total;
-										int temp_end3 = ma.Groups[x].Index + replaced_chars_total2 + ma.Groups[x].Value.Length + replaced_chars_total;
+										int group_start = ma.Groups[x].Index + replaced_chars_total2 + replaced_chars_total;
+										int group_end = ma.Groups[x].Index + replaced_chars_total2 + ma.Groups[x].Value.Length + replaced_chars_total;
 
 										try
 										{
-											temp_spos2 = (int)obj + temp_spos2;
-											temp_end3 = (int)obj + temp_end3;
-											temp_start2 = temp_spos2;
-											temp_end2 = temp_end3;
+											group_start = (int)objRangeStart + group_start;
+											group_end = (int)objRangeStart + group_end;
+											group_start_obj = group_start;
+											group_end_obj = group_end;
 
-											objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start2});
-											objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end2});
+											objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{group_start_obj});
+											objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{group_end_obj});
 											objDocRange.GetType().InvokeMember("Text",BindingFlags.SetProperty,null,objDocRange,new object[]{frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text});
 										}
 										catch
@@ -554,7 +548,7 @@ namespace MultipleSearchReplace
 								}
 							}
 						}
-						else if(ReplaceAction == 9)
+						else if(ReplaceAction == SearchRelated.ReplaceMatchGroup)
 						{
 							for(int x=0;x<ma.GroupNames.Length;x++)
 							{
@@ -563,21 +557,21 @@ namespace MultipleSearchReplace
 									// Only the first group whose name equals the name typed in the
 									// match-group box is replaced. If no group has that name,
 									// nothing changes and the count stays 0.
-									object temp_start2 = ma.Groups[x].Index + replaced_chars_total;
-									object temp_end2 = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
+									object group_start_obj = ma.Groups[x].Index + replaced_chars_total;
+									object group_end_obj = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
 									
-									int temp_spos2 = ma.Groups[x].Index + replaced_chars_total;
-									int temp_end3 = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
+									int group_start = ma.Groups[x].Index + replaced_chars_total;
+									int group_end = ma.Groups[x].Index + ma.Groups[x].Value.Length + replaced_chars_total;
 
 									try
 									{
-										temp_spos2 = (int)obj + temp_spos2;
-										temp_end3 = (int)obj + temp_end3;
-										temp_start2 = temp_spos2;
-										temp_end2 = temp_end3;
+										group_start = (int)objRangeStart + group_start;
+										group_end = (int)objRangeStart + group_end;
+										group_start_obj = group_start;
+										group_end_obj = group_end;
 
-										objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start2});
-										objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end2});
+										objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{group_start_obj});
+										objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{group_end_obj});
 										objDocRange.GetType().InvokeMember("Text",BindingFlags.SetProperty,null,objDocRange,new object[]{frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text});
 									}
 									catch
@@ -590,7 +584,7 @@ namespace MultipleSearchReplace
 							}
 							
 						}
-						else if(ReplaceAction == 2)
+						else if(ReplaceAction == SearchRelated.ReplaceBefore)
 						{
 							// Start and End are the same point, so setting Text inserts before the
 							// match without removing it.
@@ -600,7 +594,7 @@ namespace MultipleSearchReplace
 							
 							replaced_chars_count = replaced_chars_count + replace_text.Length;
 						}
-						else if(ReplaceAction == 3)
+						else if(ReplaceAction == SearchRelated.ReplaceAfter)
 						{
 							// Collapsing the range to the match end inserts the text after the
 							// match.
@@ -610,7 +604,7 @@ namespace MultipleSearchReplace
 
 							replaced_chars_count = replaced_chars_count + replace_text.Length;
 						}
-						else if(ReplaceAction == 4)
+						else if(ReplaceAction == SearchRelated.ReplaceClear)
 						{
 							objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start});
 							objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end});
@@ -618,7 +612,7 @@ namespace MultipleSearchReplace
 
 							replaced_chars_count = replaced_chars_count - ma.value.Length;
 						}
-						else if(ReplaceAction == 6)
+						else if(ReplaceAction == SearchRelated.ReplaceClearWithBlankChar)
 						{
 							objDocRange.GetType().InvokeMember("Start",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_start});
 							objDocRange.GetType().InvokeMember("End",BindingFlags.SetProperty,null,objDocRange,new object[]{temp_end});
@@ -626,7 +620,7 @@ namespace MultipleSearchReplace
 							// no adjustment.
 							objDocRange.GetType().InvokeMember("Text",BindingFlags.SetProperty,null,objDocRange,new object[]{MiscHelper.GetClearString(ma.value.Length)});
 						}
-						else if(ReplaceAction == 5)
+						else if(ReplaceAction == SearchRelated.ReplaceDelete)
 						{
 							// The line is bounded by "\r" paragraph marks in the part text. If no
 							// mark is found, the bounds fall back to the start and end of the
@@ -665,11 +659,11 @@ namespace MultipleSearchReplace
 							int l_old_start;
 							int l_old_end;
 
-							l_old_start = (int)obj + old_start;
+							l_old_start = (int)objRangeStart + old_start;
 							// The deletion runs from old_start for old_end - old_start - 1
 							// characters, up to the line's own mark. A later line goes with the
 							// mark before it; the first line is emptied and keeps its mark.
-							l_old_end = (int)obj + old_end - 1;
+							l_old_end = (int)objRangeStart + old_end - 1;
 							temp_start = l_old_start;
 							temp_end = l_old_end;
 
@@ -799,10 +793,9 @@ namespace MultipleSearchReplace
                 }
 				if(SettingsHelper.KeepBackupFiles)
 				{
-					string file2 = srf.FilePath + SettingsHelper.BackupFilesExtension;
-					File.Copy(TempFile,file2,true);
+					File.Copy(TempFile,srf.FilePath + SettingsHelper.BackupFilesExtension,true);
 					
-					if(KeepTimestamp1)
+					if(KeepTimestamp)
 					{
 						FileInfo fif1 = new FileInfo(srf.FilePath + SettingsHelper.BackupFilesExtension);
 						fif1.LastWriteTime = TimeStamp;
@@ -814,8 +807,6 @@ namespace MultipleSearchReplace
 				// is saved in Word's default way for its name.
 				if (srf.FilePath.ToLower().EndsWith(".pdf"))
 				{
-					object oSaveChanges = 1;
-					object oOriginalFormat = true;
 					object fileFormat = 17;
 
 					objDoc.GetType().InvokeMember("SaveAs2",System.Reflection.BindingFlags.InvokeMethod,null,objDoc,new object[]{SrcFile,fileFormat});
@@ -849,7 +840,7 @@ namespace MultipleSearchReplace
 				}
 				// The timestamp is reapplied after the file is in place, because the save and the
 				// rename both change it.
-				if(KeepTimestamp1)
+				if(KeepTimestamp)
 				{
 					FileInfo fif1 = new FileInfo(srf.FilePath);
 					fif1.LastWriteTime = TimeStamp;
@@ -999,7 +990,7 @@ namespace MultipleSearchReplace
 					// gives two placeholders, not one.
 					Regex r = new Regex(@"\$\{(?<GrouCap>.+?)\}",RegexOptions.Multiline);
 					MatchCollection ms = r.Matches(replace_text);
-					int temp12 = 0;
+					int length_drift = 0;
 					for(int i=0;i<ms.Count;i++)
 					{
 						string gc = ms[i].Groups["GrouCap"].Value;
@@ -1020,9 +1011,9 @@ namespace MultipleSearchReplace
 							}
 							else if(gc.ToLower().StartsWith("matchindex"))
 							{
-								int indx1 = gc.IndexOf(":");
-								int temp = gc.IndexOf(":",indx1+1);
-								if(indx1 == -1)
+								int first_colon = gc.IndexOf(":");
+								int second_colon = gc.IndexOf(":",first_colon+1);
+								if(first_colon == -1)
 								{
 									new_text = (ma.SearchResultFile.SearchResultMatches.IndexOf(ma)+1).ToString();
 								}
@@ -1032,18 +1023,18 @@ namespace MultipleSearchReplace
 									// zero-based index. Example: ${matchindex:10:5} on the third
 									// match gives 10 + 5*2 = 20. Without a colon it is the 1-based
 									// position.
-									int start = int.Parse(gc.Substring(indx1+1,temp-indx1-1));
-									int mult = int.Parse(gc.Substring(temp+1));
+									int start = int.Parse(gc.Substring(first_colon+1,second_colon-first_colon-1));
+									int mult = int.Parse(gc.Substring(second_colon+1));
 									int index = ma.SearchResultFile.SearchResultMatches.IndexOf(ma);
 									new_text = (start + mult * index).ToString();
 								}
 							}
 							else if(gc.ToLower().StartsWith("matchcharindex"))
 							{
-								int indx1 = gc.IndexOf(":");
-								int temp = gc.IndexOf(":",indx1+1);
-								int temp5 = gc.IndexOf(":",temp+1);
-								if(indx1 == -1)
+								int first_colon = gc.IndexOf(":");
+								int second_colon = gc.IndexOf(":",first_colon+1);
+								int third_colon = gc.IndexOf(":",second_colon+1);
+								if(first_colon == -1)
 								{
 									new_text = (ma.SearchResultFile.SearchResultMatches.IndexOf(ma)+1).ToString();
 								}
@@ -1054,15 +1045,15 @@ namespace MultipleSearchReplace
 									// start 'A', mult 1 and index 27 give 27/26 = 1 and 27%26 = 1,
 									// so the result is "AB". Mode 0 keeps capitals, any other mode
 									// gives lower case.
-									char start = char.Parse(gc.Substring(indx1+1,temp-indx1-1));
-									int mult = int.Parse(gc.Substring(temp+1,temp5-temp-1));
-									int mode = int.Parse(gc.Substring(temp5+1));
+									char start = char.Parse(gc.Substring(first_colon+1,second_colon-first_colon-1));
+									int mult = int.Parse(gc.Substring(second_colon+1,third_colon-second_colon-1));
+									int mode = int.Parse(gc.Substring(third_colon+1));
 									int index = ma.SearchResultFile.SearchResultMatches.IndexOf(ma);
 									char down = 'A';
 									char up = 'Z';
-									int udown = (int)down;
-									int uup = (int)up;
-									int ustart = (int)start;
+									int udown = down;
+									int uup = up;
+									int ustart = start;
 									int i_index = ustart - udown;
 									int i_index2 = i_index + mult * index;
 									int up_down = uup - udown + 1;
@@ -1070,7 +1061,7 @@ namespace MultipleSearchReplace
 									// Only the quotient adds leading "A"s, so index 52 gives "AA"
 									// followed by 'A', which is "AAA", not a carried two-letter
 									// count.
-									int index_times1 = (int)(i_index2 / up_down);
+									int index_times1 = i_index2 / up_down;
 									int index_times2 = i_index2 % up_down;
 									
 									string prefix = "";
@@ -1096,9 +1087,9 @@ namespace MultipleSearchReplace
 							}
 							else if(gc.ToLower().StartsWith("fileindex"))
 							{
-								int indx1 = gc.IndexOf(":");
-								int temp = gc.IndexOf(":",indx1+1);
-								if(indx1 == -1)
+								int first_colon = gc.IndexOf(":");
+								int second_colon = gc.IndexOf(":",first_colon+1);
+								if(first_colon == -1)
 								{
 									// File-based counters use the file's position in the result
 									// list. A file not found there gives IndexOf -1, so the plain
@@ -1107,37 +1098,37 @@ namespace MultipleSearchReplace
 								}
 								else
 								{
-									int start = int.Parse(gc.Substring(indx1+1,temp-indx1-1));
-									int mult = int.Parse(gc.Substring(temp+1));
+									int start = int.Parse(gc.Substring(first_colon+1,second_colon-first_colon-1));
+									int mult = int.Parse(gc.Substring(second_colon+1));
 									int index = frmMain.Instance.alSearchResultFiles.IndexOf(ma.SearchResultFile);
 									new_text = (start + mult * index).ToString();
 								}
 							}
 							else if(gc.ToLower().StartsWith("filecharindex"))
 							{
-								int indx1 = gc.IndexOf(":");
-								int temp = gc.IndexOf(":",indx1+1);
-								int temp5 = gc.IndexOf(":",temp+1);
-								if(indx1 == -1)
+								int first_colon = gc.IndexOf(":");
+								int second_colon = gc.IndexOf(":",first_colon+1);
+								int third_colon = gc.IndexOf(":",second_colon+1);
+								if(first_colon == -1)
 								{
 									new_text = (frmMain.Instance.alSearchResultFiles.IndexOf(ma.SearchResultFile)+1).ToString();
 								}
 								else
 								{
-									char start = char.Parse(gc.Substring(indx1+1,temp-indx1-1));
-									int mult = int.Parse(gc.Substring(temp+1,temp5-temp-1));
-									int mode = int.Parse(gc.Substring(temp5+1));
+									char start = char.Parse(gc.Substring(first_colon+1,second_colon-first_colon-1));
+									int mult = int.Parse(gc.Substring(second_colon+1,third_colon-second_colon-1));
+									int mode = int.Parse(gc.Substring(third_colon+1));
 									int index = frmMain.Instance.alSearchResultFiles.IndexOf(ma.SearchResultFile);
 									char down = 'A';
 									char up = 'Z';
-									int udown = (int)down;
-									int uup = (int)up;
-									int ustart = (int)start;
+									int udown = down;
+									int uup = up;
+									int ustart = start;
 									int i_index = ustart - udown;
 									int i_index2 = i_index + mult * index;
 									int up_down = uup - udown + 1;
 
-									int index_times1 = (int)(i_index2 / up_down);
+									int index_times1 = i_index2 / up_down;
 									int index_times2 = i_index2 % up_down;
 									
 									string prefix = "";
@@ -1180,25 +1171,25 @@ namespace MultipleSearchReplace
 						if(new_text != null)
 						{
 							int replace_text_len = replace_text.Length;
-							// Match positions refer to the original template. temp12 carries the
+							// Match positions refer to the original template. length_drift carries the
 							// length drift from placeholders already replaced. Example:
 							// "${1}-${2}" with capture one "hello" grows by 1, so the second
 							// placeholder moves from 5 to 6.
-							int government1 = ms[i].Index + temp12;
+							int placeholder_start = ms[i].Index + length_drift;
 							string new_repl = "";
-							if(government1 > 0)
+							if(placeholder_start > 0)
 							{
-								new_repl = replace_text.Substring(0,government1);
+								new_repl = replace_text.Substring(0,placeholder_start);
 							}
 							new_repl = new_repl + new_text;
-							int government2 = ms[i].Index + ms[i].Length + temp12;
-							if(government2 < replace_text.Length)
+							int placeholder_end = ms[i].Index + ms[i].Length + length_drift;
+							if(placeholder_end < replace_text.Length)
 							{
-								new_repl = new_repl + replace_text.Substring(government2,replace_text.Length - government2);
+								new_repl = new_repl + replace_text.Substring(placeholder_end,replace_text.Length - placeholder_end);
 							}
-							int new_replace_text = new_repl.Length;
+							int new_repl_len = new_repl.Length;
 							replace_text = new_repl;
-							temp12 = temp12 + new_replace_text - replace_text_len;
+							length_drift = length_drift + new_repl_len - replace_text_len;
 						}
 					}
 					return replace_text;
@@ -1264,14 +1255,12 @@ namespace MultipleSearchReplace
 			
 			int replaces_done = 0;
 			DateTime TimeStamp = DateTime.Now;
-			bool KeepTimestamp1 = KeepTimestamp;
-			if(KeepTimestamp1)
+			if(KeepTimestamp)
 			{
 				FileInfo fif1 = new FileInfo(srf.FilePath);
 				TimeStamp = fif1.LastWriteTime;
 			}
 			string fileContent = "";
-			string new_fileContent = "";
 			System.Text.Encoding files_encoding = SettingsHelper.GetSearchDefaultEncoding();
 			bool files_encoding_autodetect = SettingsHelper.GetSearchDefaultEncodingAutoDetect();
 			System.Text.Encoding to_use = null;
@@ -1281,7 +1270,6 @@ namespace MultipleSearchReplace
 			using(StreamReader sr = new StreamReader(srf.FilePath,files_encoding,files_encoding_autodetect))
 			{
 				fileContent = sr.ReadToEnd();
-				new_fileContent = fileContent;
 				to_use = sr.CurrentEncoding;
 				int replaced_chars_count = 0;
 				int replaced_chars_total = 0;
@@ -1417,7 +1405,7 @@ namespace MultipleSearchReplace
 					{
 						if(NearHelper.NearMatch())break; NearHelper.NearLine++;
 
-						if(ReplaceAction == 1 || ReplaceAction == 7)
+						if(ReplaceAction == SearchRelated.ReplaceReplace || ReplaceAction == SearchRelated.ReplaceGroups)
 						{
 							// Text edits always rebuild the whole string, so ma.spos/epos must
 							// already reflect every earlier edit. The shift loop at the end of
@@ -1425,7 +1413,7 @@ namespace MultipleSearchReplace
 							fileContent = fileContent.Substring(0,ma.spos) + replace_text + fileContent.Substring(ma.epos,(fileContent.Length-ma.epos));
 							replaced_chars_count = replaced_chars_count + replace_text.Length - ma.value.Length;
 						}
-						else if(ReplaceAction == 8)
+						else if(ReplaceAction == SearchRelated.ReplaceBetweenValues)
 						{
 							int replaced_chars_total2 = 0;
 							if(frmMain.Instance.ReplaceBetweenControl.chkTextBefore.Checked)
@@ -1456,7 +1444,7 @@ namespace MultipleSearchReplace
 								}
 							}
 						}
-						else if(ReplaceAction == 9)
+						else if(ReplaceAction == SearchRelated.ReplaceMatchGroup)
 						{
 							for(int x=0;x<ma.GroupNames.Length;x++)
 							{
@@ -1468,28 +1456,28 @@ namespace MultipleSearchReplace
 								}
 							}
 						}
-						else if(ReplaceAction == 2)
+						else if(ReplaceAction == SearchRelated.ReplaceBefore)
 						{
 							// Insert-before keeps the match and puts the new text in front of it,
 							// so only the inserted length is added to the count.
 							fileContent = fileContent.Substring(0,ma.spos) + replace_text + ma.value + fileContent.Substring(ma.epos,(fileContent.Length-ma.epos));
 							replaced_chars_count = replaced_chars_count + replace_text.Length;
 						}
-						else if(ReplaceAction == 3)
+						else if(ReplaceAction == SearchRelated.ReplaceAfter)
 						{
 							fileContent = fileContent.Substring(0,ma.spos) + ma.value + replace_text + fileContent.Substring(ma.epos,(fileContent.Length-ma.epos));
 							replaced_chars_count = replaced_chars_count + replace_text.Length;
 						}
-						else if(ReplaceAction == 4)
+						else if(ReplaceAction == SearchRelated.ReplaceClear)
 						{
 							fileContent = fileContent.Substring(0,ma.spos) + fileContent.Substring(ma.epos,(fileContent.Length-ma.epos));
 							replaced_chars_count = replaced_chars_count - ma.value.Length;
 						}
-						else if(ReplaceAction == 6)
+						else if(ReplaceAction == SearchRelated.ReplaceClearWithBlankChar)
 						{
 							fileContent = fileContent.Substring(0,ma.spos) + MiscHelper.GetClearString(ma.value.Length) + fileContent.Substring(ma.epos,(fileContent.Length-ma.epos));
 						}
-						else if(ReplaceAction == 5)
+						else if(ReplaceAction == SearchRelated.ReplaceDelete)
 						{
 							// The line starts just after the "\n" before the match, so the
 							// previous line keeps its line break.
@@ -1576,7 +1564,7 @@ namespace MultipleSearchReplace
 								confirm_all_from_this_file = true;
 							}
 							replaces_done++;
-							if(ReplaceAction == 5)
+							if(ReplaceAction == SearchRelated.ReplaceDelete)
 							{
 								// The same skipping is used as in the Word path. Selected matches
 								// ending inside the deleted line are passed over by advancing sr1.
@@ -1653,10 +1641,9 @@ namespace MultipleSearchReplace
 			// not been written yet.
 			if(SettingsHelper.KeepBackupFiles)
 			{
-				string file2 = srf.FilePath + SettingsHelper.BackupFilesExtension;
-				File.Copy(srf.FilePath,file2,true);
+				File.Copy(srf.FilePath,srf.FilePath + SettingsHelper.BackupFilesExtension,true);
 					
-				if(KeepTimestamp1)
+				if(KeepTimestamp)
 				{
 					FileInfo fif1 = new FileInfo(srf.FilePath + SettingsHelper.BackupFilesExtension);
 					fif1.LastWriteTime = TimeStamp;
@@ -1671,7 +1658,7 @@ namespace MultipleSearchReplace
 				sw.Flush();
 				sw.Close();
 			}
-			if(KeepTimestamp1)
+			if(KeepTimestamp)
 			{
 				FileInfo fif1 = new FileInfo(srf.FilePath);
 				fif1.LastWriteTime = TimeStamp;
@@ -1746,9 +1733,7 @@ namespace MultipleSearchReplace
 				SearchProject.Instance.UpdateSearchCriteria();
 				int mode = frmMain.Instance.cmbActionType.SelectedIndex;
 				TextBox txt_replace = frmMain.Instance.txtReplace;
-				DialogResult dr = 
-					MessageBox.Show("Are you sure that you want to replace the text in the selected files ?","Replace text in Files ?",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
-				if(dr == DialogResult.No)
+				if(MessageBox.Show("Are you sure that you want to replace the text in the selected files ?","Replace text in Files ?",MessageBoxButtons.YesNo,MessageBoxIcon.Question) == DialogResult.No)
 				{
 					return;
 				}
@@ -1770,7 +1755,7 @@ namespace MultipleSearchReplace
 
 				frmMain.Instance.ReplaceListValues = null;
 				frmMain.Instance.ReplaceListIndex = 0;
-				if(frmMain.Instance.cmbActionType.SelectedIndex == 7)
+				if(frmMain.Instance.cmbActionType.SelectedIndex == SearchRelated.ReplaceGroups)
 				{
 					if(!File.Exists(txt_replace.Text))
 					{
@@ -1807,7 +1792,7 @@ namespace MultipleSearchReplace
 				}
 				// Action index 0 stops here, after the replacement list has been loaded but before
 				// any file is touched.
-				if(mode == 0)
+				if(mode == (int)eReplaceAction.NONE)
 				{
 					return;
 				}
@@ -1847,7 +1832,7 @@ namespace MultipleSearchReplace
 					}
 				}
 
-				bool all_files_have_succeeded = false;
+				bool some_files_have_failed = false;
 				for(int i=0;i<lv_indexes.Count;i++)
 				{
 					SearchResultFile srf = (SearchResultFile)frmMain.Instance.alSearchResultFiles[lv_indexes[i]];
@@ -1863,7 +1848,7 @@ namespace MultipleSearchReplace
 						Module.ErrorMsg = Module.ErrorMsg + TranslateHelper.Translate("Error could not replace text for File") + " : " + srf.FilePath + "\n\n" + replaceException.Message + "\n\n";
 						// This flag is true when at least one file failed. It selects the
 						// "completed with Errors" message.
-						all_files_have_succeeded = true;
+						some_files_have_failed = true;
 					}
 					if(frmMain.Instance != null && frmMain.Instance.CancelledSearch)
 					{
@@ -1877,7 +1862,7 @@ namespace MultipleSearchReplace
 				}
 				else
 				{
-					if(all_files_have_succeeded)
+					if(some_files_have_failed)
 					{
 						Module.ShowMessage("Operation completed with Errors");
 					}
@@ -1950,7 +1935,7 @@ namespace MultipleSearchReplace
 
 				frmMain.Instance.ReplaceListValues = null;
 				frmMain.Instance.ReplaceListIndex = 0;
-				if(frmMain.Instance.cmbActionType.SelectedIndex == 7)
+				if(frmMain.Instance.cmbActionType.SelectedIndex == SearchRelated.ReplaceGroups)
 				{
 					if(!File.Exists(txt_replace.Text))
 					{
@@ -1982,7 +1967,7 @@ namespace MultipleSearchReplace
 						}
 					}
 				}
-				if(mode == 0)
+				if(mode == (int)eReplaceAction.NONE)
 				{
 					return;
 				}
@@ -2019,7 +2004,7 @@ namespace MultipleSearchReplace
 
 				SearchCriteria SearchItem = SearchProject.Instance.SearchItems[frmMain.Instance.SearchItemIndex];
 
-				bool all_files_have_succeeded = false;
+				bool some_files_have_failed = false;
 				frmMain.Instance.tsbProgress.Visible = true;
 				frmMain.Instance.tsbCancel.Visible = true;
 				frmMain.Instance.tsbCancel.Enabled = true;
@@ -2038,7 +2023,7 @@ namespace MultipleSearchReplace
 					catch(Exception replaceException)
 					{
 						Module.ErrorMsg = Module.ErrorMsg + TranslateHelper.Translate("Error could not replace text for File") + " : " + srf.FilePath + "\n\n" + replaceException.Message + "\n\n";
-						all_files_have_succeeded = true;
+						some_files_have_failed = true;
 					}
 				}
 				frmMain.Instance.tsbProgress.Visible = false;
@@ -2050,7 +2035,7 @@ namespace MultipleSearchReplace
 				}
 				else
 				{
-					if(all_files_have_succeeded)
+					if(some_files_have_failed)
 					{
 						Module.ShowMessage("Operation completed with Errors");
 					}
