@@ -354,7 +354,6 @@ namespace MultipleSearchReplace
                 XTextFormatter tf = new XTextFormatter(graphics);
                 tf.Alignment = XParagraphAlignment.Left;
 
-                int n = 0;
                 double y = 30;
                 for (int i = 0; i < sc.SearchResultFiles.Count; i++)
                 {

@@ -33,8 +33,7 @@ namespace MultipleSearchReplace
                     string argumentfile = GetParameter(args[0]);
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(argumentfile, Encoding.Unicode))
                     {
-                        string cargs = sr.ReadToEnd();
-                        args = SplitArguments(cargs);
+                        args = SplitArguments(sr.ReadToEnd());
                         Module.args = args;
                     }
                     try
@@ -62,11 +61,11 @@ namespace MultipleSearchReplace
         /// </summary>
         private static string GetParameter(string arg)
         {
-            int e = arg.IndexOf(":");
-            if (e == arg.Length - 1)
+            int colonIndex = arg.IndexOf(":");
+            if (colonIndex == arg.Length - 1)
                 return "";
 
-            string parameter = arg.Substring(e + 1);
+            string parameter = arg.Substring(colonIndex + 1);
             if ((parameter.StartsWith("\"") && parameter.EndsWith("\"")) || ( parameter.StartsWith("'") && parameter.EndsWith("'")))
             {
                 if (parameter.Length > 2)

@@ -20,14 +20,14 @@ namespace MultipleSearchReplace
             {
                 long length = binaryReader.BaseStream.Length;
 
-                byte b = 0;
+                byte zeroByte = 0;
                 bool foundFirst = false;
                 for (long n = 0; n < 2000; n++)
                 {
                     if (!(n < length))
                         break;
 
-                    if (binaryReader.ReadByte().Equals(b))
+                    if (binaryReader.ReadByte().Equals(zeroByte))
                     {
                         if (!foundFirst)
                         {

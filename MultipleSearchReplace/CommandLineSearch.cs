@@ -37,7 +37,6 @@ namespace MultipleSearchReplace
         {
             ArrayList alAllFiles = new ArrayList();
             ArrayList alRegexFilePattern = new ArrayList();
-            string strSearchString = "";
 
             alRegexFilePattern = new ArrayList();
 
@@ -113,7 +112,7 @@ namespace MultipleSearchReplace
                 {
                     if (ShouldExamineFile((string)alFiles[n], SearchCriteria, alRegexFilePattern))
                     {
-                        alAllFiles.Add((string)alFiles[n]);
+                        alAllFiles.Add(alFiles[n]);
                     }
                 }
 
@@ -157,16 +156,13 @@ namespace MultipleSearchReplace
             // loop through the file name regexes and look for a match
             for (int n = 0; n < alRegexFilePattern.Count; n++)
             {
-                SearchFilePattern current_file_pattern = SearchCriteria.SearchFilePatterns[n] as SearchFilePattern;
+                SearchFilePattern current_file_pattern = SearchCriteria.SearchFilePatterns[n];
                 Regex current_regexp = (Regex)alRegexFilePattern[n];
 
                 // check regex against the filename (test.txt)
                 bool blRetFilename = current_regexp.IsMatch(filename_without_path);
 
-                // check regex against the file path (c:\temp\test.txt)
-                bool blRetFilePath = current_regexp.IsMatch(file);
-
-                // you can search either based on just the filename, or the entire pathname of the file
+                // only the filename is matched, not the entire pathname of the file
                 bool blRetPathOrFilename = blRetFilename;
 
                 //include file if it matches any of the inclusive regexes
@@ -202,32 +198,32 @@ namespace MultipleSearchReplace
             // datDateFrom..datDateTo inclusive; 3 to 5 keep files outside that range.
             if (SearchCriteria.chkDateBetween == CheckState.Checked)
             {
-                if (SearchCriteria.cmbFileDate == 0)
+                if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_MODIFIED)
                 {
                     if (fi.LastWriteTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.LastWriteTime.CompareTo(SearchCriteria.datDateTo) > 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 1)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_CREATED)
                 {
                     if (fi.CreationTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.CreationTime.CompareTo(SearchCriteria.datDateTo) > 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 2)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_ACCESSED)
                 {
                     if (fi.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.LastAccessTime.CompareTo(SearchCriteria.datDateTo) > 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 3)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_MODIFIED)
                 {
                     if (!(fi.LastWriteTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.LastWriteTime.CompareTo(SearchCriteria.datDateTo) > 0))
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 4)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_CREATED)
                 {
                     if (!(fi.CreationTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.CreationTime.CompareTo(SearchCriteria.datDateTo) > 0))
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 5)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_ACCESSED)
                 {
                     if (!(fi.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) < 0 || fi.LastAccessTime.CompareTo(SearchCriteria.datDateTo) > 0))
                         return false;
@@ -239,52 +235,52 @@ namespace MultipleSearchReplace
                 // Cut-off is now minus the amount: minutes, hours, days, weeks (7 days each),
                 // months or years. AddMonths and AddYears clamp the day, so 31 March minus one
                 // month gives 28 or 29 February.
-                System.DateTime dtan = System.DateTime.Now;
+                System.DateTime dtCutoff = System.DateTime.Now;
                 int nOlderThan = SearchCriteria.nudDateOlderThan;
 
-                if (SearchCriteria.cmbDateOlderType == 0)
-                    dtan = dtan.Subtract(new TimeSpan(0, nOlderThan, 0));
-                else if (SearchCriteria.cmbDateOlderType == 1)
-                    dtan = dtan.Subtract(new TimeSpan(nOlderThan, 0, 0));
-                else if (SearchCriteria.cmbDateOlderType == 2)
-                    dtan = dtan.Subtract(new TimeSpan(nOlderThan, 0, 0, 0));
-                else if (SearchCriteria.cmbDateOlderType == 3)
-                    dtan = dtan.Subtract(new TimeSpan(7 * nOlderThan, 0, 0, 0));
-                else if (SearchCriteria.cmbDateOlderType == 4)
-                    dtan = dtan.AddMonths(-nOlderThan);
-                else if (SearchCriteria.cmbDateOlderType == 5)
-                    dtan = dtan.AddYears(-nOlderThan);
+                if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.MINUTES)
+                    dtCutoff = dtCutoff.Subtract(new TimeSpan(0, nOlderThan, 0));
+                else if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.HOURS)
+                    dtCutoff = dtCutoff.Subtract(new TimeSpan(nOlderThan, 0, 0));
+                else if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.DAYS)
+                    dtCutoff = dtCutoff.Subtract(new TimeSpan(nOlderThan, 0, 0, 0));
+                else if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.WEEKS)
+                    dtCutoff = dtCutoff.Subtract(new TimeSpan(7 * nOlderThan, 0, 0, 0));
+                else if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.MONTHS)
+                    dtCutoff = dtCutoff.AddMonths(-nOlderThan);
+                else if (SearchCriteria.cmbDateOlderType == (int)FileListHelper.eTimeType.YEARS)
+                    dtCutoff = dtCutoff.AddYears(-nOlderThan);
 
                 // Modes 0 to 2 drop files older than the cut-off. Modes 3 to 5 keep only older
                 // files, comparing write, creation and access time as the range check above.
-                if (SearchCriteria.cmbFileDate == 0)
+                if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_MODIFIED)
                 {
-                    if (fi.LastWriteTime.CompareTo(dtan) < 0)
+                    if (fi.LastWriteTime.CompareTo(dtCutoff) < 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 1)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_CREATED)
                 {
-                    if (fi.CreationTime.CompareTo(dtan) < 0)
+                    if (fi.CreationTime.CompareTo(dtCutoff) < 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 2)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.OLDER_ACCESSED)
                 {
-                    if (fi.LastAccessTime.CompareTo(dtan) < 0)
+                    if (fi.LastAccessTime.CompareTo(dtCutoff) < 0)
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 3)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_MODIFIED)
                 {
-                    if (!(fi.LastWriteTime.CompareTo(dtan) < 0))
+                    if (!(fi.LastWriteTime.CompareTo(dtCutoff) < 0))
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 4)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_CREATED)
                 {
-                    if (!(fi.CreationTime.CompareTo(dtan) < 0))
+                    if (!(fi.CreationTime.CompareTo(dtCutoff) < 0))
                         return false;
                 }
-                else if (SearchCriteria.cmbFileDate == 5)
+                else if (SearchCriteria.cmbFileDate == (int)FileListHelper.eDateOlderType.NOT_OLDER_ACCESSED)
                 {
-                    if (!(fi.LastAccessTime.CompareTo(dtan) < 0))
+                    if (!(fi.LastAccessTime.CompareTo(dtCutoff) < 0))
                         return false;
                 }                
             }
@@ -296,12 +292,12 @@ namespace MultipleSearchReplace
                     // Sizes are compared as decimal KB (1024) or MB (1048576) so fractions count:
                     // a 1536-byte file is 1.5 KB and fails a 1 KB maximum.
                     decimal filesize = (decimal)fi.Length / 1024;
-                    if (filesize > (decimal)SearchCriteria.nudSizeMaximum) return false;
+                    if (filesize > SearchCriteria.nudSizeMaximum) return false;
                 }
                 else if (SearchCriteria.cmbFileSizeMaximum == 1)
                 {
                     decimal filesize = (decimal)fi.Length / 1048576;
-                    if (filesize > (decimal)SearchCriteria.nudSizeMaximum) return false;
+                    if (filesize > SearchCriteria.nudSizeMaximum) return false;
                 }
             }
 
@@ -310,37 +306,37 @@ namespace MultipleSearchReplace
                 if (SearchCriteria.cmbFileSizeMinimum == 0)
                 {
                     decimal filesize = (decimal)fi.Length / 1024;
-                    if (filesize < (decimal)SearchCriteria.nudSizeMinimum) return false;
+                    if (filesize < SearchCriteria.nudSizeMinimum) return false;
                 }
                 else if (SearchCriteria.cmbFileSizeMinimum == 1)
                 {
                     decimal filesize = (decimal)fi.Length / 1048576;
-                    if (filesize < (decimal)SearchCriteria.nudSizeMinimum) return false;
+                    if (filesize < SearchCriteria.nudSizeMinimum) return false;
                 }
             }
 
             // Collect file attributes info
             if (SearchCriteria.chkArchive != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Archive) == System.IO.FileAttributes.Archive;
 
-                if (CheckStateToBool(SearchCriteria.chkArchive) != bl)
+                if (CheckStateToBool(SearchCriteria.chkArchive) != hasAttribute)
                     return false;
             }
 
             if (SearchCriteria.chkCompressed != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Compressed) == System.IO.FileAttributes.Compressed;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Compressed) == System.IO.FileAttributes.Compressed;
 
-                if (CheckStateToBool(SearchCriteria.chkCompressed) != bl)
+                if (CheckStateToBool(SearchCriteria.chkCompressed) != hasAttribute)
                     return false;
             }
 
             if (SearchCriteria.chkEncrypted != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Encrypted) == System.IO.FileAttributes.Encrypted;
 
-                if (CheckStateToBool(SearchCriteria.chkEncrypted) != bl)
+                if (CheckStateToBool(SearchCriteria.chkEncrypted) != hasAttribute)
                     return false;
 
 
@@ -348,25 +344,25 @@ namespace MultipleSearchReplace
 
             if (SearchCriteria.chkHidden != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.Hidden) == System.IO.FileAttributes.Hidden;
 
-                if (CheckStateToBool(SearchCriteria.chkHidden) != bl)
+                if (CheckStateToBool(SearchCriteria.chkHidden) != hasAttribute)
                     return false;
             }
 
             if (SearchCriteria.chkReadOnly != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.ReadOnly) == System.IO.FileAttributes.ReadOnly;
 
-                if (CheckStateToBool(SearchCriteria.chkReadOnly) != bl)
+                if (CheckStateToBool(SearchCriteria.chkReadOnly) != hasAttribute)
                     return false;
             }
 
             if (SearchCriteria.chkSystem != CheckState.Indeterminate)
             {
-                bool bl = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.System) == System.IO.FileAttributes.System;
+                bool hasAttribute = (System.IO.File.GetAttributes(file) & System.IO.FileAttributes.System) == System.IO.FileAttributes.System;
 
-                if (CheckStateToBool(SearchCriteria.chkSystem) != bl)
+                if (CheckStateToBool(SearchCriteria.chkSystem) != hasAttribute)
                     return false;
             }
 
@@ -430,7 +426,7 @@ namespace MultipleSearchReplace
 
                 for (int file_idx = 0; file_idx < InitialFiles.Count; file_idx++)
                 {
-                    bool bl = false;
+                    bool excluded = false;
 
                     for (int j = 0; j < SearchCriteria.alSearchExcludePaths.Count; j++)
                     {
@@ -440,14 +436,14 @@ namespace MultipleSearchReplace
 
                         if (currentpath.StartsWith(SearchCriteria.alSearchExcludePaths[j].ToString().ToLower()))
                         {
-                            bl = true;
+                            excluded = true;
                             break;
                         }                        
                     }
 
                     // Skips paths already in alFiles; IndexOf is a linear scan, so this is
                     // quadratic for large lists.
-                    if (!bl && alFiles.IndexOf(InitialFiles[file_idx]) < 0)
+                    if (!excluded && alFiles.IndexOf(InitialFiles[file_idx]) < 0)
                     {
                         alRet.Add(InitialFiles[file_idx]);                        
                     }

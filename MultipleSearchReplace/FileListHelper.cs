@@ -277,7 +277,7 @@ namespace MultipleSearchReplace
                                 // describes the same extracted file, so all three must always be
                                 // appended together and never reordered independently.
                                 ExtractedFilesList.CompressedFilepaths.Add(compressedFilepath);
-                                ExtractedFilesList.UnCompressedFilepaths.Add((string)alExtractedFilez[c]);
+                                ExtractedFilesList.UnCompressedFilepaths.Add(alExtractedFilez[c]);
                                 ExtractedFilesList.InitialCompressedFilepaths.Add(alteredPath);
                             }
                         }
@@ -339,11 +339,9 @@ namespace MultipleSearchReplace
                 SearchFilePattern SearchFilePattern = SearchCriteria.SearchFilePatterns[c];
 
                 Regex RegexName = (Regex)alRegexFilePattern[c];
-                bool bNameMatch = RegexName.IsMatch(filename);
-                bool bPathMatch = RegexName.IsMatch(file);
 
-                    // Only the file name is tested; bPathMatch is computed but not used.
-                    bool bFound = bNameMatch;
+                    // Only the file name is tested, not the full path.
+                    bool bFound = RegexName.IsMatch(filename);
                     if (SearchFilePattern.operation == 0 || SearchFilePattern.operation == 2)
                     {
                         // is must
@@ -409,7 +407,7 @@ namespace MultipleSearchReplace
                 if (SearchCriteria.chkDateBetween == CheckState.Checked)
                 {
                     // use filedate criteria combobox
-                    if (SearchCriteria.cmbFileDate == 0)
+                    if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_MODIFIED)
                     {
                         // filemod
 
@@ -420,7 +418,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 1)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_CREATED)
                     {
                         // created
                         if (fInfo.CreationTime.CompareTo(SearchCriteria.datDateFrom) < 0 ||
@@ -429,7 +427,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 2)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_ACCESSED)
                     {
                         // accessed
                         if (fInfo.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) < 0 ||
@@ -438,7 +436,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 3)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_MODIFIED)
                     {
                         // filemod
                         if (fInfo.LastWriteTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -447,7 +445,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 4)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_CREATED)
                     {
                         // created
                         if (fInfo.CreationTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -456,7 +454,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 5)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_ACCESSED)
                     {
                         // accessed
                         if (fInfo.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -481,7 +479,7 @@ namespace MultipleSearchReplace
                 if (SearchCriteria.chkDateBetween == CheckState.Checked)
                 {
                     // use filedate criteria combobox
-                    if (SearchCriteria.cmbFileDate == 0)
+                    if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_MODIFIED)
                     {
                         // filemod
 
@@ -492,7 +490,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 1)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_CREATED)
                     {
                         // created
                         if (dInfo.CreationTime.CompareTo(SearchCriteria.datDateFrom) < 0 ||
@@ -501,7 +499,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 2)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_ACCESSED)
                     {
                         // accessed
                         if (dInfo.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) < 0 ||
@@ -510,7 +508,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 3)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_MODIFIED)
                     {
                         // filemod
                         if (dInfo.LastWriteTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -519,7 +517,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 4)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_CREATED)
                     {
                         // created
                         if (dInfo.CreationTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -528,7 +526,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 5)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_ACCESSED)
                     {
                         // accessed
                         if (dInfo.LastAccessTime.CompareTo(SearchCriteria.datDateFrom) >= 0 &&
@@ -551,33 +549,33 @@ namespace MultipleSearchReplace
                     DateTime dtCrit = DateTime.Now;
                     int olderCount = SearchCriteria.nudDateOlderThan;
 
-                    if (SearchCriteria.cmbDateOlderType == 0)
+                    if (SearchCriteria.cmbDateOlderType == (int)eTimeType.MINUTES)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(0, olderCount, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 1)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.HOURS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 2)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.DAYS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount, 0, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 3)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.WEEKS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount * 7, 0, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 4)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.MONTHS)
                     {
                         dtCrit = dtCrit.AddMonths(-olderCount);
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 5)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.YEARS)
                     {
                         dtCrit = dtCrit.AddYears(-olderCount);
                     }
 
                     // use filedate criteria combobox
-                    if (SearchCriteria.cmbFileDate == 0)
+                    if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_MODIFIED)
                     {
                         // filemod
                         if (fInfo.LastWriteTime.CompareTo(dtCrit) < 0)
@@ -585,7 +583,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 1)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_CREATED)
                     {
                         // created
                         if (fInfo.CreationTime.CompareTo(dtCrit) < 0)
@@ -593,7 +591,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 2)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_ACCESSED)
                     {
                         // accessed
                         if (fInfo.LastAccessTime.CompareTo(dtCrit) < 0)
@@ -601,7 +599,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 3)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_MODIFIED)
                     {
                         // filemod
 
@@ -610,7 +608,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 4)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_CREATED)
                     {
                         // created
                         if (!(fInfo.CreationTime.CompareTo(dtCrit) < 0))
@@ -618,7 +616,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 5)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_ACCESSED)
                     {
                         // accessed
                         if (!(fInfo.LastAccessTime.CompareTo(dtCrit) < 0))
@@ -640,33 +638,33 @@ namespace MultipleSearchReplace
                     DateTime dtCrit = DateTime.Now;
                     int olderCount = SearchCriteria.nudDateOlderThan;
 
-                    if (SearchCriteria.cmbDateOlderType == 0)
+                    if (SearchCriteria.cmbDateOlderType == (int)eTimeType.MINUTES)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(0, olderCount, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 1)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.HOURS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 2)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.DAYS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount, 0, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 3)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.WEEKS)
                     {
                         dtCrit = dtCrit.Subtract(new TimeSpan(olderCount * 7, 0, 0, 0));
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 4)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.MONTHS)
                     {
                         dtCrit = dtCrit.AddMonths(-olderCount);
                     }
-                    else if (SearchCriteria.cmbDateOlderType == 5)
+                    else if (SearchCriteria.cmbDateOlderType == (int)eTimeType.YEARS)
                     {
                         dtCrit = dtCrit.AddYears(-olderCount);
                     }
 
                     // use filedate criteria combobox
-                    if (SearchCriteria.cmbFileDate == 0)
+                    if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_MODIFIED)
                     {
                         // filemod
                         if (dInfo.LastWriteTime.CompareTo(dtCrit) < 0)
@@ -674,7 +672,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 1)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_CREATED)
                     {
                         // created
                         if (dInfo.CreationTime.CompareTo(dtCrit) < 0)
@@ -682,7 +680,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 2)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.OLDER_ACCESSED)
                     {
                         // accessed
                         if (dInfo.LastAccessTime.CompareTo(dtCrit) < 0)
@@ -690,7 +688,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 3)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_MODIFIED)
                     {
                         // filemod
 
@@ -699,7 +697,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 4)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_CREATED)
                     {
                         // created
                         if (!(dInfo.CreationTime.CompareTo(dtCrit) < 0))
@@ -707,7 +705,7 @@ namespace MultipleSearchReplace
                             return false;
                         }
                     }
-                    else if (SearchCriteria.cmbFileDate == 5)
+                    else if (SearchCriteria.cmbFileDate == (int)eDateOlderType.NOT_OLDER_ACCESSED)
                     {
                         // accessed
                         if (!(dInfo.LastAccessTime.CompareTo(dtCrit) < 0))
