@@ -119,8 +119,7 @@ namespace MultipleSearchReplace
 				}
 							
 				// extract the line from the source
-				string actual_line = contents.Substring( start_of_actual_line, end_of_actual_line - start_of_actual_line +1 );
-				src.line = actual_line;
+				src.line = contents.Substring( start_of_actual_line, end_of_actual_line - start_of_actual_line +1 );
 
 				// calculate the position of the string in the current actual line
 				src.line_spos = ( ma.Index + splitted_offset )  - start_of_actual_line;
@@ -190,8 +189,7 @@ namespace MultipleSearchReplace
 				}
 							
 				// extract line from the document
-				string actual_context_line = contents.Substring(start_of_context_line, end_of_context_line - start_of_context_line);		
-				src.context = actual_context_line;
+				src.context = contents.Substring(start_of_context_line, end_of_context_line - start_of_context_line);		
                 src.context_spos = start_of_context_line;
                 src.context_epos = end_of_context_line;
 

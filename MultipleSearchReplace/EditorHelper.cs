@@ -74,22 +74,21 @@ namespace MultipleSearchReplace
                             frmMain.Instance.rtbResult.Select(frmMain.Instance.rtbResult.Text.Length, 0);
                         }
 
-                        bool IsYelldowBackGround = false;
+                        bool IsYellowBackGround = false;
                         // A match is highlighted only if the file still holds its value at spos.
                         // Otherwise it is inserted in default colors and no position is recorded,
                         // so the position lists line up with SearchResultMatches only while every
                         // match was highlighted.
                         if (file_content.Substring(srm.spos, srm.value.Length) == srm.value)
                         {
-                            IsYelldowBackGround = true;
+                            IsYellowBackGround = true;
 
                             frmMain.Instance.rtbResult.SelectionBackColor = System.Drawing.Color.Yellow;
                             frmMain.Instance.rtbResult.SelectionColor = System.Drawing.Color.Blue;
 
                             // Positions refer to the box text, not to file offsets. The start is
                             // the insert point: with 10 characters already in the box it is 10.
-                            int this_text_selection_start = frmMain.Instance.rtbResult.Text.Length;
-                            frmMain.Instance.rtbResult.alResultMatchesSpos.Add(this_text_selection_start);
+                            frmMain.Instance.rtbResult.alResultMatchesSpos.Add(frmMain.Instance.rtbResult.Text.Length);
                         }
                         else
                         {
@@ -98,7 +97,7 @@ namespace MultipleSearchReplace
                         }
                         frmMain.Instance.rtbResult.SelectedText = file_content.Substring(srm.spos, srm.value.Length);
 
-                        if (IsYelldowBackGround)
+                        if (IsYellowBackGround)
                         {
                             // The end is the last character of the inserted match: with 10
                             // characters before a 3-character match, start 10 and end 12.
@@ -129,10 +128,10 @@ namespace MultipleSearchReplace
                     if (search_result_match_index >= 0)
                     {
                         // Get Result Pos
-                        int lng = (int)frmMain.Instance.rtbResult.alResultMatchesSpos[search_result_match_index];
+                        int result_pos = (int)frmMain.Instance.rtbResult.alResultMatchesSpos[search_result_match_index];
                         
                         // go to the current submatch
-                        frmMain.Instance.rtbResult.Select(lng, 0);
+                        frmMain.Instance.rtbResult.Select(result_pos, 0);
                     }
                     else
                     {

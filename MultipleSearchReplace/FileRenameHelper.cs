@@ -21,7 +21,7 @@ namespace MultipleSearchReplace
 		public static Int32 ForFileSearchReplaceForSearchResultFile(SearchResultFile srf, string replace_text, ListBox.SelectedIndexCollection selected_indexes, Int32 ReplaceAction, bool KeepTimestamp)
 		{
 			SearchResultMatch srm;
-			Int32 total_count_replaced;
+			Int32 total_delta_replaced;
 			Boolean do_evaluate;
 			String srm_String;
 			Boolean stop_searching_errors;
@@ -36,7 +36,7 @@ namespace MultipleSearchReplace
 			Int32 begin;
 			Int32 end;
 
-			total_count_replaced = 0;
+			total_delta_replaced = 0;
 			do_evaluate = true;
 			stop_searching_errors = false;
 			current_srf_confirmation_ok_for_all = false;
@@ -75,11 +75,8 @@ namespace MultipleSearchReplace
 
 			String FileName;
 			FileName = "";
-			String HistoryFile;
-			HistoryFile = "";
 
 			FileName = Path.GetFileName(tmp_FilePath);
-			HistoryFile = FileName;
 
 			delta_replaced = 0;
 			int spm_number;
@@ -131,7 +128,7 @@ namespace MultipleSearchReplace
 				{
 					// The replace list is used round-robin, so with 2 values and 5 matches the
 					// values go 0,1,0,1,0.
-					replace_text = (string)frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
+					replace_text = frmMain.Instance.ReplaceListValues[frmMain.Instance.ReplaceListIndex];
 					frmMain.Instance.ReplaceListIndex++;
 					if (frmMain.Instance.ReplaceListIndex >= frmMain.Instance.ReplaceListValues.Length)
 						frmMain.Instance.ReplaceListIndex = 0;
@@ -149,85 +146,85 @@ namespace MultipleSearchReplace
 				String old_FileName = FileName;
 				// Always 0 here, since delta_replaced is reset at the start of each pass; a Skip
 				// rolls delta back to this value.
-				Int32 old_total_count_replaced = delta_replaced;
-				Int32 old_FileName_beg;
-				Int32 old_FileName_beg_up;
-				Int32 new_FileName_length;
+				Int32 old_delta_replaced = delta_replaced;
+				Int32 fallback_line_index;
+				Int32 start_line_index;
+				Int32 end_line_index;
 
-				old_FileName_beg = 0;
-				old_FileName_beg_up = 0;
+				fallback_line_index = 0;
+				start_line_index = 0;
 				// Finds the start of the context shown in the confirmation, up to three newlines
 				// before the match, or 0 when there are fewer.
 				if (srm.spos > 0)
 				{
-					old_FileName_beg_up = FileName.LastIndexOf("\n", srm.spos - 1);
-					if (old_FileName_beg_up > 0)
+					start_line_index = FileName.LastIndexOf("\n", srm.spos - 1);
+					if (start_line_index > 0)
 					{
-						old_FileName_beg_up = FileName.LastIndexOf("\n", old_FileName_beg_up - 1);
-						if (old_FileName_beg_up > 0)
+						start_line_index = FileName.LastIndexOf("\n", start_line_index - 1);
+						if (start_line_index > 0)
 						{
-							old_FileName_beg_up = FileName.LastIndexOf("\n", old_FileName_beg_up - 1);
-							if (old_FileName_beg_up < 0)
+							start_line_index = FileName.LastIndexOf("\n", start_line_index - 1);
+							if (start_line_index < 0)
 							{
-								old_FileName_beg_up = old_FileName_beg;
+								start_line_index = fallback_line_index;
 							}
 							else
 							{
-								old_FileName_beg_up += "\n".Length;
+								start_line_index += "\n".Length;
 							}
 						}
 						else
 						{
-							old_FileName_beg_up = old_FileName_beg;
+							start_line_index = fallback_line_index;
 						}
 					}
 					else
 					{
-						old_FileName_beg_up = old_FileName_beg;
+						start_line_index = fallback_line_index;
 					}
 				}
 				else
 				{
-					old_FileName_beg_up = old_FileName_beg;
+					start_line_index = fallback_line_index;
 				}
 				// Same walk forward for the end of the context, falling back to the last character
 				// of the name.
-				new_FileName_length = srm.epos;
-				old_FileName_beg = FileName.Length - 1;
-				if (new_FileName_length < FileName.Length - 1)
+				end_line_index = srm.epos;
+				fallback_line_index = FileName.Length - 1;
+				if (end_line_index < FileName.Length - 1)
 				{
-					new_FileName_length = FileName.IndexOf("\n", new_FileName_length + 1);
-					if (new_FileName_length < FileName.Length - 1 && new_FileName_length > 0)
+					end_line_index = FileName.IndexOf("\n", end_line_index + 1);
+					if (end_line_index < FileName.Length - 1 && end_line_index > 0)
 					{
-						new_FileName_length = FileName.IndexOf("\n", new_FileName_length + 1);
-						if (new_FileName_length < FileName.Length - 1 && new_FileName_length > 0)
+						end_line_index = FileName.IndexOf("\n", end_line_index + 1);
+						if (end_line_index < FileName.Length - 1 && end_line_index > 0)
 						{
-							new_FileName_length = FileName.IndexOf("\n", new_FileName_length + 1);
-							if (new_FileName_length > FileName.Length - 1 || new_FileName_length < 0)
+							end_line_index = FileName.IndexOf("\n", end_line_index + 1);
+							if (end_line_index > FileName.Length - 1 || end_line_index < 0)
 							{
-								new_FileName_length = old_FileName_beg;
+								end_line_index = fallback_line_index;
 							}
 							else
 							{
-								new_FileName_length -= "\n".Length;
+								end_line_index -= "\n".Length;
 							}
 						}
 						else
 						{
-							new_FileName_length = old_FileName_beg;
+							end_line_index = fallback_line_index;
 						}
 					}
 					else
 					{
-						new_FileName_length = old_FileName_beg;
+						end_line_index = fallback_line_index;
 					}
 				}
 				else
 				{
-					new_FileName_length = old_FileName_beg;
+					end_line_index = fallback_line_index;
 				}
 
-				String replacefrom = FileName.Substring(old_FileName_beg_up, new_FileName_length - old_FileName_beg_up + 1); // for confirmation
+				String replacefrom = FileName.Substring(start_line_index, end_line_index - start_line_index + 1); // for confirmation
 
 				// Protection against external modification
 				if (srm_String == srm.value)
@@ -238,14 +235,14 @@ namespace MultipleSearchReplace
 						break;
 					else
 						NearHelper.NearLine++;
-					if (ReplaceAction == 1 || ReplaceAction == 7) // Swap or Replace
+					if (ReplaceAction == SearchRelated.ReplaceReplace || ReplaceAction == SearchRelated.ReplaceGroups) // Swap or Replace
 					{
 						// Offsets need no shift here because spos and epos of later matches were
 						// already moved by the loop at the end of each pass.
 						FileName = FileName.Substring(0, srm.spos) + replace_text + FileName.Substring(srm.epos, FileName.Length - srm.epos);
 						delta_replaced = delta_replaced + replace_text.Length - srm.value.Length;
 					}
-					else if (ReplaceAction == 8) // Replace Between
+					else if (ReplaceAction == SearchRelated.ReplaceBetweenValues) // Replace Between
 					{
 						int deltatmp = 0;
 						if (frmMain.Instance.ReplaceBetweenControl.chkTextBefore.Checked)
@@ -255,9 +252,9 @@ namespace MultipleSearchReplace
 								if (srm.GroupNames[groupIndex] == "fdbefore")
 								{
 									// Group indexes still point into the name as it was searched,
-									// so the running total_count_replaced is added to reach the
+									// so the running total_delta_replaced is added to reach the
 									// current spot.
-									FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_count_replaced) + frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_count_replaced);
+									FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_delta_replaced) + frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_delta_replaced);
 									delta_replaced = delta_replaced + frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[groupIndex].Value.Length;
 									deltatmp = frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[groupIndex].Value.Length;
 									break;
@@ -273,47 +270,47 @@ namespace MultipleSearchReplace
 
 									// deltatmp accounts for the "before" text just changed, as it
 									// lies in front of the "after" group.
-									FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_count_replaced + deltatmp) + frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_count_replaced + deltatmp);
+									FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_delta_replaced + deltatmp) + frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_delta_replaced + deltatmp);
 									delta_replaced = delta_replaced + frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text.Length - srm.Groups[groupIndex].Value.Length;
 									break;
 								}
 							}
 						}
 					}
-					else if (ReplaceAction == 9) // Replace Match Group
+					else if (ReplaceAction == SearchRelated.ReplaceMatchGroup) // Replace Match Group
 					{
 						for (int groupIndex = 0; groupIndex < srm.GroupNames.Length; groupIndex++)
 						{
 							if (srm.GroupNames[groupIndex] == frmMain.Instance.ReplaceMatchGroup.txtMatchGroupName.Text)
 							{
-								FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_count_replaced) + frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_count_replaced);
+								FileName = FileName.Substring(0, srm.Groups[groupIndex].Index + total_delta_replaced) + frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text + FileName.Substring(srm.Groups[groupIndex].Index + srm.Groups[groupIndex].Value.Length + total_delta_replaced);
 								delta_replaced = delta_replaced + frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text.Length - srm.Groups[groupIndex].Value.Length;
 								break;
 							}
 						}
 					}
-					else if (ReplaceAction == 2) // Insert After
+					else if (ReplaceAction == SearchRelated.ReplaceBefore) // Insert Before
 					{
 						FileName = FileName.Substring(0, srm.spos) + replace_text + srm.value + FileName.Substring(srm.epos, FileName.Length - srm.epos);
 						delta_replaced += replace_text.Length;
 					}
-					else if (ReplaceAction == 3) // Insert Before
+					else if (ReplaceAction == SearchRelated.ReplaceAfter) // Insert After
 					{
 						FileName = FileName.Substring(0, srm.spos) + srm.value + replace_text + FileName.Substring(srm.epos, FileName.Length - srm.epos);
 						delta_replaced += replace_text.Length;
 					}
-					else if (ReplaceAction == 4) // Remove Match
+					else if (ReplaceAction == SearchRelated.ReplaceClear) // Remove Match
 					{
 						FileName = FileName.Substring(0, srm.spos) + FileName.Substring(srm.epos, FileName.Length - srm.epos);
 						delta_replaced -= srm.value.Length;
 					}
-					else if (ReplaceAction == 6) // Clear Match
+					else if (ReplaceAction == SearchRelated.ReplaceClearWithBlankChar) // Clear Match
 					{
 						// Clear Match keeps the length, so delta_replaced stays 0 and later
 						// matches keep their offsets.
 						FileName = FileName.Substring(0, srm.spos) + MiscHelper.GetClearString(srm.value.Length) + FileName.Substring(srm.epos, FileName.Length - srm.epos);
 					}
-					else if (ReplaceAction == 5) // Delete Sentence
+					else if (ReplaceAction == SearchRelated.ReplaceDelete) // Delete Sentence
 					{
 						if ((srm.spos + delta_replaced) >= 0)
 						{
@@ -343,21 +340,21 @@ namespace MultipleSearchReplace
 					}
 					// The preview is cut with the same bounds as replacefrom, widened or narrowed
 					// by delta_replaced.
-					String replaceto = FileName.Substring(old_FileName_beg_up, new_FileName_length - old_FileName_beg_up + 1 + delta_replaced);
+					String replaceto = FileName.Substring(start_line_index, end_line_index - start_line_index + 1 + delta_replaced);
 
 
 					frmReplaceConfirmation.Instance.ReplaceFromText = replacefrom;
 					frmReplaceConfirmation.Instance.ReplaceToText = replaceto;
 					frmReplaceConfirmation.Instance.File = srm.SearchResultFile.FilePath;
-					if (old_FileName_beg_up == 0)
+					if (start_line_index == 0)
 					{
-						frmReplaceConfirmation.Instance.FromStart = srm.spos - old_FileName_beg_up;
+						frmReplaceConfirmation.Instance.FromStart = srm.spos - start_line_index;
 					}
 					else
 					{
 						// Past the first line the start is shifted by one more than the newline,
 						// as if lines ended in a carriage return and newline pair.
-						frmReplaceConfirmation.Instance.FromStart = srm.spos - old_FileName_beg_up - "\n".Length - "\r".Length;
+						frmReplaceConfirmation.Instance.FromStart = srm.spos - start_line_index - "\n".Length - "\r".Length;
 					}
 					frmReplaceConfirmation.Instance.FromEnd = frmReplaceConfirmation.Instance.FromStart + srm.value.Length;
 					frmReplaceConfirmation.Instance.ToStart = frmReplaceConfirmation.Instance.FromStart;
@@ -394,7 +391,7 @@ namespace MultipleSearchReplace
 						}
 
 						cnt_confirm++;
-						if (ReplaceAction == 5) // DeleteSentence:inc index in more
+						if (ReplaceAction == SearchRelated.ReplaceDelete) // DeleteSentence:inc index in more
 						{
 							// Later matches that end inside the deleted line are skipped, as their
 							// text no longer exists.
@@ -423,7 +420,7 @@ namespace MultipleSearchReplace
 							// A skip restores the name from before this match, so nothing of it is
 							// kept.
 							FileName = old_FileName;
-							delta_replaced = old_total_count_replaced;
+							delta_replaced = old_delta_replaced;
 
 							if (frmReplaceConfirmation.Instance.ResultAction == frmReplaceConfirmation.ResultActionEnum.SkipFile)
 							{
@@ -465,31 +462,31 @@ namespace MultipleSearchReplace
 					nsrm.spos += delta_replaced;
 					nsrm.epos += delta_replaced;
 				}
-				total_count_replaced += delta_replaced;
+				total_delta_replaced += delta_replaced;
 			}
 
 			// The comparison ignores case, so a rename that only changes case is reported as no
 			// change and never performed.
-			String toto = Path.Combine(Path.GetDirectoryName(tmp_FilePath), FileName);
-			if (tmp_FilePath.ToLower() == toto.ToLower())
+			String newPath = Path.Combine(Path.GetDirectoryName(tmp_FilePath), FileName);
+			if (tmp_FilePath.ToLower() == newPath.ToLower())
 			{
 				return 0;
 			}
 			if (IsAFile)
 			{
-				File.Move(tmp_FilePath, toto);
+				File.Move(tmp_FilePath, newPath);
 			}
 			else
 			{
 				// Directory
-				Directory.Move(tmp_FilePath, toto);
+				Directory.Move(tmp_FilePath, newPath);
 
 				// Add new directory to list of changed directory
 				RenamedDirectory dir_rename = new RenamedDirectory();
 				// The key is the path as searched, not the mapped path, since later lookups in
 				// GetChangedFilepath use search-time paths.
 				dir_rename.InitialDirectory = srf.FilePath;
-				dir_rename.NewDirectory = toto;
+				dir_rename.NewDirectory = newPath;
 				ChangedDirectories.Add(dir_rename);
 				// After sorting, every earlier entry is re-resolved through the list so that its
 				// new path includes this latest rename of a parent.
@@ -497,9 +494,7 @@ namespace MultipleSearchReplace
 				// Change all 'NewDirectories' that contains the changed directory
 				for (int i = 0; i < ChangedDirectories.Count - 1; i++)
 				{
-					string originalDir = ChangedDirectories[i].NewDirectory;
-					string changedDir = GetChangedFilepath(ChangedDirectories[i].InitialDirectory);
-					ChangedDirectories[i].NewDirectory = changedDir;
+					ChangedDirectories[i].NewDirectory = GetChangedFilepath(ChangedDirectories[i].InitialDirectory);
 				}
 			}
 
@@ -511,13 +506,13 @@ namespace MultipleSearchReplace
 				if (IsAFile)
 				{
 					//FIle
-					FileInfo f = new FileInfo(toto);
+					FileInfo f = new FileInfo(newPath);
 					f.LastWriteTime = OriginalDateTime;
 				}
 				else
 				{
 					//Directory
-					DirectoryInfo d = new DirectoryInfo(toto);
+					DirectoryInfo d = new DirectoryInfo(newPath);
 					d.LastWriteTime = OriginalDateTime;
 				}
 			}
@@ -572,27 +567,26 @@ namespace MultipleSearchReplace
 		private static string GetChangedFilepath(string filepath)
 		{
 			string newFilepath = "";
-			string tmpFilePath = filepath;
+			string leafName = filepath;
 			string currentpath = filepath;
 			while (true)
 			{
-				tmpFilePath = Path.GetFileName(currentpath);
+				leafName = Path.GetFileName(currentpath);
 				// Stops at the root, where GetFileName returns an empty string.
-				if (String.IsNullOrEmpty(tmpFilePath)) break;
+				if (String.IsNullOrEmpty(leafName)) break;
 
-				int tmpChangedDir = -1;
+				int changedDirIndex = -1;
 				for (int i = 0; i < ChangedDirectories.Count; i++)
 				{
 					if (ChangedDirectories[i].InitialDirectory == currentpath)
 					{
-						tmpChangedDir = i;
+						changedDirIndex = i;
 						break;
 					}
 				}
-				if (tmpChangedDir >= 0)
+				if (changedDirIndex >= 0)
 				{
-					string t22 = Path.GetFileName(ChangedDirectories[tmpChangedDir].NewDirectory);
-					newFilepath = t22 + Path.DirectorySeparatorChar + newFilepath;
+					newFilepath = Path.GetFileName(ChangedDirectories[changedDirIndex].NewDirectory) + Path.DirectorySeparatorChar + newFilepath;
 				}
 				else
 				{
@@ -626,8 +620,7 @@ namespace MultipleSearchReplace
 		public Int32 CompareTo(Object obj)
 		{
 			if (obj == null) return 1;
-			String otherString = obj.ToString();
-			return String.Compare(InitialDirectory, otherString);
+			return String.Compare(InitialDirectory, obj.ToString());
 		}
 
 

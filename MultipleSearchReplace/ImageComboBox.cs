@@ -39,22 +39,22 @@ namespace MultipleSearchReplace
                 if (comboBoxExItem.ImageIndex != -1)
                 {
                     this.imageList.Draw(ea.Graphics, bounds.Left, bounds.Top, comboBoxExItem.ImageIndex);
-                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, (float)(bounds.Left + imageSize.Width), (float)bounds.Top);
+                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, bounds.Left + imageSize.Width, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(comboBoxExItem.Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
             }
             catch
             {
                 if (ea.Index != -1)
                 {
-                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(this.Items[ea.Index].ToString(), ea.Font, brush, bounds.Left, bounds.Top);
                 }
                 else
                 {
-                    ea.Graphics.DrawString(this.Text, ea.Font, brush, (float)bounds.Left, (float)bounds.Top);
+                    ea.Graphics.DrawString(this.Text, ea.Font, brush, bounds.Left, bounds.Top);
                 }
             }
             brush.Dispose();

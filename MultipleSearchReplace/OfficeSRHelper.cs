@@ -25,13 +25,13 @@ namespace MultipleSearchReplace
 			// alspos must be in ascending order. The result is the last index whose start is at or
 			// before spos, and -1 when the list is empty or spos comes before its first entry. For
 			// example, {0, 10, 25} with spos 12 gives 1.
-			int i = -1;
-			for (int room = 0; room < alspos.Count; room++)
+			int id = -1;
+			for (int i = 0; i < alspos.Count; i++)
 			{
-				if (spos >= alspos[room]) i = room;
+				if (spos >= alspos[i]) id = i;
 				else break;
 			}
-			return i;
+			return id;
 		}
 		/// <summary>
 		/// This does replace for PowerPoint files
@@ -52,16 +52,11 @@ namespace MultipleSearchReplace
 			string old_replace_text = replace_text;
 			bool original_text_changed = false;
 
-			object PPApp = null;
 			object PPPresentations = null;
 			object PPPresentation = null;
 
-			object PPKeyAdv = null;
-			object PPSlides = null;
 			object PPSlide = null;
-			object PPShapes = null;
 			object PPShape = null;
-			object PPSpecificShapes = null;
 			object PPTextFrame = null;
 
 			object PPContextValue = null;
@@ -72,11 +67,8 @@ namespace MultipleSearchReplace
 
 			object PPNotesPage = null;
 
-			object Missing = System.Reflection.Missing.Value;
-
-			// This saves the caller's culture so the finally block can restore it, even though the
-			// variable is named enUS.
-			CultureInfo enUS = System.Threading.Thread.CurrentThread.CurrentCulture;
+			// This saves the caller's culture so the finally block can restore it.
+			CultureInfo callerCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 			try
 			{
 				// The late-bound Office calls run under a fixed en-US culture. The caller's
@@ -100,7 +92,6 @@ namespace MultipleSearchReplace
 				try
 				{
 					clsModule.CreatePowerPointApplication();
-					object oMissing = srf.FilePath;
 					PPPresentations = clsModule.PPApp.GetType().InvokeMember("Presentations", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, clsModule.PPApp, null);
 					System.Threading.Thread.Sleep(100);
 					// The arguments are FileName, ReadOnly, Untitled and WithWindow, so the
@@ -173,19 +164,19 @@ namespace MultipleSearchReplace
 							frmMain.Instance.ReplaceListIndex = 0;
 						}
 					}
-					// This is indexed by the slide number stored in the match. The variable holds
-					// a single slide, not the collection.
-					PPSlides = PPPresentation.GetType().InvokeMember("Slides", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPPresentation, new object[] { srm.SearchResultPowerPointContext.Slide });
+					// This is indexed by the slide number stored in the match, so it gives a
+					// single slide, not the collection.
+					PPSlide = PPPresentation.GetType().InvokeMember("Slides", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPPresentation, new object[] { srm.SearchResultPowerPointContext.Slide });
 					if (srm.SearchResultPowerPointContext.IsNotesPage)
 					{
-						PPNotesPage = PPSlides.GetType().InvokeMember("NotesPage", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPSlides, null);
-						PPShapes = PPNotesPage.GetType().InvokeMember("Shapes", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPNotesPage, new object[] { srm.SearchResultPowerPointContext.Shape });
-						PPTextFrame = PPShapes.GetType().InvokeMember("TextFrame", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPShapes, null);
+						PPNotesPage = PPSlide.GetType().InvokeMember("NotesPage", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPSlide, null);
+						PPShape = PPNotesPage.GetType().InvokeMember("Shapes", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPNotesPage, new object[] { srm.SearchResultPowerPointContext.Shape });
+						PPTextFrame = PPShape.GetType().InvokeMember("TextFrame", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPShape, null);
 					}
 					else
 					{
-						PPShapes = PPSlides.GetType().InvokeMember("Shapes", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPSlides, new object[] { srm.SearchResultPowerPointContext.Shape });
-						PPTextFrame = PPShapes.GetType().InvokeMember("TextFrame", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPShapes, null);
+						PPShape = PPSlide.GetType().InvokeMember("Shapes", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPSlide, new object[] { srm.SearchResultPowerPointContext.Shape });
+						PPTextFrame = PPShape.GetType().InvokeMember("TextFrame", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPShape, null);
 
 					}
 
@@ -244,35 +235,35 @@ namespace MultipleSearchReplace
 							int rp_between_bef = 0;
 							if (frmMain.Instance.ReplaceBetweenControl.chkTextBefore.Checked)
 							{
-								for (int room = 0; room < srm.GroupNames.Length; room++)
+								for (int i = 0; i < srm.GroupNames.Length; i++)
 								{
-									if (srm.GroupNames[room] == "fdbefore")
+									if (srm.GroupNames[i] == "fdbefore")
 									{
 										// Group indexes are 0-based in the text the search saw,
 										// while Characters is 1-based within the shape. For
 										// example, index 105 with ShapeSpos 100 and LastSpos 0
 										// gives position 6.
-										PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[room].Index + LastSpos - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[room].Value.Length });
+										PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[i].Index + LastSpos - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[i].Value.Length });
 										PPACharacters.GetType().InvokeMember("Text", System.Reflection.BindingFlags.SetProperty, null, PPACharacters, new object[] { frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text });
-										TotalAdjustement += frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[room].Value.Length;
+										TotalAdjustement += frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[i].Value.Length;
 										// The before-group edit moves the after-group, so its size
 										// change is added to the after-group's start.
-										rp_between_bef = frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[room].Value.Length;
+										rp_between_bef = frmMain.Instance.ReplaceBetweenControl.txtBetweenBefore.Text.Length - srm.Groups[i].Value.Length;
 										break;
 									}
 								}
 							}
 							if (frmMain.Instance.ReplaceBetweenControl.chkTextAfter.Checked)
 							{
-								for (int room = 0; room < srm.GroupNames.Length; room++)
+								for (int i = 0; i < srm.GroupNames.Length; i++)
 								{
-									if (srm.GroupNames[room] == "fdafter")
+									if (srm.GroupNames[i] == "fdafter")
 									{
 										// This uses the same position math as the before-group,
 										// plus the shift from any before-group edit just made.
-										PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[room].Index + LastSpos + rp_between_bef - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[room].Value.Length });
+										PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[i].Index + LastSpos + rp_between_bef - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[i].Value.Length });
 										PPACharacters.GetType().InvokeMember("Text", System.Reflection.BindingFlags.SetProperty, null, PPACharacters, new object[] { frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text });
-										TotalAdjustement += frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text.Length - srm.Groups[room].Value.Length;
+										TotalAdjustement += frmMain.Instance.ReplaceBetweenControl.txtBetweenAfter.Text.Length - srm.Groups[i].Value.Length;
 
 										break;
 									}
@@ -283,15 +274,15 @@ namespace MultipleSearchReplace
 						}
 						else if (ReplaceAction == SearchRelated.ReplaceMatchGroup)
 						{
-							for (int room = 0; room < srm.GroupNames.Length; room++)
+							for (int i = 0; i < srm.GroupNames.Length; i++)
 							{
 								// Only the first group whose name equals the name typed in the box
 								// is rewritten.
-								if (srm.GroupNames[room] == frmMain.Instance.ReplaceMatchGroup.txtMatchGroupName.Text)
+								if (srm.GroupNames[i] == frmMain.Instance.ReplaceMatchGroup.txtMatchGroupName.Text)
 								{
-									PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[room].Index + LastSpos - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[room].Value.Length });
+									PPACharacters = PPTextRange.GetType().InvokeMember("Characters", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, PPTextRange, new object[] { srm.Groups[i].Index + LastSpos - srm.SearchResultPowerPointContext.ShapeSpos + 1, srm.Groups[i].Value.Length });
 									PPACharacters.GetType().InvokeMember("Text", System.Reflection.BindingFlags.SetProperty, null, PPACharacters, new object[] { frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text });
-									TotalAdjustement += frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text.Length - srm.Groups[room].Value.Length;
+									TotalAdjustement += frmMain.Instance.ReplaceMatchGroup.txtMatchGroupValue.Text.Length - srm.Groups[i].Value.Length;
 									break;
 								}
 							}
@@ -364,15 +355,15 @@ namespace MultipleSearchReplace
 							// the deleted line are skipped by moving row forward. The first one
 							// past the line stops the skipping. PPCharPosInTextRange counts from 1,
 							// line_e from 0.
-							for (int room = row + 1; room < loops; room++)
+							for (int i = row + 1; i < loops; i++)
 							{
 								if (selected_indexes == null)
 								{
-									index = room;
+									index = i;
 								}
 								else
 								{
-									index = selected_indexes[room];
+									index = selected_indexes[i];
 								}
 								SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[index];
 								if (srm2.SearchResultPowerPointContext.Shape == srm.SearchResultPowerPointContext.Shape && srm2.SearchResultPowerPointContext.Slide == srm.SearchResultPowerPointContext.Slide)
@@ -405,9 +396,9 @@ namespace MultipleSearchReplace
 						}
 						// Only matches at or after this match's position in the same slide and
 						// shape are shifted. The first match from another shape ends the scan.
-						for (int room = index; room < srf.SearchResultMatches.Count; room++)
+						for (int i = index; i < srf.SearchResultMatches.Count; i++)
 						{
-							SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[room];
+							SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[i];
 							if (srm2.SearchResultPowerPointContext.Slide == srm.SearchResultPowerPointContext.Slide && srm2.SearchResultPowerPointContext.Shape == srm.SearchResultPowerPointContext.Shape)
 							{
 								if (srm2.PPCharPosInTextRange >= srm.PPCharPosInTextRange)
@@ -478,9 +469,9 @@ namespace MultipleSearchReplace
 						// Indexes are assumed to be ascending. Each removal moves later items down
 						// by one, so {2, 5} removes item 2 and then item 4.
 						int adjust = 0;
-						for (int room = 0; room <= arrindexes.GetUpperBound(0); room++)
+						for (int i = 0; i <= arrindexes.GetUpperBound(0); i++)
 						{
-							int rm_index = arrindexes[room] - adjust;
+							int rm_index = arrindexes[i] - adjust;
 							if (frmMain.Instance.lst0ResultDetails.Items.Count > rm_index)
 							{
 								frmMain.Instance.lst0ResultDetails.Items.RemoveAt(rm_index);
@@ -517,16 +508,11 @@ namespace MultipleSearchReplace
 					PPPresentation.GetType().InvokeMember("Close", System.Reflection.BindingFlags.InvokeMethod, null, PPPresentation, null);
 				}
 				catch { }
-				System.Threading.Thread.CurrentThread.CurrentCulture = enUS;
+				System.Threading.Thread.CurrentThread.CurrentCulture = callerCulture;
 				PPPresentation = null;
 				PPPresentations = null;
-				PPApp = null;
-				PPKeyAdv = null;
-				PPSlides = null;
 				PPSlide = null;
-				PPShapes = null;
 				PPShape = null;
-				PPSpecificShapes = null;
 				PPTextFrame = null;
 				PPContextValue = null;
 				PPTextRange = null;
@@ -548,10 +534,7 @@ namespace MultipleSearchReplace
 		{
 			// Numbers map to letters starting from 'a', so 1 gives "A" and 26 gives "Z". Only
 			// single-letter columns come out right.
-			char a = 'a';
-			int i = a;
-			int x = i + k - 1;
-			return ((char)(x)).ToString().ToUpper();
+			return ((char)('a' + k - 1)).ToString().ToUpper();
 
 		}
 		/// <summary>
@@ -569,18 +552,15 @@ namespace MultipleSearchReplace
 			string old_replace_text = replace_text;
 			bool original_text_changed = false;
 
-			object ExcelApp = null;
 			object ExcelWorkbooks = null;
 			object ExcelWorkbook = null;
 
-			object ExcelWorksheets = null;
 			object ExcelWorksheet = null;
 
 			object ExcelCell = null;
 			object ExcelCellValue = null;
 
-			object Missing = System.Reflection.Missing.Value;
-			CultureInfo enUS = System.Threading.Thread.CurrentThread.CurrentCulture;
+			CultureInfo callerCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
 			try
 			{
 				System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
@@ -601,7 +581,6 @@ namespace MultipleSearchReplace
 				{
 
 					clsModule.CreateExcelApplication();
-					object oMissing = srf.FilePath;
 					ExcelWorkbooks = clsModule.ExcelApp.GetType().InvokeMember("Workbooks", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, clsModule.ExcelApp, null);
 					System.Threading.Thread.Sleep(100);
 					// The workbook opens with default options, and its single open is shared by
@@ -664,8 +643,8 @@ namespace MultipleSearchReplace
 						}
 					}
 
-					ExcelWorksheets = ExcelWorkbook.GetType().InvokeMember("Worksheets", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, ExcelWorkbook, new object[] { srm.SearchResultExcelContext.Worksheet });
-					ExcelCell = ExcelWorksheets.GetType().InvokeMember("Cells", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, ExcelWorksheets, new object[] { srm.SearchResultExcelContext.Row, srm.SearchResultExcelContext.Col });
+					ExcelWorksheet = ExcelWorkbook.GetType().InvokeMember("Worksheets", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, ExcelWorkbook, new object[] { srm.SearchResultExcelContext.Worksheet });
+					ExcelCell = ExcelWorksheet.GetType().InvokeMember("Cells", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.GetProperty, null, ExcelWorksheet, new object[] { srm.SearchResultExcelContext.Row, srm.SearchResultExcelContext.Col });
 
 					// Cells are read and written through FormulaR1C1, so formulas are edited as
 					// their text, in R1C1 form.
@@ -801,9 +780,9 @@ namespace MultipleSearchReplace
 					{
 						index = selected_indexes[row] + 1;
 					}
-					for (int room = index; room < srf.SearchResultMatches.Count; room++)
+					for (int i = index; i < srf.SearchResultMatches.Count; i++)
 					{
-						SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[room];
+						SearchResultMatch srm2 = (SearchResultMatch)srf.SearchResultMatches[i];
 						if (srm2.SearchResultExcelContext.Worksheet == srm.SearchResultExcelContext.Worksheet && srm2.SearchResultExcelContext.Row == srm.SearchResultExcelContext.Row && srm2.SearchResultExcelContext.Col == srm.SearchResultExcelContext.Col)
 						{
 							if (srm2.spos >= srm.spos)
@@ -859,9 +838,9 @@ namespace MultipleSearchReplace
 					else
 					{
 						int adjust = 0;
-						for (int room = 0; room <= arrindexes.GetUpperBound(0); room++)
+						for (int i = 0; i <= arrindexes.GetUpperBound(0); i++)
 						{
-							int rm_index = arrindexes[room] - adjust;
+							int rm_index = arrindexes[i] - adjust;
 							if (frmMain.Instance.lst0ResultDetails.Items.Count > rm_index)
 							{
 								frmMain.Instance.lst0ResultDetails.Items.RemoveAt(rm_index);
@@ -898,11 +877,9 @@ namespace MultipleSearchReplace
 					ExcelWorkbook.GetType().InvokeMember("Close", System.Reflection.BindingFlags.InvokeMethod, null, ExcelWorkbook, null);
 				}
 				catch { }
-				System.Threading.Thread.CurrentThread.CurrentCulture = enUS;
+				System.Threading.Thread.CurrentThread.CurrentCulture = callerCulture;
 				ExcelWorkbook = null;
 				ExcelWorkbooks = null;
-				ExcelApp = null;
-				ExcelWorksheets = null;
 				ExcelWorksheet = null;
 				ExcelCell = null;
 				ExcelCellValue = null;

@@ -73,8 +73,7 @@ namespace MultipleSearchReplace
 		{
 			get 
 			{
-				SearchFilePattern t = (SearchFilePattern)alSearchFilePatterns[index];
-				return t;
+				return (SearchFilePattern)alSearchFilePatterns[index];
 			}
 			set 
 			{
