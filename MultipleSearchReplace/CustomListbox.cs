@@ -220,8 +220,6 @@ namespace MultipleSearchReplace
                 // toward its length. Split always returns at least one element.
                 string[] lines = match.SearchResultContext.context.Split(new string[] { "\n" }, StringSplitOptions.None);
 
-                string highlight = "";
-
                 int[] line_starts = null;
                 if (lines.Length > 0)
                 {

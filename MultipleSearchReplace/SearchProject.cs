@@ -36,8 +36,7 @@ namespace MultipleSearchReplace {
                 if (DefaultEncodingCodePage == "System's Default") {
                     return Encoding.Default;
                 } else {
-                    System.Text.Encoding result = Encoding.GetEncoding(int.Parse(DefaultEncodingCodePage));
-                    return result;
+                    return Encoding.GetEncoding(int.Parse(DefaultEncodingCodePage));
                 }
             }
             set {
@@ -141,7 +140,7 @@ namespace MultipleSearchReplace {
                 str += GetFindOperationAsString(sc.SearchTerms[t].operation) + " " + sc.SearchTerms[t].value;
                 // Operation 4 is NEAR, so the distance, unit and second value are appended. For
                 // example, near_val 5, near_type 1 and near_value "bar" add " 5 Words from bar".
-                if (sc.SearchTerms[t].operation == 4) {
+                if (sc.SearchTerms[t].operation == frmMain.CMB_INDEX_NEAR_FIND_OPERATION) {
                     str += " " + sc.SearchTerms[t].near_val.ToString() + " " + GetNearTypeAsString(sc.SearchTerms[t].near_type) + " from " + sc.SearchTerms[t].near_value;
                 }
                 str += "\r\n";
@@ -288,7 +287,7 @@ namespace MultipleSearchReplace {
             string str = "";
             for (int t = 0; t < sc.SearchTerms.Count; t++) {
                 str += GetFindOperationAsString(sc.SearchTerms[t].operation) + " " + sc.SearchTerms[t].value;
-                if (sc.SearchTerms[t].operation == 4) {
+                if (sc.SearchTerms[t].operation == frmMain.CMB_INDEX_NEAR_FIND_OPERATION) {
                     str += " " + sc.SearchTerms[t].near_val.ToString() + " " + GetNearTypeAsString(sc.SearchTerms[t].near_type) + " from " + sc.SearchTerms[t].near_value;
                 }
                 str += " | ";
@@ -367,7 +366,7 @@ namespace MultipleSearchReplace {
             frmMain.Instance.nudDateOlderThan.Value = sc.nudDateOlderThan;
             frmMain.Instance.nudSizeMaximum.Value = sc.nudSizeMaximum;
             frmMain.Instance.nudSizeMinimum.Value = sc.nudSizeMinimum;
-            frmMain.Instance.cmbActionType.SelectedIndex = (int)sc.ReplaceAction;
+            frmMain.Instance.cmbActionType.SelectedIndex = sc.ReplaceAction;
             frmMain.Instance.txtReplace.Text = sc.ReplaceText;
             frmMain.Instance.chkRetainTimestamp.Checked = sc.RetainModifiedTimestampOnReplace;
             frmMain.Instance.chkFilenameSearch.Checked = sc.chkFilename;

@@ -30,7 +30,7 @@ namespace MultipleSearchReplace
 
 			DataSet ds = new DataSet();
 			ds.Tables.Add(frmMain.Instance.dtPairs.Copy());
-			System.Xml.XmlElement pairs = xh.AddChildToElement(root, "SearchPairsDataSet", ds.GetXml());
+			xh.AddChildToElement(root, "SearchPairsDataSet", ds.GetXml());
 
 			xh.AddAttributeToElement(root, "UsePairsFindAndReplace", frmMain.Instance.chkUsePairsFindReplace.Checked.ToString());
 
@@ -197,10 +197,9 @@ namespace MultipleSearchReplace
 			xh.doc.Load(filepath);
 
 			bool project_version_161_or_above = false;
-			string version = "";
 			try
 			{
-				version = xh.GetAttribute("//SearchProject", "Version");
+				xh.GetAttribute("//SearchProject", "Version");
 				project_version_161_or_above = true;
 			}
 			catch { }

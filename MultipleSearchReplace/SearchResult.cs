@@ -334,16 +334,14 @@ namespace MultipleSearchReplace
 				else
 				{
 					NativeMethods.SHFILEINFO shinfo = new NativeMethods.SHFILEINFO();
-		 
-					string fileToBeOpened = this.FilePath;
 
 					uint SHGFI_TYPENAME = 0x000000400;
 					// With USEFILEATTRIBUTES the shell takes the type from the name and the given
 					// attributes, so the file need not exist.
 					uint SHGFI_USEFILEATTRIBUTES = 0x000000010;
-					uint dwFAttributes = 0x00000080;
+					uint dwFAttributes = (uint)FileAttributes.Normal;
 		 
-					NativeMethods.SHGetFileInfo(fileToBeOpened, dwFAttributes, ref shinfo, (uint)System.Runtime.InteropServices.Marshal.SizeOf(shinfo), SHGFI_USEFILEATTRIBUTES | SHGFI_TYPENAME);
+					NativeMethods.SHGetFileInfo(this.FilePath, dwFAttributes, ref shinfo, (uint)System.Runtime.InteropServices.Marshal.SizeOf(shinfo), SHGFI_USEFILEATTRIBUTES | SHGFI_TYPENAME);
 					return shinfo.szTypeName;
 				}
 			}
@@ -480,7 +478,7 @@ namespace MultipleSearchReplace
 		{
 			for(int i=0;i<this.Count;i++)
 			{
-				SearchResultMatch srm = (SearchResultMatch)this[i];
+				SearchResultMatch srm = this[i];
 				// Reads SearchResultFile.FilePath without a null check, so every stored match
 				// needs its file set.
 				if(srm.SearchResultFile.FilePath == filepath && srm.spos == spos && srm.value == value)
