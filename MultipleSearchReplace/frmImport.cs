@@ -142,7 +142,7 @@ namespace MultipleSearchReplace
         /// An index other than 0 or 1, including -1 when nothing is selected, falls back to a
         /// double quote.
         /// </summary>
-        private string GetSelectedTextQuantifier()
+        private string GetSelectedTextQualifier()
         {
             switch (this.cmbTextQualifier.SelectedIndex)
             {
@@ -164,46 +164,46 @@ namespace MultipleSearchReplace
         {
             Encoding searchDefaultEncoding = SettingsHelper.GetSearchDefaultEncoding();
             bool searchDefaultEncodingAutoDetect = SettingsHelper.GetSearchDefaultEncodingAutoDetect();
-            string str = "";
+            string delimiter = "";
             switch (this.cmbDelimiter.SelectedIndex)
             {
                 case 0:
-                    str = ",";
+                    delimiter = ",";
                     break;
 
                 case 1:
-                    str = "\t";
+                    delimiter = "\t";
                     break;
 
                 case 2:
-                    str = ";";
+                    delimiter = ";";
                     break;
 
                 case 3:
-                    str = ":";
+                    delimiter = ":";
                     break;
 
                 case 4:
-                    str = " ";
+                    delimiter = " ";
                     break;
 
                 case 5:
-                    str = this.txtDelimiterOther.Text;
+                    delimiter = this.txtDelimiterOther.Text;
                     break;
             }
-            string str2 = "";
+            string qualifier = "";
             switch (this.cmbTextQualifier.SelectedIndex)
             {
                 case 0:
-                    str2 = "";
+                    qualifier = "";
                     break;
 
                 case 1:
-                    str2 = "\"";
+                    qualifier = "\"";
                     break;
 
                 case 2:
-                    str2 = "'";
+                    qualifier = "'";
                     break;
             }
             string input = "";
@@ -215,58 +215,58 @@ namespace MultipleSearchReplace
                     {
                         continue;
                     }
-                    string[] strArray2 = SplitLine(input, str, str2);
+                    string[] fields = SplitLine(input, delimiter, qualifier);
                     // Column numbers are 1-based. A line with fewer fields than the chosen column
                     // throws IndexOutOfRangeException.
-                    int num = int.Parse(this.txtFindColumn.Text);
-                    int num2 = int.Parse(this.txtReplaceColumn.Text);
-                    string str4 = strArray2[num - 1];
-                    string str5 = strArray2[num2 - 1];
+                    int findColumn = int.Parse(this.txtFindColumn.Text);
+                    int replaceColumn = int.Parse(this.txtReplaceColumn.Text);
+                    string findText = fields[findColumn - 1];
+                    string replaceText = fields[replaceColumn - 1];
                     // An empty qualifier skips both the stripping and the unescaping.
-                    if (str2 != "")
+                    if (qualifier != "")
                     {
                         // One qualifier is removed from each end independently, and only from
                         // fields of two or more characters. For example, "abc loses just its
                         // leading quote and becomes abc.
-                        if (str4.Length >= 2)
+                        if (findText.Length >= 2)
                         {
-                            if (str4.Substring(0, 1) == str2)
+                            if (findText.Substring(0, 1) == qualifier)
                             {
-                                str4 = str4.Substring(1);
+                                findText = findText.Substring(1);
                             }
-                            if (str4.Substring(str4.Length - 1, 1) == str2)
+                            if (findText.Substring(findText.Length - 1, 1) == qualifier)
                             {
-                                str4 = str4.Substring(0, str4.Length - 1);
+                                findText = findText.Substring(0, findText.Length - 1);
                             }
                         }
-                        if (str5.Length >= 2)
+                        if (replaceText.Length >= 2)
                         {
-                            if (str5.Substring(0, 1) == str2)
+                            if (replaceText.Substring(0, 1) == qualifier)
                             {
-                                str5 = str5.Substring(1);
+                                replaceText = replaceText.Substring(1);
                             }
-                            if (str5.Substring(str5.Length - 1, 1) == str2)
+                            if (replaceText.Substring(replaceText.Length - 1, 1) == qualifier)
                             {
-                                str5 = str5.Substring(0, str5.Length - 1);
+                                replaceText = replaceText.Substring(0, replaceText.Length - 1);
                             }
                         }
                         // Escape index 0 means a doubled qualifier, so a""b becomes a"b. Any other
                         // index means a backslash escape, so a\"b becomes a"b.
                         if (this.cmbEscapeQualifier.SelectedIndex == 0)
                         {
-                            str4 = str4.Replace(str2 + str2, str2);
-                            str5 = str5.Replace(str2 + str2, str2);
+                            findText = findText.Replace(qualifier + qualifier, qualifier);
+                            replaceText = replaceText.Replace(qualifier + qualifier, qualifier);
                         }
                         else
                         {
-                            str4 = str4.Replace(@"\" + str2, str2);
-                            str5 = str5.Replace(@"\" + str2, str2);
+                            findText = findText.Replace(@"\" + qualifier, qualifier);
+                            replaceText = replaceText.Replace(@"\" + qualifier, qualifier);
                         }
                     }
                     DataRow row = frmMain.Instance.dtPairs.NewRow();
-                    row["find"] = str4;
-                    row["replace"] = str5;
-                    row["change"] = 1;
+                    row["find"] = findText;
+                    row["replace"] = replaceText;
+                    row["change"] = SearchRelated.ReplaceReplace;
                     frmMain.Instance.dtPairs.Rows.Add(row);
                 }
             }
@@ -403,15 +403,15 @@ namespace MultipleSearchReplace
 
         /// <summary>
         /// Appends one row to frmMain.Instance.dtPairs per record of the file. Column numbers are
-        /// 1-based, so column 1 is reader2[0]. The file has no header row, '#' marks a comment
+        /// 1-based, so column 1 is csvReader[0]. The file has no header row, '#' marks a comment
         /// line, and every value is trimmed. Failures surface as exceptions, and rows added before
         /// a failure stay in the table.
         /// </summary>
         public bool ImportCSV(string filepath)
         {
-            int num = int.Parse(this.txtFindColumn.Text);
-            int num2 = int.Parse(this.txtReplaceColumn.Text);
-            int num3 = int.Parse(this.txtReplaceAction.Text);
+            int findColumn = int.Parse(this.txtFindColumn.Text);
+            int replaceColumn = int.Parse(this.txtReplaceColumn.Text);
+            int actionColumn = int.Parse(this.txtReplaceAction.Text);
             // The working directory is switched to the file's folder while reading. The finally
             // block puts it back and re-enables the form, even when the reader throws.
             string currentDirectory = Environment.CurrentDirectory;
@@ -424,29 +424,29 @@ namespace MultipleSearchReplace
                 // Only the first character of the delimiter, qualifier and escape settings reaches
                 // the reader. An empty escape box makes Text[0] throw; frmImport_Load fills it
                 // with a backslash.
-                using (CsvReader reader2 = new CsvReader(textReader, false, this.GetSelectedDelimiter(), this.GetSelectedTextQuantifier()[0], this.txtEscapeQualifier.Text[0], '#', LumenWorks.Framework.IO.Csv.ValueTrimmingOptions.All))
+                using (CsvReader csvReader = new CsvReader(textReader, false, this.GetSelectedDelimiter(), this.GetSelectedTextQualifier()[0], this.txtEscapeQualifier.Text[0], '#', LumenWorks.Framework.IO.Csv.ValueTrimmingOptions.All))
                 {
-                    int fieldCount = reader2.FieldCount;
-                    string[] fieldHeaders = reader2.GetFieldHeaders();
-                    while (reader2.ReadNextRecord())
+                    int fieldCount = csvReader.FieldCount;
+                    string[] fieldHeaders = csvReader.GetFieldHeaders();
+                    while (csvReader.ReadNextRecord())
                     {
-                        string str = reader2[num - 1];
-                        string str2 = reader2[num2 - 1];
+                        string findText = csvReader[findColumn - 1];
+                        string replaceText = csvReader[replaceColumn - 1];
                         // The action column is optional per record. If reading it fails, the value
                         // stays "1", which means Replace. A value that is present but not numeric
                         // makes int.Parse throw and stops the import.
-                        string s = "1";
+                        string actionText = "1";
                         try
                         {
-                            s = reader2[num3 - 1];
+                            actionText = csvReader[actionColumn - 1];
                         }
                         catch
                         {
                         }
                         DataRow row = frmMain.Instance.dtPairs.NewRow();
-                        row["find"] = str;
-                        row["replace"] = str2;
-                        row["change"] = int.Parse(s);
+                        row["find"] = findText;
+                        row["replace"] = replaceText;
+                        row["change"] = int.Parse(actionText);
                         frmMain.Instance.dtPairs.Rows.Add(row);
                     }
                 }
@@ -464,18 +464,12 @@ namespace MultipleSearchReplace
         {
             // These codes are the values read into the "change" column of dtPairs.
             this.lblReplaceAction.Text = TranslateHelper.Translate("Replace Action Column value is Optional. Default value is 1 for Replace") + "\n";
-            Label label2 = this.lblReplaceAction;
-            label2.Text = label2.Text + TranslateHelper.Translate("Enter as a Replace Action Colmun Value :") + "\n";
-            Label label3 = this.lblReplaceAction;
-            label3.Text = label3.Text + TranslateHelper.Translate("1 for Replace") + "\n";
-            Label label4 = this.lblReplaceAction;
-            label4.Text = label4.Text + TranslateHelper.Translate("2 for Insert Before") + "\n";
-            Label label5 = this.lblReplaceAction;
-            label5.Text = label5.Text + TranslateHelper.Translate("3 for Insert After") + "\n";
-            Label label6 = this.lblReplaceAction;
-            label6.Text = label6.Text + TranslateHelper.Translate("4 for Delete") + "\n";
-            Label label7 = this.lblReplaceAction;
-            label7.Text = label7.Text + TranslateHelper.Translate("5 for Delete Line") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("Enter as a Replace Action Colmun Value :") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("1 for Replace") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("2 for Insert Before") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("3 for Insert After") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("4 for Delete") + "\n";
+            this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("5 for Delete Line") + "\n";
             this.lblReplaceAction.Text = this.lblReplaceAction.Text + TranslateHelper.Translate("6 for Clear");
             // The item order fixes the indexes used by GetSelectedDelimiter, ImportFromFile and
             // cmbDelimiter_SelectedIndexChanged, where 5 means Other.
@@ -529,35 +523,34 @@ namespace MultipleSearchReplace
         /// </summary>
         public static string[] SplitLine(string line, string delimiter, string qualifier)
         {
-            string str = "(?<group1>" + qualifier + "[\\s\\S]*?" + qualifier + ")(?:" + delimiter + "|$)|(?<group2>[^" + delimiter + "]*?)(?:" + delimiter + "|$)";
-            Regex regex = new Regex(str);
-            MatchCollection matchs = regex.Matches(line);
-            if (matchs.Count == 0)
+            string pattern = "(?<group1>" + qualifier + "[\\s\\S]*?" + qualifier + ")(?:" + delimiter + "|$)|(?<group2>[^" + delimiter + "]*?)(?:" + delimiter + "|$)";
+            MatchCollection matches = new Regex(pattern).Matches(line);
+            if (matches.Count == 0)
             {
                 return new string[] { line };
             }
-            int count = matchs.Count;
+            int count = matches.Count;
             // The pattern also yields an empty match at the end of the line. It is dropped when
             // the previous match does not start one character before it.
-            if (((matchs.Count > 1) && (matchs[matchs.Count - 1].Index == line.Length)) && (matchs[matchs.Count - 2].Index != (matchs[matchs.Count - 1].Index - 1)))
+            if (((matches.Count > 1) && (matches[matches.Count - 1].Index == line.Length)) && (matches[matches.Count - 2].Index != (matches[matches.Count - 1].Index - 1)))
             {
-                count = matchs.Count - 1;
+                count = matches.Count - 1;
             }
-            string[] strArray = new string[count];
+            string[] fields = new string[count];
             for (int i = 0; i < count; i++)
             {
-                strArray[i] = "";
+                fields[i] = "";
                 // Empty fields stay "" because both groups are empty for them.
-                if (matchs[i].Groups["group1"].Value != "")
+                if (matches[i].Groups["group1"].Value != "")
                 {
-                    strArray[i] = matchs[i].Groups["group1"].Value;
+                    fields[i] = matches[i].Groups["group1"].Value;
                 }
-                else if (matchs[i].Groups["group2"].Value != "")
+                else if (matches[i].Groups["group2"].Value != "")
                 {
-                    strArray[i] = matchs[i].Groups["group2"].Value;
+                    fields[i] = matches[i].Groups["group2"].Value;
                 }
             }
-            return strArray;
+            return fields;
         }
     }
 }

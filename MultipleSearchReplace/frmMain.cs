@@ -94,7 +94,7 @@ namespace MultipleSearchReplace
             SearchHelper = new CommandLineHelper();
 
             cmbActionType.Items.AddRange(new object[] { TranslateHelper.Translate("None"), TranslateHelper.Translate("Replace"), TranslateHelper.Translate("Insert Before"), TranslateHelper.Translate("Insert After"), TranslateHelper.Translate("Delete"), TranslateHelper.Translate("Delete Line"), TranslateHelper.Translate("Clear"), TranslateHelper.Translate("Replace with List File"), TranslateHelper.Translate("Replace Text Between"), TranslateHelper.Translate("Replace Match Group") });
-            cmbActionType.SelectedIndex = 1;
+            cmbActionType.SelectedIndex = SearchRelated.ReplaceReplace;
             cmbFileSizeMinimum.Items.AddRange(new object[] { "KB", "MB" });
             cmbFileSizeMaximum.Items.AddRange(new object[] { "KB", "MB" });
             cmbFileSizeMinimum.SelectedIndex = 0;
@@ -553,7 +553,7 @@ namespace MultipleSearchReplace
                 DataRow dr = sc.dtPairs.NewRow();
                 dr["find"] = dtPairs.Rows[i]["find"].ToString();
                 dr["replace"] = dtPairs.Rows[i]["replace"].ToString();
-                dr["change"] = dtPairs.Rows[i]["change"] == DBNull.Value ? 1 : dtPairs.Rows[i]["change"];
+                dr["change"] = dtPairs.Rows[i]["change"] == DBNull.Value ? SearchRelated.ReplaceReplace : dtPairs.Rows[i]["change"];
                 sc.dtPairs.Rows.Add(dr);
             }
             return sc;
@@ -744,7 +744,7 @@ namespace MultipleSearchReplace
         /// </summary>
         private void excludeFileToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            ListView lv = tcFind.SelectedTab == tpResultsContext ? (ListView)lv1ResultsContext : lv0Results;
+            ListView lv = tcFind.SelectedTab == tpResultsContext ? lv1ResultsContext : lv0Results;
             for (int i = 0; i < lv.SelectedIndices.Count; i++)
             {
                 AddPath(lstExcludedFiles, ((SearchResultFile)alSearchResultFiles[lv.SelectedIndices[i]]).FilePath);
@@ -793,7 +793,7 @@ namespace MultipleSearchReplace
         {
             OpenFileDialog dlg = new OpenFileDialog();
             if (dlg.ShowDialog(this) != DialogResult.OK) return;
-            if (cmbActionType.SelectedIndex == 7)
+            if (cmbActionType.SelectedIndex == SearchRelated.ReplaceGroups)
                 txtReplace.Text = dlg.FileName;
             else
                 txtReplace.Text = TranslateHelper.Translate("Replace with file : ") + dlg.FileName;
@@ -1003,9 +1003,9 @@ namespace MultipleSearchReplace
 
         private void cmbActionType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ReplaceBetweenControl.Visible = cmbActionType.SelectedIndex == 8;
-            ReplaceMatchGroup.Visible = cmbActionType.SelectedIndex == 9;
-            txtReplace.Visible = cmbActionType.SelectedIndex < 8;
+            ReplaceBetweenControl.Visible = cmbActionType.SelectedIndex == SearchRelated.ReplaceBetweenValues;
+            ReplaceMatchGroup.Visible = cmbActionType.SelectedIndex == SearchRelated.ReplaceMatchGroup;
+            txtReplace.Visible = cmbActionType.SelectedIndex < SearchRelated.ReplaceBetweenValues;
         }
     }
 }

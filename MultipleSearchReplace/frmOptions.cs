@@ -137,8 +137,6 @@ namespace MultipleSearchReplace
         /// page is not listed yet. It then restores the saved choice.
         /// </summary>
         private void AddEncodings() {
-            EncodingInfo[] ei = Encoding.GetEncodings();
-
             DataTable dt = new DataTable("encodings");
             dt.Columns.Add("encoding_name");
             dt.Columns.Add("codepage",typeof(int));
