@@ -1001,10 +1001,9 @@ namespace MultipleSearchReplace
 
                     for (int z = 0; z < SearchCriteria.alSearchExcludePaths.Count; z++)
                     {
-                        // Only the candidate is lowercased, so exclude paths must already be
-                        // stored lowercase to match.
+                        // Exclusion is a case-insensitive prefix test on the whole path.
                         string fpath = (InitialFiles[i].ToString().ToLower());
-                        if (fpath.StartsWith(SearchCriteria.alSearchExcludePaths[z].ToString()))
+                        if (fpath.StartsWith(SearchCriteria.alSearchExcludePaths[z].ToString().ToLower()))
                         {
                             bBreaAway = true;
                             break;

@@ -65,13 +65,13 @@ namespace MultipleSearchReplace.Tests
 			Write(dir, "a.txt", "cat\n");
 			Write(dir, "b.log", "cat\n");
 			Write(dir, "sub/c.txt", "cat\n");
-			Write(dir, "skip/d.txt", "cat\n");
+			Write(dir, "Skip/d.txt", "cat\n");
 			File.SetLastWriteTime(Write(dir, "old.txt", "cat\n"), new DateTime(2020, 1, 1, 12, 0, 0));
 			using (ZipArchive zip = ZipFile.Open(Path.Combine(dir, "arc.zip"), ZipArchiveMode.Create))
 				using (StreamWriter w = new StreamWriter(zip.CreateEntry("inner.txt").Open()))
 					w.Write("cat in zip");
 
-			Assert.Equal("a.txt : 1,sub/c.txt : 1", Found(dir, "/search:cat", "/subdirectories", "/file_mask:*.txt", "/exclude_paths:" + Path.Combine(dir, "skip"), "/date_type:MODIFIED", "/date_not_older_than_type:DAYS", "/date_not_older_than_value:2"));
+			Assert.Equal("a.txt : 1,sub/c.txt : 1", Found(dir, "/search:cat", "/subdirectories", "/file_mask:*.txt", "/exclude_paths:" + Path.Combine(dir, "Skip"), "/date_type:MODIFIED", "/date_not_older_than_type:DAYS", "/date_not_older_than_value:2"));
 			Assert.Equal("old.txt : 1", Found(dir, "/search:cat", "/date_type:MODIFIED", "/date_from:2019-12-01", "/date_to:2020-02-01"));
 			Assert.DoesNotContain("old.txt", Found(dir, "/search:cat", "/date_type:NOT_MODIFIED", "/date_from:2019-12-01", "/date_to:2020-02-01"));
 			Assert.Contains("arc.zip/inner.txt : 1", Found(dir, "/search:cat", "/archives"));
